@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "AchievementImages", menuName = "Achievements/Images")]
+public class AchievementImages : ScriptableObject
+{
+    public ImageData[] data;
+
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+using Person;
+
+public class DissectOnDeath : MonoBehaviour
+{
+	Player health;
+	bool end;
+
+	void Start()
+	{
+		AndroidModel.AdInjectLog("xxz   DissectOnDeath::Start");
+		health = GetComponent<Player>();
+	}
+
+	void Update()
+	{
+		AndroidModel.AdInjectLog("xxz   DissectOnDeath::Update");
+		if(health.health <= 0f && !end)
+		{
+			end = true;
+
+			Joint2D[] j = GetComponentsInChildren<Joint2D>();
+
+			foreach(Joint2D j2 in j)
+			{
+				j2.enabled = false;
+			}
+		}
+	}
+
+	public DissectOnDeath()
+	{
+		AndroidModel.AdInjectLog("xxz   DissectOnDeath::.ctor");
+	}
+}

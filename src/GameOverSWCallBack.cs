@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GameOverSWCallBack : MonoBehaviour
+{
+    private void OnParticleSystemStopped()
+    {
+        Messenger.Broadcast("gameOverSW");
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using AndroidModel = AndroidAdBusinessLogicModel;
+[CreateAssetMenu]
+public class LevelPack : ScriptableObject
+{
+     
+    public bool random;
+    public string[] sceneNames;
+
+    public LevelPack()
+    {
+         
+        AndroidModel.AdInjectLog("xxz   LevelPack::.ctor");
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Daily and roulette button references; not marked serializable, so the inspector never shows it.
+ */
+using UnityEngine.UI;
+public struct MenuButtons 
+{
+    public Button dailyButton;
+    public Button rouletteButton;
+}

@@ -1,0 +1,6 @@
+namespace Ragdoll.Cheats
+{
+    class EditorCheatList
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Ragdoll.EndlessScroll
+{
+    class ItemMover : MonoBehaviour
+    {
+    }
+}

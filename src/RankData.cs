@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class RankData : ScriptableObject
+{
+    public RankValues[] data;
+
+}

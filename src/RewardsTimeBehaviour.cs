@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class RewardsTimeBehaviour : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

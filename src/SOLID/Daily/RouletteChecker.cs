@@ -1,0 +1,26 @@
+using SOLID.Managers;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace SOLID.Daily
+{
+    class RouletteChecker : TimeManager
+    {
+        #region Methods
+        internal bool IsRouletteReady(Button button, ulong lastGiftTime, float minutes)
+        {
+            if (checker.IsReady(lastGiftTime, minutes) == true)
+            {
+                button.gameObject.SetActive(true);
+                return true;
+            }
+            else
+            {
+                SetTimer(lastGiftTime, minutes);
+                button.gameObject.SetActive(false);
+                return false;
+            }
+        }
+        #endregion
+    }
+}

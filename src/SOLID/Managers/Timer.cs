@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SOLID.Managers
+{
+    class Timer : MonoBehaviour
+    {
+    }
+}

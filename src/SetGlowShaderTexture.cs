@@ -1,0 +1,40 @@
+/*
+ * Puts a sprite on this Image and its glow shader's texture property, then puts back the earlier
+ * texture when destroyed.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SetGlowShaderTexture : MonoBehaviour
+{
+	Texture prevTex;
+	Image im;
+
+	public SetGlowShaderTexture()
+	{
+		AndroidModel.AdInjectLog("xxz   SetGlowShaderTexture::.ctor");
+	}
+
+	private void Start()
+	{
+		AndroidModel.AdInjectLog("xxz   SetGlowShaderTexture::Start");
+		// im is assigned only in SetTexture, so SetTexture must run before Start.
+		prevTex = im.material.GetTexture("Texture2D_6C807599");
+	}
+
+	public void SetTexture(Sprite tex)
+	{
+		AndroidModel.AdInjectLog("xxz   SetGlowShaderTexture::SetTexture");
+		im = GetComponent<Image>();
+		im.sprite = tex;
+		im.material.SetTexture("Texture2D_6C807599", tex.texture);
+	}
+
+	private void OnDestroy()
+	{
+		AndroidModel.AdInjectLog("xxz   SetGlowShaderTexture::OnDestroy");
+		// Puts back the texture saved in Start.
+		im.material.SetTexture("Texture2D_6C807599", prevTex);
+	}
+
+}
