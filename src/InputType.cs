@@ -6,5 +6,9 @@ public enum InputType
     fixedJoysticks,
     floatJoysticks,
     moveAndShoot,
-    joyAndButs
+    joyAndButs,
+    /// <summary>
+    /// InputManager's name for fixedJoysticks: two fixed joysticks and a jump button.
+    /// </summary>
+    reversedJoysticks = fixedJoysticks
 }

@@ -85,7 +85,7 @@ public class Shield : MonoBehaviour
         AndroidModel.AdInjectLog("xxz   Shield::SetShield");
         EventManager.OnRaisedShield(this, health.current);
         ShieldUpgradeData data;
-        if (health.current.type == TargetType.player)
+        if (health.current.type == TargetType.Player)
         {
             data = UpgradesData.Instance.GetUpgradeData(type, true);
         }

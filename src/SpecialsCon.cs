@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Photon.Pun;
 using UnityEngine;
 using Ragdoll.HealthSystem;
-using static Ragdoll.Bot.Bot;
+using Ragdoll.Targets;
 using UnityEngine.PlayerLoop;
 using Random = UnityEngine.Random;
 
@@ -190,7 +190,7 @@ public class SpecialsCon : MonoBehaviour {
         health.ChestRb().velocity = Vector2.zero;
         health.ChestRb().angularVelocity = 0f;
         health.ChestRb().isKinematic = true;
-        if (health.current.type == Type.Player)
+        if (health.current.type == TargetType.Player)
             health.pl.inputManager.disableControls = true;
         var startPos = health.ChestRb().position;
         float t = 0;
@@ -205,7 +205,7 @@ public class SpecialsCon : MonoBehaviour {
         ps.SetActive(true);
         transform.position = newPos;
         transform.rotation = Quaternion.identity;
-        if (health.current.type == Type.Player) {
+        if (health.current.type == TargetType.Player) {
             if (health.pl.gunPos.gunRB != null)
                 health.pl.gunPos.gunRB.position = newPos;
         }
@@ -214,7 +214,7 @@ public class SpecialsCon : MonoBehaviour {
                 health.bot.gunPos.gunRB.position = newPos;
         }
         health.ChestRb().isKinematic = false;
-        if (health.current.type == Type.Player)
+        if (health.current.type == TargetType.Player)
             health.pl.inputManager.disableControls = false;
         isRickTeleporting = false;
     }

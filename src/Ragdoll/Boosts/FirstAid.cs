@@ -70,7 +70,7 @@ namespace Ragdoll.Boosts
         {
             AndroidModel.AdInjectLog("xxz   FirstAid::SetHealth");
             BonusUpgradeData data;
-            if (health.current.type == TargetType.player)
+            if (health.current.type == TargetType.Player)
             {
                 data = UpgradesData.Instance.GetUpgradeData(type, true);
             }

@@ -21,7 +21,7 @@ namespace Ragdoll.Offers
             if (   CustomOffer.instance != null
                 && CustomOffer.instance.useOneMoreChanceForBotLevels
                 && damageTaker != null
-                && damageTaker.type == Target.TargetType.bot
+                && damageTaker.type == TargetType.Bot
                 )
             {
                 bool isUsedOneMore = CustomOffer.instance.IsUsedOneMoreChance();
