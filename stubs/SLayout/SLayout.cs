@@ -5,6 +5,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
+[RequireComponent(typeof(RectTransform))]
 public class SLayout : MonoBehaviour
 {
     private SLayoutFloatProperty xProperty;
@@ -22,7 +23,8 @@ public class SLayout : MonoBehaviour
     {
         get
         {
-            return transform as RectTransform;
+            RectTransform rect = transform as RectTransform;
+            return rect != null ? rect : gameObject.AddComponent<RectTransform>();
         }
     }
 
@@ -177,18 +179,8 @@ public class SLayout : MonoBehaviour
         if (xProperty == null)
         {
             xProperty = new SLayoutFloatProperty();
-            xProperty.getter = () => rectTransform != null ? rectTransform.anchoredPosition.x : transform.localPosition.x;
-            xProperty.setter = v =>
-            {
-                if (rectTransform != null)
-                {
-                    rectTransform.anchoredPosition = new Vector2(v, rectTransform.anchoredPosition.y);
-                }
-                else
-                {
-                    transform.localPosition = new Vector3(v, transform.localPosition.y, transform.localPosition.z);
-                }
-            };
+            xProperty.getter = () => rectTransform.anchoredPosition.x;
+            xProperty.setter = v => rectTransform.anchoredPosition = new Vector2(v, rectTransform.anchoredPosition.y);
         }
         return xProperty;
     }
@@ -198,18 +190,8 @@ public class SLayout : MonoBehaviour
         if (yProperty == null)
         {
             yProperty = new SLayoutFloatProperty();
-            yProperty.getter = () => rectTransform != null ? rectTransform.anchoredPosition.y : transform.localPosition.y;
-            yProperty.setter = v =>
-            {
-                if (rectTransform != null)
-                {
-                    rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, v);
-                }
-                else
-                {
-                    transform.localPosition = new Vector3(transform.localPosition.x, v, transform.localPosition.z);
-                }
-            };
+            yProperty.getter = () => rectTransform.anchoredPosition.y;
+            yProperty.setter = v => rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, v);
         }
         return yProperty;
     }
@@ -219,14 +201,8 @@ public class SLayout : MonoBehaviour
         if (widthProperty == null)
         {
             widthProperty = new SLayoutFloatProperty();
-            widthProperty.getter = () => rectTransform != null ? rectTransform.sizeDelta.x : 0f;
-            widthProperty.setter = v =>
-            {
-                if (rectTransform != null)
-                {
-                    rectTransform.sizeDelta = new Vector2(v, rectTransform.sizeDelta.y);
-                }
-            };
+            widthProperty.getter = () => rectTransform.sizeDelta.x;
+            widthProperty.setter = v => rectTransform.sizeDelta = new Vector2(v, rectTransform.sizeDelta.y);
         }
         return widthProperty;
     }
@@ -236,14 +212,8 @@ public class SLayout : MonoBehaviour
         if (heightProperty == null)
         {
             heightProperty = new SLayoutFloatProperty();
-            heightProperty.getter = () => rectTransform != null ? rectTransform.sizeDelta.y : 0f;
-            heightProperty.setter = v =>
-            {
-                if (rectTransform != null)
-                {
-                    rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, v);
-                }
-            };
+            heightProperty.getter = () => rectTransform.sizeDelta.y;
+            heightProperty.setter = v => rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, v);
         }
         return heightProperty;
     }

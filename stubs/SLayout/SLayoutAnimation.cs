@@ -161,6 +161,7 @@ public class SAnimatedProperty<T> : SAnimatedProperty
 }
 
 /// <summary>Stand-in-only: the hidden object whose Update advances the SLayout animations across scenes.</summary>
+[EnginePart]
 public class SLayoutAnimator : MonoBehaviour
 {
     private static SLayoutAnimator instance;
