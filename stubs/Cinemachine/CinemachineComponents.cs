@@ -78,11 +78,8 @@ namespace Cinemachine
             UserRef
         }
 
-        public Level Category { get; private set; }
-
         public DocumentationSortingAttribute(Level category)
         {
-            Category = category;
         }
     }
 }
