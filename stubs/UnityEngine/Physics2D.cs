@@ -169,7 +169,7 @@ namespace UnityEngine
             set { m_CenterOfMass = value; }
         }
 
-        public Vector2 worldCenterOfMass
+        private Vector2 worldCenterOfMass
         {
             get { return transform.TransformPoint(m_CenterOfMass); }
         }
@@ -289,11 +289,6 @@ namespace UnityEngine
             moveRotation = angle;
         }
 
-        public void MoveRotation(Quaternion rotation)
-        {
-            MoveRotation(rotation.eulerAngles.z);
-        }
-
         public void Sleep()
         {
             sleeping = true;
@@ -304,16 +299,6 @@ namespace UnityEngine
         public void WakeUp()
         {
             sleeping = false;
-        }
-
-        public bool IsSleeping()
-        {
-            return sleeping;
-        }
-
-        public bool IsAwake()
-        {
-            return !sleeping;
         }
 
         internal bool Live
@@ -489,10 +474,10 @@ namespace UnityEngine
             return Physics2D.AreTouching(this, collider);
         }
 
-        /// <summary>The collider's shape in world space (a point at its offset for a bare Collider2D).</summary>
+        /// <summary>The collider's shape in world space (none for a bare Collider2D).</summary>
         internal virtual Shape2D WorldShape()
         {
-            return Shape2D.Point(transform.TransformPoint(offset));
+            return Shape2D.Make(new Vector2[0], 0f);
         }
 
         /// <summary>Enabled, on an active object, on a simulated body (or none).</summary>
