@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI (Graphic, Image, Text, Selectable, Button, GraphicRaycaster, layout
-// groups) and Canvas: plain data on components, nothing is drawn; a Button's onClick really calls
-// its listeners and layout groups only hold their settings.
+// groups), Canvas, RectOffset and RectTransformUtility: plain data on components, nothing is drawn;
+// a Button's onClick really calls its listeners and layout groups only hold their settings.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -8,6 +8,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
+    [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         [SerializeField] private Camera m_Camera;
@@ -16,6 +17,29 @@ namespace UnityEngine
         {
             get { return m_Camera; }
             set { m_Camera = value; }
+        }
+    }
+
+    public static class RectTransformUtility
+    {
+        // The point in rect's own plane under a screen point: without a camera the screen point is
+        // the world point (a screen-space canvas), with one the camera maps it to the world first.
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = Vector2.zero;
+            if (rect == null)
+            {
+                return false;
+            }
+            Vector3 world = cam == null ? (Vector3)screenPoint : cam.ScreenToWorldPoint(screenPoint);
+            localPoint = rect.InverseTransformPoint(world);
+            return true;
+        }
+
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+        {
+            Vector2 local;
+            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
         }
     }
 
@@ -67,6 +91,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         private static Material s_DefaultMaterial;
@@ -184,6 +209,9 @@ namespace UnityEngine.UI
         }
     }
 
+    // Like the Button that Unity's UI menu makes, a Button here comes with an Image as its target
+    // graphic.
+    [RequireComponent(typeof(Image))]
     public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
@@ -214,11 +242,11 @@ namespace UnityEngine.UI
         }
     }
 
+    [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
         // Whether an active, raycast-taking Graphic under an active canvas whose raycaster is enabled
-        // covers the screen point. A canvas is taken as screen space: a rectangle is its world
-        // position plus or minus half its size, scaled.
+        // covers the screen point (through the canvas's camera, if it has one).
         internal static bool AnyGraphicAt(Vector2 screenPoint)
         {
             foreach (Graphic graphic in Object.FindObjectsOfType<Graphic>())
@@ -237,29 +265,16 @@ namespace UnityEngine.UI
                 {
                     continue;
                 }
-                if (Covers(graphic.rectTransform, screenPoint))
+                if (RectTransformUtility.RectangleContainsScreenPoint(graphic.rectTransform, screenPoint, canvas.worldCamera))
                 {
                     return true;
                 }
             }
             return false;
         }
-
-        private static bool Covers(RectTransform rect, Vector2 point)
-        {
-            if (rect == null)
-            {
-                return false;
-            }
-            Vector3 centre = rect.position;
-            Vector3 scale = rect.lossyScale;
-            float halfWidth = Mathf.Abs(rect.sizeDelta.x * scale.x) / 2f;
-            float halfHeight = Mathf.Abs(rect.sizeDelta.y * scale.y) / 2f;
-            return point.x >= centre.x - halfWidth && point.x <= centre.x + halfWidth
-                && point.y >= centre.y - halfHeight && point.y <= centre.y + halfHeight;
-        }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public abstract class LayoutGroup : UIBehaviour
     {
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
