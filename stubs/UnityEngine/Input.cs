@@ -81,6 +81,15 @@ namespace UnityEngine
             s_Touches[index] = touch;
         }
 
+        // Forgets every key and touch (for EngineLoop.Reset).
+        internal static void ResetAll()
+        {
+            s_Held.Clear();
+            s_Down.Clear();
+            s_Up.Clear();
+            s_Touches.Clear();
+        }
+
         // End of a frame: key edges are gone, ended touches leave, the others stand still.
         internal static void EndFrame()
         {

@@ -30,6 +30,14 @@ namespace UnityEngine
             s_Width = width;
             s_Height = height;
         }
+
+        // Back to the default display (for EngineLoop.Reset).
+        internal static void ResetAll()
+        {
+            s_Width = 1920;
+            s_Height = 1080;
+            sleepTimeout = SleepTimeout.SystemSetting;
+        }
     }
 
     public sealed class SleepTimeout
