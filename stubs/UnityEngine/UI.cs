@@ -2,7 +2,6 @@
 // groups), Canvas, RectOffset and RectTransformUtility: plain data on components, nothing is drawn;
 // a Button's onClick really calls its listeners and layout groups only hold their settings.
 using System;
-using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
