@@ -79,103 +79,33 @@ namespace UnityEngine
             all.Add(this);
         }
 
-        public Vector2 velocity
-        {
-            get { return m_Velocity; }
-            set { m_Velocity = value; sleeping = false; }
-        }
+        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; sleeping = false; } }
 
         /// <summary>Degrees per second.</summary>
-        public float angularVelocity
-        {
-            get { return m_AngularVelocity; }
-            set { m_AngularVelocity = value; sleeping = false; }
-        }
-
-        public float mass
-        {
-            get { return m_Mass; }
-            set { m_Mass = Math.Max(value, 0.0001f); }
-        }
-
-        public float gravityScale
-        {
-            get { return m_GravityScale; }
-            set { m_GravityScale = value; }
-        }
-
-        public float drag
-        {
-            get { return m_LinearDrag; }
-            set { m_LinearDrag = Math.Max(value, 0f); }
-        }
-
-        public float angularDrag
-        {
-            get { return m_AngularDrag; }
-            set { m_AngularDrag = Math.Max(value, 0f); }
-        }
-
-        public RigidbodyType2D bodyType
-        {
-            get { return m_BodyType; }
-            set { m_BodyType = value; }
-        }
-
-        public bool isKinematic
-        {
-            get { return m_BodyType == RigidbodyType2D.Kinematic; }
-            set { m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
-        public bool simulated
-        {
-            get { return m_Simulated; }
-            set { m_Simulated = value; }
-        }
-
-        public RigidbodyConstraints2D constraints
-        {
-            get { return m_Constraints; }
-            set { m_Constraints = value; }
-        }
+        public float angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; sleeping = false; } }
+        public float mass { get { return m_Mass; } set { m_Mass = Math.Max(value, 0.0001f); } }
+        public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
+        public float drag { get { return m_LinearDrag; } set { m_LinearDrag = Math.Max(value, 0f); } }
+        public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = Math.Max(value, 0f); } }
+        public RigidbodyType2D bodyType { get { return m_BodyType; } set { m_BodyType = value; } }
+        public bool isKinematic { get { return m_BodyType == RigidbodyType2D.Kinematic; } set { m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
+        public bool simulated { get { return m_Simulated; } set { m_Simulated = value; } }
+        public RigidbodyConstraints2D constraints { get { return m_Constraints; } set { m_Constraints = value; } }
 
         public bool freezeRotation
         {
             get { return (m_Constraints & RigidbodyConstraints2D.FreezeRotation) != 0; }
-            set
-            {
-                if (value)
-                {
-                    m_Constraints |= RigidbodyConstraints2D.FreezeRotation;
-                }
-                else
-                {
-                    m_Constraints &= ~RigidbodyConstraints2D.FreezeRotation;
-                }
-            }
+            set { m_Constraints = value ? m_Constraints | RigidbodyConstraints2D.FreezeRotation : m_Constraints & ~RigidbodyConstraints2D.FreezeRotation; }
         }
 
-        public bool useFullKinematicContacts
-        {
-            get { return m_UseFullKinematicContacts; }
-            set { m_UseFullKinematicContacts = value; }
-        }
+        public bool useFullKinematicContacts { get { return m_UseFullKinematicContacts; } set { m_UseFullKinematicContacts = value; } }
 
         /// <summary>Local point, relative to the body's transform.</summary>
-        public Vector2 centerOfMass
-        {
-            get { return m_CenterOfMass; }
-            set { m_CenterOfMass = value; }
-        }
+        public Vector2 centerOfMass { get { return m_CenterOfMass; } set { m_CenterOfMass = value; } }
+        private Vector2 worldCenterOfMass { get { return transform.TransformPoint(m_CenterOfMass); } }
 
-        private Vector2 worldCenterOfMass
-        {
-            get { return transform.TransformPoint(m_CenterOfMass); }
-        }
-
-        /// <summary>Rotational inertia from the bounds of the attached colliders (a unit square when none).</summary>
-        public float inertia
+        /// <summary>Rotational inertia from the box around the attached colliders (a unit square when none).</summary>
+        internal float inertia
         {
             get
             {
@@ -216,18 +146,10 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 position
-        {
-            get { Vector3 p = transform.position; return new Vector2(p.x, p.y); }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
+        public Vector2 position { get { Vector3 p = transform.position; return new Vector2(p.x, p.y); } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
 
         /// <summary>Degrees, the transform's rotation about z.</summary>
-        public float rotation
-        {
-            get { return transform.eulerAngles.z; }
-            set { SetAngle(value); }
-        }
+        public float rotation { get { return transform.eulerAngles.z; } set { SetAngle(value); } }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
@@ -301,10 +223,7 @@ namespace UnityEngine
             sleeping = false;
         }
 
-        internal bool Live
-        {
-            get { return m_Simulated && gameObject != null && gameObject.activeInHierarchy; }
-        }
+        internal bool Live { get { return m_Simulated && gameObject != null && gameObject.activeInHierarchy; } }
 
         private void SetAngle(float angle)
         {
@@ -410,29 +329,10 @@ namespace UnityEngine
             all.Add(this);
         }
 
-        public bool isTrigger
-        {
-            get { return m_IsTrigger; }
-            set { m_IsTrigger = value; }
-        }
-
-        public Vector2 offset
-        {
-            get { return m_Offset; }
-            set { m_Offset = value; }
-        }
-
-        public bool usedByEffector
-        {
-            get { return m_UsedByEffector; }
-            set { m_UsedByEffector = value; }
-        }
-
-        public bool usedByComposite
-        {
-            get { return m_UsedByComposite; }
-            set { m_UsedByComposite = value; }
-        }
+        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+        public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
+        public bool usedByEffector { get { return m_UsedByEffector; } set { m_UsedByEffector = value; } }
+        public bool usedByComposite { get { return m_UsedByComposite; } set { m_UsedByComposite = value; } }
 
         /// <summary>The Rigidbody2D on this object or the nearest parent.</summary>
         public Rigidbody2D attachedRigidbody
@@ -528,11 +428,7 @@ namespace UnityEngine
     {
         [SerializeField] private float m_Radius = 0.5f;
 
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
+        public float radius { get { return m_Radius; } set { m_Radius = value; } }
 
         internal override Shape2D WorldShape()
         {
@@ -545,11 +441,7 @@ namespace UnityEngine
     {
         [SerializeField] private Vector2 m_Size = new Vector2(1f, 1f);
 
-        public Vector2 size
-        {
-            get { return m_Size; }
-            set { m_Size = value; }
-        }
+        public Vector2 size { get { return m_Size; } set { m_Size = value; } }
 
         internal override Shape2D WorldShape()
         {
@@ -564,17 +456,8 @@ namespace UnityEngine
         [SerializeField] private Vector2 m_Size = new Vector2(0.5f, 1f);
         [SerializeField] private CapsuleDirection2D m_Direction = CapsuleDirection2D.Vertical;
 
-        public Vector2 size
-        {
-            get { return m_Size; }
-            set { m_Size = value; }
-        }
-
-        public CapsuleDirection2D direction
-        {
-            get { return m_Direction; }
-            set { m_Direction = value; }
-        }
+        public Vector2 size { get { return m_Size; } set { m_Size = value; } }
+        public CapsuleDirection2D direction { get { return m_Direction; } set { m_Direction = value; } }
 
         internal override Shape2D WorldShape()
         {
@@ -595,16 +478,8 @@ namespace UnityEngine
     {
         [SerializeField] private Vector2[] m_Points = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
 
-        public Vector2[] points
-        {
-            get { return (Vector2[])m_Points.Clone(); }
-            set { m_Points = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
-        }
-
-        public int pointCount
-        {
-            get { return m_Points.Length; }
-        }
+        public Vector2[] points { get { return (Vector2[])m_Points.Clone(); } set { m_Points = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
+        public int pointCount { get { return m_Points.Length; } }
 
         internal override Shape2D WorldShape()
         {
@@ -617,11 +492,7 @@ namespace UnityEngine
     {
         [SerializeField] private Vector2[] m_Points = new Vector2[0];
 
-        public Vector2[] points
-        {
-            get { return (Vector2[])m_Points.Clone(); }
-            set { m_Points = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
-        }
+        public Vector2[] points { get { return (Vector2[])m_Points.Clone(); } set { m_Points = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
 
         internal override Shape2D WorldShape()
         {
@@ -678,19 +549,32 @@ namespace UnityEngine
         public Transform transform { get; }
         public Vector2 relativeVelocity { get; }
 
-        public ContactPoint2D[] contacts
-        {
-            get { return (ContactPoint2D[])m_Contacts.Clone(); }
-        }
-
-        public int contactCount
-        {
-            get { return m_Contacts.Length; }
-        }
+        public ContactPoint2D[] contacts { get { return (ContactPoint2D[])m_Contacts.Clone(); } }
+        public int contactCount { get { return m_Contacts.Length; } }
 
         public ContactPoint2D GetContact(int index)
         {
             return m_Contacts[index];
+        }
+    }
+
+    public struct Ray2D
+    {
+        private Vector2 m_Origin;
+        private Vector2 m_Direction;
+
+        public Ray2D(Vector2 origin, Vector2 direction)
+        {
+            m_Origin = origin;
+            m_Direction = direction.normalized;
+        }
+
+        public Vector2 origin { get { return m_Origin; } }
+        public Vector2 direction { get { return m_Direction; } }
+
+        public Vector2 GetPoint(float distance)
+        {
+            return m_Origin + m_Direction * distance;
         }
     }
 
@@ -702,15 +586,8 @@ namespace UnityEngine
         public float distance { get; internal set; }
         public float fraction { get; internal set; }
 
-        public Transform transform
-        {
-            get { return collider != null ? collider.transform : null; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return collider != null ? collider.attachedRigidbody : null; }
-        }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 
         public static implicit operator bool(RaycastHit2D hit)
         {
@@ -1222,10 +1099,7 @@ namespace UnityEngine
             return c / pts.Length;
         }
 
-        private int EdgeCount
-        {
-            get { return pts.Length <= 2 ? 1 : pts.Length; }
-        }
+        private int EdgeCount { get { return pts.Length <= 2 ? 1 : pts.Length; } }
 
         private void Edge(int i, out Vector2 p, out Vector2 q)
         {
@@ -1659,35 +1533,13 @@ namespace UnityEngine
             all.Add(this);
         }
 
-        public Rigidbody2D attachedRigidbody
-        {
-            get { return GetComponent<Rigidbody2D>(); }
-        }
-
-        public Rigidbody2D connectedBody
-        {
-            get { return m_ConnectedRigidBody; }
-            set { m_ConnectedRigidBody = value; }
-        }
+        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
+        public Rigidbody2D connectedBody { get { return m_ConnectedRigidBody; } set { m_ConnectedRigidBody = value; } }
 
         /// <summary>Whether the two joined bodies still collide with each other.</summary>
-        public bool enableCollision
-        {
-            get { return m_EnableCollision; }
-            set { m_EnableCollision = value; }
-        }
-
-        public float breakForce
-        {
-            get { return m_BreakForce; }
-            set { m_BreakForce = value; }
-        }
-
-        public float breakTorque
-        {
-            get { return m_BreakTorque; }
-            set { m_BreakTorque = value; }
-        }
+        public bool enableCollision { get { return m_EnableCollision; } set { m_EnableCollision = value; } }
+        public float breakForce { get { return m_BreakForce; } set { m_BreakForce = value; } }
+        public float breakTorque { get { return m_BreakTorque; } set { m_BreakTorque = value; } }
 
         /// <summary>Body pairs held by an enabled joint that doesn't enable collision: they don't collide.</summary>
         internal static HashSet<long> NoCollisionPairs()
@@ -1717,23 +1569,9 @@ namespace UnityEngine
         [SerializeField] private Vector2 m_ConnectedAnchor;
         [SerializeField] private bool m_AutoConfigureConnectedAnchor = true;
 
-        public Vector2 anchor
-        {
-            get { return m_Anchor; }
-            set { m_Anchor = value; }
-        }
-
-        public Vector2 connectedAnchor
-        {
-            get { return m_ConnectedAnchor; }
-            set { m_ConnectedAnchor = value; }
-        }
-
-        public bool autoConfigureConnectedAnchor
-        {
-            get { return m_AutoConfigureConnectedAnchor; }
-            set { m_AutoConfigureConnectedAnchor = value; }
-        }
+        public Vector2 anchor { get { return m_Anchor; } set { m_Anchor = value; } }
+        public Vector2 connectedAnchor { get { return m_ConnectedAnchor; } set { m_ConnectedAnchor = value; } }
+        public bool autoConfigureConnectedAnchor { get { return m_AutoConfigureConnectedAnchor; } set { m_AutoConfigureConnectedAnchor = value; } }
     }
 
     public struct JointMotor2D
@@ -1755,29 +1593,10 @@ namespace UnityEngine
         [SerializeField] private JointMotor2D m_Motor;
         [SerializeField] private JointAngleLimits2D m_AngleLimits;
 
-        public bool useMotor
-        {
-            get { return m_UseMotor; }
-            set { m_UseMotor = value; }
-        }
-
-        public bool useLimits
-        {
-            get { return m_UseLimits; }
-            set { m_UseLimits = value; }
-        }
-
-        public JointMotor2D motor
-        {
-            get { return m_Motor; }
-            set { m_Motor = value; }
-        }
-
-        public JointAngleLimits2D limits
-        {
-            get { return m_AngleLimits; }
-            set { m_AngleLimits = value; }
-        }
+        public bool useMotor { get { return m_UseMotor; } set { m_UseMotor = value; } }
+        public bool useLimits { get { return m_UseLimits; } set { m_UseLimits = value; } }
+        public JointMotor2D motor { get { return m_Motor; } set { m_Motor = value; } }
+        public JointAngleLimits2D limits { get { return m_AngleLimits; } set { m_AngleLimits = value; } }
     }
 
     public class SpringJoint2D : AnchoredJoint2D
@@ -1786,23 +1605,9 @@ namespace UnityEngine
         [SerializeField] private float m_Frequency = 1f;
         [SerializeField] private float m_DampingRatio;
 
-        public float distance
-        {
-            get { return m_Distance; }
-            set { m_Distance = value; }
-        }
-
-        public float frequency
-        {
-            get { return m_Frequency; }
-            set { m_Frequency = value; }
-        }
-
-        public float dampingRatio
-        {
-            get { return m_DampingRatio; }
-            set { m_DampingRatio = value; }
-        }
+        public float distance { get { return m_Distance; } set { m_Distance = value; } }
+        public float frequency { get { return m_Frequency; } set { m_Frequency = value; } }
+        public float dampingRatio { get { return m_DampingRatio; } set { m_DampingRatio = value; } }
     }
 
     public class DistanceJoint2D : AnchoredJoint2D
@@ -1810,17 +1615,8 @@ namespace UnityEngine
         [SerializeField] private float m_Distance = 1f;
         [SerializeField] private bool m_MaxDistanceOnly;
 
-        public float distance
-        {
-            get { return m_Distance; }
-            set { m_Distance = value; }
-        }
-
-        public bool maxDistanceOnly
-        {
-            get { return m_MaxDistanceOnly; }
-            set { m_MaxDistanceOnly = value; }
-        }
+        public float distance { get { return m_Distance; } set { m_Distance = value; } }
+        public bool maxDistanceOnly { get { return m_MaxDistanceOnly; } set { m_MaxDistanceOnly = value; } }
     }
 
     public class Effector2D : Behaviour
@@ -1832,17 +1628,8 @@ namespace UnityEngine
         [SerializeField] private float m_SurfaceLevel;
         [SerializeField] private float m_Density = 2f;
 
-        public float surfaceLevel
-        {
-            get { return m_SurfaceLevel; }
-            set { m_SurfaceLevel = value; }
-        }
-
-        public float density
-        {
-            get { return m_Density; }
-            set { m_Density = value; }
-        }
+        public float surfaceLevel { get { return m_SurfaceLevel; } set { m_SurfaceLevel = value; } }
+        public float density { get { return m_Density; } set { m_Density = value; } }
     }
 
     #endregion
