@@ -104,6 +104,10 @@ namespace UnityEngine
         {
         }
 
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest)
+        {
+        }
+
         public static void DrawRay(Vector3 start, Vector3 dir)
         {
         }
@@ -113,6 +117,10 @@ namespace UnityEngine
         }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
+        {
+        }
+
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest)
         {
         }
     }

@@ -9,7 +9,9 @@
 //   EngineLoop.RunFor(float seconds)        frames of 1/60 s for that much real time
 //   EngineLoop.Reset()                      destroys everything and clears the engine's statics (tests)
 //   EngineLoop.QuitRequested                set by Application.Quit
-//   EngineLoop.SendApplicationPause(bool) / SendApplicationFocus(bool) / SendApplicationQuit()
+//   EngineLoop.SendApplicationPause(bool) / SendApplicationFocus(bool)  sent to every awake script
+//       on an active object (Boot sends focus true before the first frame)
+//   EngineLoop.SendApplicationQuit()        OnApplicationQuit to all, then unloads every object
 //
 // Per-frame order: Start of new scripts; FixedUpdate, PhysicsStep, WaitForFixedUpdate coroutines;
 // Start; Update; Invoke timers; coroutines (null, WaitForSeconds, custom instructions, AsyncOperation);
@@ -87,6 +89,8 @@ namespace UnityEngine
             }
             SceneManager.LoadScene(0);
             SceneManager.ProcessLoads();
+            // the player's window gains focus before the first frame
+            SendApplicationFocus(true);
             Frame();
         }
 
@@ -158,9 +162,15 @@ namespace UnityEngine
             Broadcast("OnApplicationFocus", hasFocus);
         }
 
+        // the application ends: OnApplicationQuit to all scripts, then every object is unloaded
+        // (OnDisable, OnDestroy), as when a player quits
         public static void SendApplicationQuit()
         {
             Broadcast("OnApplicationQuit", null);
+            foreach (GameObject go in s_GameObjects.ToArray())
+            {
+                if (!go.m_Destroyed && go.IsLive && go.transform.parent == null) DestroyNow(go);
+            }
         }
 
         public static void Reset()

@@ -291,11 +291,16 @@ namespace UnityEngine
 
         private void CollectInChildren<T>(Type type, bool includeInactive, List<T> list)
         {
-            if (!includeInactive && !m_IsActive) return;
+            if (!includeInactive && !activeInHierarchy && !InPrefab) return;
+            CollectBelow(type, includeInactive, list);
+        }
+
+        private void CollectBelow<T>(Type type, bool includeInactive, List<T> list)
+        {
             CollectOwn(type, list);
             foreach (Transform child in m_Transform.m_Children)
             {
-                child.gameObject.CollectInChildren(type, includeInactive, list);
+                if (includeInactive || child.gameObject.m_IsActive) child.gameObject.CollectBelow(type, includeInactive, list);
             }
         }
 

@@ -13,7 +13,8 @@
 // To add a stand-in in the global namespace, put [UnityEngine.EnginePart] on it (or add its name below).
 //
 // Filling (Fill): for each serialized field of a game script that is still null:
-//   string → ""; [Serializable] class/struct → an instance, filled in turn; list/array → empty;
+//   string → ""; [Serializable] class/struct → an instance, filled in turn (an engine one, e.g. UnityEvent,
+//   only made); list/array → empty (their game data elements filled);
 //   a game component type → the scene's active object of that type, if any;
 //   a stand-in component → a child GameObject named after the field carrying that component
 //     (Transform/RectTransform: the child's own); GameObject → the child;
@@ -371,8 +372,8 @@ namespace UnityEngine
             }
             if (IsSerializableData(type))
             {
-                // engine value types (Vector3, Color, ...) hold nothing to fill
-                if (type.IsValueType && IsStandIn(type)) return value;
+                // an engine data type (Vector3, UnityEvent, AnimationCurve, ...) sets up its own fields
+                if (IsStandIn(type)) return value ?? NewData(type);
                 object data = value ?? NewData(type);
                 FillFields(data, owner, depth + 1);
                 return data;

@@ -4,9 +4,13 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public const float FrameStep = 1f / 60f;
+        internal const float FrameStep = 1f / 60f;
 
         private static float s_TimeScale = 1f;
+
+        // kept in double so that many frames add up without drift
+        private static double s_Time;
+        private static double s_UnscaledTime;
 
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
@@ -30,16 +34,20 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = FrameStep;
-            unscaledTime += FrameStep;
-            realtimeSinceStartup += FrameStep;
+            s_UnscaledTime += 1.0 / 60.0;
+            unscaledTime = (float)s_UnscaledTime;
+            realtimeSinceStartup = (float)s_UnscaledTime;
             deltaTime = FrameStep * s_TimeScale;
-            time += deltaTime;
+            s_Time += 1.0 / 60.0 * s_TimeScale;
+            time = (float)s_Time;
             fixedTime = time;
         }
 
         internal static void ResetAll()
         {
             s_TimeScale = 1f;
+            s_Time = 0.0;
+            s_UnscaledTime = 0.0;
             time = 0f;
             deltaTime = 0f;
             unscaledTime = 0f;
