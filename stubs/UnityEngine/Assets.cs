@@ -106,6 +106,7 @@ namespace UnityEngine
             if (s_Loaded.TryGetValue(full, out so)) return so;
             so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = Path.GetFileNameWithoutExtension(full);
+            so.m_IsAsset = true;
             s_Loaded[full] = so;
             try
             {

@@ -7,7 +7,8 @@
 //       [RuntimeInitializeOnLoadMethod] of the Game assembly, loads scene 0, runs one frame
 //   EngineLoop.Frame()                      one frame of 1/60 s
 //   EngineLoop.RunFor(float seconds)        frames of 1/60 s for that much real time
-//   EngineLoop.Reset()                      destroys everything and clears the engine's statics (tests)
+//   EngineLoop.Reset()                      destroys everything and clears the engine's statics (tests);
+//       the other areas may implement the partial hooks InputReset / PhysicsReset / MediaReset for theirs
 //   EngineLoop.QuitRequested                set by Application.Quit
 //   EngineLoop.SendApplicationPause(bool) / SendApplicationFocus(bool)  sent to every awake script
 //       on an active object (Boot sends focus true before the first frame)
@@ -36,6 +37,11 @@ namespace UnityEngine
         static partial void InputEndFrame();
         static partial void PhysicsStep(float dt);
         static partial void MediaStep(float dt);
+
+        // optional hooks called by Reset, so that each area can clear its own statics (tests)
+        static partial void InputReset();
+        static partial void PhysicsReset();
+        static partial void MediaReset();
 
         internal enum WaitKind
         {
@@ -180,6 +186,7 @@ namespace UnityEngine
                 if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
             }
             s_GameObjects.Clear();
+            s_ScriptableObjects.Clear();
             s_Behaviours.Clear();
             s_StartQueue.Clear();
             s_Coroutines.Clear();
@@ -197,6 +204,9 @@ namespace UnityEngine
             Assets.ResetAll();
             Application.ResetAll();
             PlayerPrefs.ResetAll();
+            Hook(() => InputReset());
+            Hook(() => PhysicsReset());
+            Hook(() => MediaReset());
         }
 
         private static void Hook(Action hook)
@@ -229,6 +239,14 @@ namespace UnityEngine
             s_GameObjects.Add(go);
         }
 
+        // the ScriptableObjects in memory, found by FindObjectOfType like Unity's loaded objects
+        private static readonly List<ScriptableObject> s_ScriptableObjects = new List<ScriptableObject>();
+
+        internal static void RegisterScriptableObject(ScriptableObject so)
+        {
+            s_ScriptableObjects.Add(so);
+        }
+
         internal static IEnumerable<GameObject> LiveGameObjects()
         {
             foreach (GameObject go in s_GameObjects.ToArray())
@@ -244,6 +262,16 @@ namespace UnityEngine
                 foreach (GameObject go in LiveGameObjects())
                 {
                     if (includeInactive || go.activeInHierarchy) yield return go;
+                }
+                yield break;
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                foreach (ScriptableObject so in s_ScriptableObjects.ToArray())
+                {
+                    // like Unity: no assets, nothing marked DontSave
+                    if (so.m_Destroyed || so.m_IsAsset || (so.hideFlags & HideFlags.DontSave) != 0) continue;
+                    if (type.IsInstanceOfType(so)) yield return so;
                 }
                 yield break;
             }
@@ -552,6 +580,7 @@ namespace UnityEngine
                     CallMessage(obj, "OnDestroy");
                 }
                 obj.m_Destroyed = true;
+                if (obj is ScriptableObject so) s_ScriptableObjects.Remove(so);
             }
         }
 

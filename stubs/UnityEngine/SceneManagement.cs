@@ -303,23 +303,36 @@ namespace UnityEngine.SceneManagement
                 Time.levelLoadTime = Time.time;
             }
             Scene scene = new Scene(data.handle);
-            if (sceneLoaded != null)
+            // one handler at a time; a handler that the objects put in place add (as scene objects do in
+            // their Awake/OnEnable before Unity raises the event) is called too
+            HashSet<Delegate> called = new HashSet<Delegate>();
+            while (true)
             {
-                foreach (Delegate d in sceneLoaded.GetInvocationList())
+                Delegate d = null;
+                if (sceneLoaded != null)
                 {
-                    EngineLoop.BeginPlacement();
-                    try
+                    foreach (Delegate candidate in sceneLoaded.GetInvocationList())
                     {
-                        ((Action<Scene, LoadSceneMode>)d)(scene, r.mode);
+                        if (called.Add(candidate))
+                        {
+                            d = candidate;
+                            break;
+                        }
                     }
-                    catch (Exception e)
-                    {
-                        Debug.LogException(e);
-                    }
-                    finally
-                    {
-                        EngineLoop.EndPlacement();
-                    }
+                }
+                if (d == null) break;
+                EngineLoop.BeginPlacement();
+                try
+                {
+                    ((Action<Scene, LoadSceneMode>)d)(scene, r.mode);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+                finally
+                {
+                    EngineLoop.EndPlacement();
                 }
             }
             if (r.operation != null) r.operation.Complete();

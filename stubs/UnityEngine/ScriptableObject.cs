@@ -7,8 +7,12 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
+        // loaded from an asset file (not found by FindObjectOfType, as Unity returns no assets)
+        internal bool m_IsAsset;
+
         public ScriptableObject()
         {
+            EngineLoop.RegisterScriptableObject(this);
         }
 
         public static T CreateInstance<T>() where T : ScriptableObject
