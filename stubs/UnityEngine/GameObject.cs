@@ -1,5 +1,12 @@
 // Stand-in for UnityEngine.GameObject: active state, tag, layer, components, Find, SendMessage, scene.
-// Stand-in only: GameObject.CreatePrefab(name) makes a prefab template (see Serialization.cs).
+//
+// Stand-in only: GameObject.CreatePrefab(string name) makes a prefab template: it never runs (no life
+// cycle), is not found by Find*/FindObjectOfType, survives scene loads; everything parented under it
+// belongs to it. Build its parts with CreatePrefab too (then SetParent them under the root) so that no
+// part comes alive before it is parented. Object.Instantiate of a template gives a live copy (keeping
+// each part's active state; templates are active unless the start deactivates a part) whose scripts are
+// put in place: serialized fields filled, then Awake/OnEnable. Register templates that Resources.Load or
+// asset files name with Resources.Register(path, template).
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
