@@ -1,0 +1,8 @@
+namespace Ragdoll.Upgrades
+{
+    public enum BonusUpgradeField
+    {
+        time,
+        hitPointAid
+    }
+}

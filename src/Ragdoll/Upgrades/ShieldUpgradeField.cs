@@ -1,0 +1,11 @@
+namespace Ragdoll.Upgrades
+{
+    public enum ShieldUpgradeField
+    {
+        resistance,
+        hp,
+        damage,
+        distance,
+        reflect
+    }
+}
