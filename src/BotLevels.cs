@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using AndroidModel = AndroidAdBusinessLogicModel;
 [CreateAssetMenu(fileName = "BotLevels")]
 public class BotLevels : ScriptableObject
 {

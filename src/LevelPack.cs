@@ -1,5 +1,4 @@
 using UnityEngine;
-using AndroidModel = AndroidAdBusinessLogicModel;
 [CreateAssetMenu]
 public class LevelPack : ScriptableObject
 {
