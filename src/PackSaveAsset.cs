@@ -6,12 +6,12 @@ using UnityEngine;
 
 public class PackSaveAsset : PackGetTime
 {
-    private TimeManager timeManager;
+    private Server.Time.TimeManager timeManager;
 
     public PackSaveAsset()
     {
         AndroidModel.AdInjectLog("xxz   PackSaveAsset::.ctor");
-        timeManager = new TimeManager();
+        timeManager = new Server.Time.TimeManager();
     }
 
     internal void SavePackTime(PackType type)

@@ -591,7 +591,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 						AndroidModel.AdInjectLog("xxz   ResultsHandler::'<SetStats>b__88_0'");
 						ServerTimeCallback(time);
 					};
-					new TimeManager().ServerTime(action);
+					new Server.Time.TimeManager().ServerTime(action);
 				}
 			}
 			else

@@ -40,7 +40,7 @@ namespace GiftsTransitions
 	    private readonly int hashAct = Animator.StringToHash("Activate");
 	    private readonly int hashDeact = Animator.StringToHash("Deactivate");
 
-	    private TimeManager timeManager = new TimeManager();
+	    private Server.Time.TimeManager timeManager = new Server.Time.TimeManager();
 	    private RewardReadiness rewardReadiness = new RewardReadiness();
 	    private RewardTimer rewardTimer = new RewardTimer();
 

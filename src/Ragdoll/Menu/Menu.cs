@@ -35,7 +35,7 @@ namespace Ragdoll.Menu
 
         bool isDaylyBannerActive;
 
-        TimeManager timeManager = new TimeManager();
+        Server.Time.TimeManager timeManager = new Server.Time.TimeManager();
 
         void FirstPlayCallback(DateTime dateTime)
         {
@@ -61,10 +61,10 @@ namespace Ragdoll.Menu
                 if (Application.internetReachability != NetworkReachability.NotReachable)
                 {
                     yield return new WaitWhile(() =>
-                    new TimeManager().IsLoginIn() == false
+                    new Server.Time.TimeManager().IsLoginIn() == false
                     );
                     Action<DateTime> gameAction = (time) => FirstPlayCallback(time);
-                    new TimeManager().ServerTime(gameAction);
+                    new Server.Time.TimeManager().ServerTime(gameAction);
                 }
                 else
                 {

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace SOLID.Daily
 {
-    class DailyRewardChecker : TimeManager
+    class DailyRewardChecker : SOLID.Managers.TimeManager
     {
         #region Methods
         internal bool IsDailyRewardReady(Button button, ulong lastGiftTime, float minutes)

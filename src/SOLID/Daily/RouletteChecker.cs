@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace SOLID.Daily
 {
-    class RouletteChecker : TimeManager
+    class RouletteChecker : SOLID.Managers.TimeManager
     {
         #region Methods
         internal bool IsRouletteReady(Button button, ulong lastGiftTime, float minutes)
