@@ -13,6 +13,6 @@ using Random = UnityEngine.Random;
 [Serializable]
 internal struct BotStruct
 {
-    [SerializeField] internal CharacterStore.HeroType heroType;
+    [SerializeField] internal UnityEngine.UI.Extensions.CharacterStore.HeroType heroType;
     [SerializeField] internal ArtificialIntelligence.Bot botPrefab;
 }

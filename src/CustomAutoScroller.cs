@@ -7,7 +7,7 @@ class CustomAutoScroller
     {
         AndroidModel.AdInjectLog("xxz   CustomAutoScroller::.ctor");
     }
-    internal void CustomScrollPosition(CharacterStore.HeroType type, ScrollPositionController scroll, CharacterStore.StoreCharacters store, CustomMenu.CustomMenuManager customMenuManager)
+    internal void CustomScrollPosition(UnityEngine.UI.Extensions.CharacterStore.HeroType type, ScrollPositionController scroll, UnityEngine.UI.Extensions.CharacterStore.StoreCharacters store, CustomMenu.CustomMenuManager customMenuManager)
     {
         AndroidModel.AdInjectLog("xxz   CustomAutoScroller::CustomScrollPosition");
         if (scroll == null)

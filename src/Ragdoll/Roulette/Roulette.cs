@@ -435,7 +435,7 @@ namespace Ragdoll.Roulette
                     //Если выпала не нереальная величина, то выпало открытие нового скина
                     if (item.itemType == ItemType.common)
                     {
-                        CharacterStore.CharacterObject pickedCharacter = table.GetPickedCharacter();
+                        UnityEngine.UI.Extensions.CharacterStore.CharacterObject pickedCharacter = table.GetPickedCharacter();
                         if (!pickedCharacter.isUnlocked)
                         {
                             pickedCharacter.isUnlocked = true;
@@ -449,7 +449,7 @@ namespace Ragdoll.Roulette
                     }
                     else if (item.itemType == ItemType.rare)
                     {
-                        CharacterStore.CharacterObject pickedCharacter = table.GetPickedSpecialCharacter();
+                        UnityEngine.UI.Extensions.CharacterStore.CharacterObject pickedCharacter = table.GetPickedSpecialCharacter();
                         if (!pickedCharacter.isUnlocked)
                         {
                             pickedCharacter.isUnlocked = true;

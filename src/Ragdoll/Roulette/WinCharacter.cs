@@ -16,14 +16,14 @@ namespace Ragdoll.Roulette
         [System.Serializable]
         class CharAvatar
         {
-            [SerializeField] internal CharacterStore.HeroType heroType;
+            [SerializeField] internal UnityEngine.UI.Extensions.CharacterStore.HeroType heroType;
             [SerializeField] internal GameObject character;
         }
-        internal void SetCharacter(CharacterStore.HeroType typeToViz)
+        internal void SetCharacter(UnityEngine.UI.Extensions.CharacterStore.HeroType typeToViz)
         {
             SetCharacterGO(typeToViz, chars.Find(a => a.heroType == typeToViz).character);
         }
-        void SetCharacterGO(CharacterStore.HeroType typeToViz, GameObject go)
+        void SetCharacterGO(UnityEngine.UI.Extensions.CharacterStore.HeroType typeToViz, GameObject go)
         {
             var characterGO = Instantiate(go, Vector3.zero, Quaternion.identity, parent.transform);
             characterGO.transform.localScale = new Vector3(95, 95, 95);
