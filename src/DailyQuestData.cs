@@ -165,7 +165,7 @@ public class DailyQuestData : ScriptableObject
         SaveToDefaultPath();
     }
 
-    public void AddStatistic(DailyStatName stat, int value)
+    public void AddStatistic(DailyStatName stat, int value = 1)
     {
         AndroidModel.AdInjectLog("xxz   DailyQuestData::AddStatistic");
         if (PlayerGlobalSettings.Instance.CustomMenu < 5) return;

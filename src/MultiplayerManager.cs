@@ -271,7 +271,7 @@ public class MultiplayerManager : MonoBehaviourPunCallbacks, IInRoomCallbacks
 		{
 			Time.timeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;
-			UnityEngine.Object.FindObjectOfType<ResultsHandler>().FaderToMenu(fader: false);
+			UnityEngine.Object.FindObjectOfType<ResultsHandler>().FaderToMenu(mainCam: false);
 		}
 	}
 

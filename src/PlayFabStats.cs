@@ -87,7 +87,7 @@ public class PlayFabStats : MonoBehaviour {
         }
     }
 
-    public void IncrementLocalStat(StatName statistic, int increment, bool updateNow) {
+    public void IncrementLocalStat(StatName statistic, int increment = 1, bool updateNow = true) {
         if (PlayerGlobalSettings.Instance.CustomMenu < 5) {
             return;
         }

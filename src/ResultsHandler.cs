@@ -392,7 +392,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 			}
 			if (!hdm.tutorial)
 			{
-				timeChecker.UpdateEnergyTillNow(shortCalc: false);
+				timeChecker.UpdateEnergyTillNow(updateDaily: false);
 				timeChecker.onUpdate = true;
 				if (lose)
 				{
@@ -522,7 +522,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 			}
 			if (SceneManager.GetActiveScene().name == "Tutorial_3.2")
 			{
-				PlayFabStats.instance.SetTutorialAchievement(2, isCampaignAchievement: true);
+				PlayFabStats.instance.SetTutorialAchievement(2, updateNow: true);
 				PlayerGlobalSettings.Instance.TutorialsFinished = 2;
 				PlayerGlobalSettings.Instance.SaveToDefaultPath();
 				PlayFabStats.instance.SetUserAchievementData();
@@ -557,13 +557,13 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 			}
 			if (!PlayerGlobalSettings.Instance.isFromPvp && PlayFabStats.instance.GetStatistic(StatName.testXP) == 2)
 			{
-				PlayFabStats.instance.SetTutorialAchievement(3, isCampaignAchievement: false);
+				PlayFabStats.instance.SetTutorialAchievement(3, updateNow: false);
 			}
 			if (!lose)
 			{
 				if (PlayerGlobalSettings.Instance.isFromPvp)
 				{
-					rankBadge.AddRank(IsWin: true);
+					rankBadge.AddRank(win: true);
 					DailyQuestData.Instance?.AddStatistic(DailyStatName.getRank, 1);
 					DailyQuestData.Instance?.AddStatistic(DailyStatName.winMulti, 1);
 					AnalyticsModuleManager.instance?.devToDev.IncrementPvpWins();
@@ -599,7 +599,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 				if (PlayerGlobalSettings.Instance.isFromPvp)
 				{
 					AnalyticsModuleManager.instance?.devToDev.IncrementPvpLoses();
-					rankBadge.AddRank(IsWin: false);
+					rankBadge.AddRank(win: false);
 				}
 				else
 				{
@@ -670,7 +670,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 			{
 				return;
 			}
-			PlayFabStats.instance.IncrementLocalStat(StatName.kill, 1, uploadDelay: true);
+			PlayFabStats.instance.IncrementLocalStat(StatName.kill, 1, updateNow: true);
 			gameOver = true;
 			startTimer = false;
 			if (!left)
@@ -1166,7 +1166,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		if (SceneManager.GetActiveScene().name != "Tutorial 2")
 		{
 			CloseChestBanner();
-			coinsHandle.AddCoinsAnimation(currentPoints + PlayerGlobalSettings.Instance.matchPoints, canCloseChest: true);
+			coinsHandle.AddCoinsAnimation(currentPoints + PlayerGlobalSettings.Instance.matchPoints, setAnalytic: true);
 		}
 		else
 		{
@@ -1202,7 +1202,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 	{
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::AddDoubleCoins");
 		CloseChestBanner();
-		coinsHandle.AddCoinsAnimation(2 * (currentPoints + PlayerGlobalSettings.Instance.matchPoints), canCloseChest: true);
+		coinsHandle.AddCoinsAnimation(2 * (currentPoints + PlayerGlobalSettings.Instance.matchPoints), setAnalytic: true);
 	}
 
 	private void CloseChestBanner()
