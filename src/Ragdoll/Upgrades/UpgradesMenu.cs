@@ -906,7 +906,7 @@ namespace Ragdoll.Upgrades
                 coins.AddCoinsAnimation(-data.GetCoinPrice(), true);
 
                 int upgradedPos;
-                _ = UpgradesData.Instance.Upgrade(data.type, out upgradedPos);
+                UpgradesData.Instance.Upgrade(data.type, out upgradedPos);
 
                 SetRP(data);
                 ShowNewUpgrade((WeaponUpgradeField)upgradedPos);
@@ -939,7 +939,7 @@ namespace Ragdoll.Upgrades
                 souls.AddSoulsAnimation(-data.GetSoulsPrice(), true);
 
                 int upgradedPos;
-                _ = UpgradesData.Instance.Upgrade(data.type, out upgradedPos);
+                UpgradesData.Instance.Upgrade(data.type, out upgradedPos);
 
                 SetRP(data);
                 ShowNewUpgrade((WeaponUpgradeField)upgradedPos);
@@ -964,7 +964,7 @@ namespace Ragdoll.Upgrades
                 coins.AddCoinsAnimation(-data.GetCoinPrice(), true);
 
                 int upgradedPos;
-                _ = UpgradesData.Instance.Upgrade(data.type, out upgradedPos);
+                UpgradesData.Instance.Upgrade(data.type, out upgradedPos);
 
                 SetRP(data);
                 ShowNewUpgrade((BonusUpgradeField)upgradedPos);
@@ -989,7 +989,7 @@ namespace Ragdoll.Upgrades
                 souls.AddSoulsAnimation(-data.GetSoulsPrice(), true);
 
                 int upgradedPos;
-                _ = UpgradesData.Instance.Upgrade(data.type, out upgradedPos);
+                UpgradesData.Instance.Upgrade(data.type, out upgradedPos);
 
                 SetRP(data);
                 ShowNewUpgrade((BonusUpgradeField)upgradedPos);
@@ -1014,7 +1014,7 @@ namespace Ragdoll.Upgrades
                 coins.AddCoinsAnimation(-data.GetCoinPrice(), true);
 
                 int upgradedPos;
-                _ = UpgradesData.Instance.Upgrade(data.type, out upgradedPos);
+                UpgradesData.Instance.Upgrade(data.type, out upgradedPos);
 
                 SetRP(data);
                 ShowNewUpgrade((ShieldUpgradeField)upgradedPos);
@@ -1039,7 +1039,7 @@ namespace Ragdoll.Upgrades
                 souls.AddSoulsAnimation(-data.GetSoulsPrice(), true);
 
                 int upgradedPos;
-                _ = UpgradesData.Instance.Upgrade(data.type, out upgradedPos);
+                UpgradesData.Instance.Upgrade(data.type, out upgradedPos);
 
                 SetRP(data);
                 ShowNewUpgrade((ShieldUpgradeField)upgradedPos);
