@@ -51,7 +51,7 @@ public class IAPRestore : MonoBehaviour
 		PlayerGlobalSettings.Instance.IsMasterPurchased = true;
 		PlayerGlobalSettings.Instance.SaveToDefaultPath();
 
-		CharacterObject[] heros = masterReward.Heros();
+		CharacterObject[] heros = masterReward.Heros().ToArray();
 
 		foreach(CharacterObject c in heros)
 		{
