@@ -49,11 +49,3 @@ public class UIPooler : MonoBehaviour
         return null;
     }
 }
-
-[System.Serializable]
-public class UIPoolItem
-{
-    public GameObject pooledObject;
-    public Transform parent;
-    public int pooledAmount;
-}
