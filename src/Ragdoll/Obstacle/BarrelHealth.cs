@@ -2,7 +2,7 @@ using Ragdoll.HealthSystem;
 using UnityEngine;
 using System.Collections.Generic;
 using Ragdoll.Upgrades;
-using Ragdoll.Managers;
+using Managers;
 using Photon.Pun;
 
 namespace Ragdoll.Obstacle
