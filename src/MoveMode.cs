@@ -4,6 +4,8 @@
 public enum MoveMode
 {
     loop,
+    there = loop,
+    resetAtEnd = loop,
     pingPong,
     thereAndBack,
     thereAndTeleport,

@@ -4,5 +4,6 @@
 public enum TurretType
 {
     freeShot,
+    allTime = freeShot,
     atKeys
 }
