@@ -12,6 +12,7 @@ namespace UnityEngine.UI.Extensions.CharacterStore
 	public class ScrollView : FancyScrollView<CellDto>
 	{
 		[SerializeField] ScrollPositionController scrollPositionController;
+		[SerializeField] CellMaker maker;
 
 		public ScrollView()
 		{
