@@ -8,7 +8,7 @@ public class Pack : PackTime
     [SerializeField] internal GameObject panel;
     [SerializeField] internal Button packButton;
     [SerializeField] internal GameObject banner;
-    internal static OnBuyPack onBuyPack;
+    internal static global::OnBuyPack onBuyPack;
 
     PackSaveAsset saveAssetEditor;
 
