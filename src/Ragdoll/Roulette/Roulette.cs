@@ -132,7 +132,7 @@ namespace Ragdoll.Roulette
             prizeAmountText.text = "获得 " + item.count.ToString() + " " + item.groupType + " !"; //amount
             if(PlayerGlobalSettings.Instance.CustomMenu >=5)
             {
-                if (item.groupType == GroupType.Копилка || item.groupType == GroupType.灵力
+                if (item.groupType == GroupType.金币 || item.groupType == GroupType.灵力
                 || item.groupType == GroupType.能量)
                 {
                     prizeAmountTextSecond.text = "+" + item.count.ToString();
@@ -181,14 +181,14 @@ namespace Ragdoll.Roulette
         //Показывает на баннере картинку, подходящую к призу
         private void SetupPrizeBunnerReward(Item item)
         {
-            if (item.groupType == GroupType.Копилка && item.count >= 700)
+            if (item.groupType == GroupType.金币 && item.count >= 700)
             {
                 coin1.SetActive(false);
                 coin2.SetActive(true);
                 souls.SetActive(false);
                 blood.SetActive(false);
             }
-            else if (item.groupType == GroupType.Копилка && item.count < 700)
+            else if (item.groupType == GroupType.金币 && item.count < 700)
             {
                 coin1.SetActive(true);
                 coin2.SetActive(false);
@@ -328,7 +328,7 @@ namespace Ragdoll.Roulette
 
             switch (tempType)
             {
-                case GroupType.Копилка:
+                case GroupType.金币:
                     // add points to main menu's currency
                     CoinsHandler handler = FindObjectOfType<CoinsHandler>();
                     if (handler != null)
