@@ -121,7 +121,7 @@ public class GunController : MonoBehaviour
         {
             ParticleSystem.MainModule main = notTakenEffect.main;
             main.simulationSpeed = 1f;
-            main.stopAction = ParticleSystemStopAction.Destroy;
+            main.stopAction = ParticleSystemStopAction.Callback;
             notTakenEffect.Play();
         }
 
