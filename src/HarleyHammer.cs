@@ -54,6 +54,12 @@ public class HarleyHammer : MonoBehaviour
         // Taken once as the local position, so every throw restarts from the same pose under its
         // parent.
         startPos = transform.localPosition;
+    }
+
+    // CollisionEffectsController.OnEnable clears shootedUnit on every activation, so the thrower
+    // is set again when the hammer is enabled and when it is thrown.
+    void SetShooter()
+    {
         // The pool type chooses the player's or the bot's current target as shootedUnit, so damage
         // is credited to the thrower.
         if (gp.type == PoolType.player)
@@ -74,6 +80,7 @@ public class HarleyHammer : MonoBehaviour
         col.enabled = true;
 
         SetLayer();
+        SetShooter();
 
         if (gp.gunRB != null)
         {
@@ -142,6 +149,7 @@ public class HarleyHammer : MonoBehaviour
     {
         AndroidModel.AdInjectLog("xxz   HarleyHammer::AddForce");
 
+        SetShooter();
         StartCoroutine(AddForceOverTime());
     }
 
