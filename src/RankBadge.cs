@@ -154,14 +154,14 @@ public class RankBadge : MonoBehaviour
     {
         AndroidModel.AdInjectLog("xxz   RankBadge::AppearStar");
         star.enabled = false;
-        yield return new WaitUntil(()=> playStarAnim = true);
+        yield return new WaitUntil(()=> playStarAnim == true);
         yield return new WaitForSeconds(3f);
         Instantiate(appearEffect).transform.SetParent(star.transform, false);
     }
     IEnumerator DisAppearStar(Image star)
     {
         AndroidModel.AdInjectLog("xxz   RankBadge::DisAppearStar");
-        yield return new WaitUntil(() => playStarAnim = true);
+        yield return new WaitUntil(() => playStarAnim == true);
         yield return new WaitForSeconds(3f);
         star.enabled = false;
         Instantiate(disappearEffect).transform.SetParent(star.transform, false);
@@ -169,7 +169,7 @@ public class RankBadge : MonoBehaviour
     IEnumerator ChangeRank(bool up, int newRank, int newStars)
     {
         AndroidModel.AdInjectLog("xxz   RankBadge::ChangeRank");
-        yield return new WaitUntil(() => playStarAnim = true);
+        yield return new WaitUntil(() => playStarAnim == true);
         yield return new WaitForSeconds(3f);
         newRankEffect.SetActive(true);
         yield return new WaitForSeconds(0.5f);
