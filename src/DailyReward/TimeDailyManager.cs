@@ -171,7 +171,7 @@ namespace DailyReward
         float GetSecondsLeft(long _currentServerTime, ulong lastGiftTime)
         {
             ulong s = (ulong)(_currentServerTime - (long)lastGiftTime) / TimeSpan.TicksPerMillisecond;
-            return ((HoursToNextGift * 60f * 60f) - (float)s) / 1000f;
+            return ((HoursToNextGift * 60f * 60f * 1000f) - (float)s) / 1000f;
         }
     }
 }
