@@ -140,8 +140,9 @@ public class AchievementList : MonoBehaviour
             resultCallback: result =>
             {
                 AndroidModel.AdInjectLog("xxz   AchievementList::'<GetPlayerCombinedInfo>b__0_0'");
-                // Writes the whole result as indented JSON under persistentDataPath;
-                // File.WriteAllText throws if the DailyQuests folder does not exist.
+                // Writes the whole result as indented JSON under persistentDataPath, creating the
+                // DailyQuests folder first on a fresh install.
+                Directory.CreateDirectory(Application.persistentDataPath + "/DailyQuests");
                 File.WriteAllText(Application.persistentDataPath+"/DailyQuests/uestList_.json",JsonConvert.SerializeObject(result, Formatting.Indented));
                 // Achievement definitions and the daily quest list are read from the same file;
                 // each setter only looks at keys with its own prefix.
