@@ -60,9 +60,9 @@ public class HarleyHammer : MonoBehaviour
     // is set again when the hammer is enabled and when it is thrown.
     void SetShooter()
     {
-        // The pool type chooses the player's or the bot's current target as shootedUnit, so damage
-        // is credited to the thrower.
-        if (gp.type == PoolType.player)
+        // The character type chooses the player's or the bot's current target as shootedUnit, so
+        // damage is credited to the thrower.
+        if (gp.type == CharacterType.Player)
             GetComponent<CollisionEffectsController>().shootedUnit = gp.player.current;       //от цели бросившего молоток = добавить для статистики
         else
             GetComponent<CollisionEffectsController>().shootedUnit = gp.bot.current;       //от цели бросившего молоток = добавить для статистики

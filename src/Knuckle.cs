@@ -112,7 +112,7 @@ public class Knuckle : MonoBehaviour
     private void Punch(GunPosition otherGp)
     {
         AndroidModel.AdInjectLog("xxz   Knuckle::Punch");
-        if (otherGp.type == enumGPT.human)
+        if (otherGp.type == CharacterType.Player)
         {
             var chest = otherGp.player.ChestRB();
             chest.velocity = gp.joystick * GlobalController.instance.gameSettings.punchForce;
@@ -249,7 +249,7 @@ public class Knuckle : MonoBehaviour
     {
         AndroidModel.AdInjectLog("xxz   Knuckle::SetBuff");
         SpecialType type = SpecialType.none;
-        if (gp.type == enumGPT.human)
+        if (gp.type == CharacterType.Player)
         {
             if (gp.player.specials != null)
             {
@@ -266,7 +266,7 @@ public class Knuckle : MonoBehaviour
 
         if (type == SpecialType.PoisonIvy)
         {
-            if (otherGp.type == enumGPT.human)
+            if (otherGp.type == CharacterType.Player)
             {
                 if (otherGp.player.poisonEffect == null)
                 {

@@ -29,7 +29,7 @@ public class LeftJoystick : MonoBehaviour, IDragHandler, IPointerUpHandler, IPoi
 	private Image bgImage;
 
 	[SerializeField]
-	Image joystickKnobImage;
+	internal Image joystickKnobImage;
 
 	private Vector3 inputVector;
 	private Vector3 inputVectorNotReset;

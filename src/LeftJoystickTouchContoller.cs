@@ -99,9 +99,7 @@ public class LeftJoystickTouchContoller : MonoBehaviour
             {
                 if (touches[i].phase == TouchPhase.Began)
                 {
-                    // Screen.width / 2 is integer division, so on a screen 1080 wide a touch
-                    // counts when its x is below 540.
-                    if (touches[i].position.x < Screen.width / 2 && cam.ScreenToViewportPoint(touches[i].position).y < maxHeight)
+                    if (IsOnThisSide(touches[i].position) && cam.ScreenToViewportPoint(touches[i].position).y < maxHeight)
                     {
                         leftSideFingerID = touches[i].fingerId;
 
@@ -162,6 +160,19 @@ public class LeftJoystickTouchContoller : MonoBehaviour
                 leftJoystickHandleImage.enabled = leftJoyStickAlwaysVisible;
             }
         }
+    }
+
+    //-----------------------------------------------------
+
+    /// <summary>
+    /// The half of the screen whose touches show this joystick; RightJoystickTouchContoller takes
+    /// the other half.
+    /// </summary>
+    protected virtual bool IsOnThisSide(Vector2 touchPosition)
+    {
+        // Screen.width / 2 is integer division, so on a screen 1080 wide a touch counts when its x
+        // is below 540.
+        return touchPosition.x < Screen.width / 2;
     }
 
     //-----------------------------------------------------
