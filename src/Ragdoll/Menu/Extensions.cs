@@ -90,6 +90,14 @@ namespace Ragdoll.Menu
                 go.AddComponent<NullComponent>().StartCoroutine(SomeAction(someAction, scaleParametr, wait));
             }
         }
+        internal static void Hider(this GameObject go)
+        {
+            go.Hider(Vector3.zero);
+        }
+        internal static void Hider(this GameObject go, Vector3 scaleParametr)
+        {
+            go.Hider(scaleParametr, 0f);
+        }
         internal static void Activation(this GameObject go, Vector3 scaleParametr)
         {
             go.transform.localScale = scaleParametr;
