@@ -577,7 +577,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 				DailyQuestData.Instance.AddStatistic(DailyStatName.wins, 1);
 				if (RouletteModManager.instance != null)
 				{
-					RouletteModManager.instance.OnLooseCount(isWin: false);
+					RouletteModManager.instance.OnLooseCount(isWin: true);
 				}
 				if (PlayerGlobalSettings.Instance.RateFirstTimeShowed && PlayerGlobalSettings.Instance.IsStarterShowed)
 				{
@@ -608,7 +608,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 				}
 				if (RouletteModManager.instance != null)
 				{
-					RouletteModManager.instance.OnLooseCount(isWin: true);
+					RouletteModManager.instance.OnLooseCount(isWin: false);
 				}
 			}
 			if (PlayerGlobalSettings.Instance.isFromPvp)
