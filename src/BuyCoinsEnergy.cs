@@ -290,3 +290,79 @@ public class EnergyHandler : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// The energy shop panel: each button sells its amount of energy for coins, souls or a video. The
+/// energy goes through EnergyHandler.AddEnergyFixed, which fills up to maxEnergy; with that reached
+/// the buttons are off. Too few coins or souls open the mini bank, and nothing is spent.
+/// </summary>
+public class BuyCoinsEnergy : MonoBehaviour
+{
+    public GameObject energyPanel;
+    public BuyEnergyButtonSetup[] buttons;
+    [SerializeField] private int maxEnergy = 8;
+
+    private void Start()
+    {
+        SetAllButtons();
+    }
+
+    public void OpenEnergy()
+    {
+        AudioManager.instance?.Click();
+        energyPanel.SetActive(true);
+        SetAllButtons();
+    }
+
+    internal void SetAllButtons()
+    {
+        foreach (var setup in buttons)
+        {
+            BuyEnergyButtonSetup current = setup;
+            current.energyAmount.text = "+" + current.energyAmountInt;
+            current.price.text = current.priceInt.ToString();
+            current.buyButton.onClick.RemoveAllListeners();
+            current.buyButton.onClick.AddListener(() => Buy(current));
+            current.buyButton.interactable = PlayerGlobalSettings.Instance.Energy < maxEnergy;
+        }
+    }
+
+    private void Buy(BuyEnergyButtonSetup setup)
+    {
+        if (PlayerGlobalSettings.Instance.Energy >= maxEnergy)
+            return;
+
+        switch (setup.type)
+        {
+            case BuyEnergyButtonType.coins:
+                if (PlayerGlobalSettings.Instance.Points < setup.priceInt)
+                {
+                    AudioManager.instance.NoCoins();
+                    MiniBank.instance?.OpenBanner();
+                    return;
+                }
+                FindObjectOfType<CoinsHandler>().AddCoins(-setup.priceInt);
+                AddEnergy(setup.energyAmountInt);
+                break;
+            case BuyEnergyButtonType.souls:
+                if (PlayerGlobalSettings.Instance.Souls < setup.priceInt)
+                {
+                    AudioManager.instance.NoSouls();
+                    MiniBank.instance?.OpenBanner();
+                    return;
+                }
+                FindObjectOfType<SoulsHandler>().AddSouls(-setup.priceInt);
+                AddEnergy(setup.energyAmountInt);
+                break;
+            case BuyEnergyButtonType.video:
+                AdsModel.Instance.ShowVideoForReward(() => AddEnergy(setup.energyAmountInt));
+                break;
+        }
+    }
+
+    private void AddEnergy(int amount)
+    {
+        FindObjectOfType<EnergyHandler>().AddEnergyFixed(amount);
+        SetAllButtons();
+    }
+}
