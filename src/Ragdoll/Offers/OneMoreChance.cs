@@ -1,8 +1,8 @@
 /*
- * Decides whether a hit that would kill a bot should instead open the one-more-chance offer. This
- * happens only offline, in the last round, and only when the offer is enabled for bot levels and
- * not yet used. The hit must also bring the bot's health to zero or below. In that case the game
- * is paused, the hit's data is passed to CustomOffer, and true is returned.
+ * Decides whether a hit that would kill the player's hero should instead open the one-more-chance
+ * offer. This happens only offline, in the last round, and only when the offer is enabled for bot
+ * levels and not yet used. The hit must also bring the hero's health to zero or below. In that case
+ * the game is paused, the hit's data is passed to CustomOffer, and true is returned.
  */
 using UnityEngine;
 using Ragdoll.Targets;
@@ -21,7 +21,7 @@ namespace Ragdoll.Offers
             if (   CustomOffer.instance != null
                 && CustomOffer.instance.useOneMoreChanceForBotLevels
                 && damageTaker != null
-                && damageTaker.type == TargetType.Bot
+                && damageTaker.type == TargetType.Player
                 )
             {
                 bool isUsedOneMore = CustomOffer.instance.IsUsedOneMoreChance();
