@@ -52,6 +52,13 @@ public class AchievementList : MonoBehaviour
     public GameObject iconHolder;
     public GameObject questIcon;
     public HorizontalLayoutGroup questLayout;
+    /// <summary>
+    /// Row prefabs of the achievements and quests screens and the lists they are made under.
+    /// </summary>
+    public AchievementConstruct achievementRow;
+    public Transform achievementRows;
+    public QuestConstruct questRow;
+    public Transform questRows;
     public SLayout newAchPanel;
     public SLayout[] tapeS;
     public Transform achLayout;
@@ -159,6 +166,7 @@ public class AchievementList : MonoBehaviour
                 {
                     PlayFabLogin login =  FindObjectOfType<PlayFabLogin>();
                     SetImagesToAchievements();
+                    CreateAchievementRows();
                     // The multiplayer button is turned on only once at least two tutorials are
                     // finished and a PlayFabLogin exists in the scene.
                     if (PlayerGlobalSettings.Instance.TutorialsFinished >= 2 && login != null)
@@ -244,6 +252,7 @@ public class AchievementList : MonoBehaviour
                 GlobalController.instance.dailyQuest.SetList(JsonConvert.DeserializeObject<List<DailyQuestInfo>>(kv.Value));
                 GlobalController.instance.dailyQuest.SaveToDefaultPath();
                 DailyQuestData.Instance.SetTodayQuests();
+                CreateQuestRows();
                 this.gameSettings.CheckRedQuestButton();
             }
         }
@@ -415,6 +424,42 @@ public class AchievementList : MonoBehaviour
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// Makes the achievements screen's rows anew, one per loaded achievement (where the scene has
+    /// that screen).
+    /// </summary>
+    public void CreateAchievementRows()
+    {
+        if (achievementRow == null)
+        {
+            return;
+        }
+        DestroyChildren(achievementRows.GetComponentsInChildren<Transform>(true));
+        CoinsHandler coinsHandler = FindObjectOfType<CoinsHandler>();
+        SoulsHandler soulsHandler = FindObjectOfType<SoulsHandler>();
+        foreach (AchievementInfo ach in dataAsset.achievements)
+        {
+            AchievementConstruct row = Instantiate(achievementRow, achievementRows);
+            row.currentInfo = ach;
+            row.coinsHandler = coinsHandler;
+            row.soulsHandler = soulsHandler;
+            row.UpdatePanel();
+        }
+    }
+
+    /// <summary>
+    /// Has the daily quest list make the quests screen's rows for today's quests (where the scene
+    /// has that screen).
+    /// </summary>
+    public void CreateQuestRows()
+    {
+        if (questRow == null)
+        {
+            return;
+        }
+        GlobalController.instance.dailyQuest.CreateQuestRows(questRow, questRows);
     }
 
     public void GetNewAchievements()

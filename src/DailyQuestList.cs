@@ -64,6 +64,26 @@ public class DailyQuestList : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Makes the quest rows anew under the given list, one per quest of today.
+    /// </summary>
+    public void CreateQuestRows(QuestConstruct rowPrefab, Transform rows) {
+        Transform[] old = rows.GetComponentsInChildren<Transform>(true);
+        for (int i = 1; i < old.Length; i++) {
+            Destroy(old[i].gameObject);
+        }
+        CoinsHandler coinsHandler = FindObjectOfType<CoinsHandler>();
+        SoulsHandler soulsHandler = FindObjectOfType<SoulsHandler>();
+        foreach (int index in DailyQuestData.Instance.todaysQuests) {
+            QuestConstruct row = Instantiate(rowPrefab, rows);
+            row.currentInfo = questList.Find(x => x.index == index);
+            row.coinsHandler = coinsHandler;
+            row.soulsHandler = soulsHandler;
+            row.UpdateIndex();
+            row.UpdatePanel();
+        }
+    }
+
     public bool IsIntValue(DailyStatName stat) {
         AndroidModel.AdInjectLog("xxz   DailyQuestList::IsIntValue");
         return !notInt.Contains(stat);
