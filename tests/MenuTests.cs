@@ -1,0 +1,290 @@
+// Jobs 3, 4, 7, 10 and 16 through the game's own code: a hero bought with too few coins opens the
+// mini bank; the energy shop turns coins into energy; a watched ad moves the roulette's odds as
+// RouletteModManager says; sign-in loads the achievement and quest definitions from the asset data
+// into the screens' rows; the one-more-chance offer stops the hit that would lose the last round.
+// Until the game's start builds the Menu scene, each test builds the few objects it needs. Most of
+// the game's types are internal, so they are reached by name.
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MenuTests
+{
+    private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+    private static readonly Assembly Game = typeof(GlobalController).Assembly;
+
+    [Fact]
+    public void AHeroBoughtWithTooFewCoinsOpensTheMiniBank()
+    {
+        Boot();
+        PlayerGlobalSettings.Instance.Points = 100;
+        MiniBank bank = new GameObject("MiniBank").AddComponent<MiniBank>();
+        bank.banner.SetActive(false);
+        Component hero = new GameObject("Ninja").AddComponent(GameType("UnityEngine.UI.Extensions.CharacterStore.Character"));
+        Set(Get(hero, "data"), "characterType", Enum.Parse(GameType("UnityEngine.UI.Extensions.CharacterStore.HeroType"), "Ninja"));
+        Set(Get(hero, "storeData"), "pricePoints", 3000);
+        Button buy = NewButton("buy");
+        Call(hero, "SetupButtonPoints", 1, NewButton("play"), buy, NewButton("souls"), NewText("price"), NewImage(), (Action)(() => { }), NewImage(), NewImage());
+
+        buy.onClick.Invoke();
+
+        Assert.True(bank.banner.activeSelf);
+        Assert.Equal(100, PlayerGlobalSettings.Instance.Points);
+        Assert.False((bool)Get(Get(hero, "data"), "isUnlocked"));
+    }
+
+    [Fact]
+    public void TheEnergyShopTurnsCoinsIntoEnergy()
+    {
+        Boot();
+        PlayerGlobalSettings.Instance.Points = 500;
+        PlayerGlobalSettings.Instance.Energy = 2;
+        MiniBank bank = new GameObject("MiniBank").AddComponent<MiniBank>();
+        bank.banner.SetActive(false);
+        new GameObject("Energy").AddComponent<EnergyHandler>();
+        BuyCoinsEnergy shop = new GameObject("EnergyShop").AddComponent<BuyCoinsEnergy>();
+        shop.energyPanel.SetActive(false);
+        Button buy = NewButton("buy");
+        shop.buttons = new[]
+        {
+            new BuyEnergyButtonSetup { energyAmount = NewText("amount"), price = NewText("price"), priceInt = 300, energyAmountInt = 2, type = BuyEnergyButtonType.coins, buyButton = buy }
+        };
+        EngineLoop.Frame();
+
+        shop.OpenEnergy();
+        buy.onClick.Invoke();
+
+        Assert.True(shop.energyPanel.activeSelf);
+        Assert.Equal(200, PlayerGlobalSettings.Instance.Points);
+        Assert.Equal(4, PlayerGlobalSettings.Instance.Energy);
+
+        buy.onClick.Invoke();
+
+        Assert.True(bank.banner.activeSelf);
+        Assert.Equal(200, PlayerGlobalSettings.Instance.Points);
+        Assert.Equal(4, PlayerGlobalSettings.Instance.Energy);
+    }
+
+    [Fact]
+    public void AfterAnAdTheRoulettesOddsMoveAsRouletteModManagerSays()
+    {
+        Boot();
+        PlayerGlobalSettings.Instance.CustomMenu = 5;
+        Component mods = new GameObject("RouletteModManager").AddComponent(GameType("Ragdoll.Roulette.RouletteModManager"));
+        object coins = Enum.Parse(GameType("Ragdoll.Roulette.GroupType"), "金币");
+        object common = NewItem(coins, "common", 300);
+        object rare = NewItem(coins, "rare", 2000);
+        object table = Activator.CreateInstance(GameType("Ragdoll.Roulette.RouletteTable"));
+        ((IList)Get(table, "groups")).Add(NewGroup(coins, common, rare));
+        Call(table, "InitializeAllGroups");
+        Call(table, "PickItem");
+        float rareBefore = Width(rare);
+        float commonBefore = Width(common);
+
+        Call(AdsModel.Instance, "ShowVideoForReward", (Action)(() => { }));
+        Call(table, "PickItem");
+
+        float bonus = (float)Call(mods, "AddShowedAdsChanceToRare", coins);
+        Assert.True(bonus > 0);
+        Assert.Equal(rareBefore + bonus, Width(rare), 4);
+        Assert.Equal(commonBefore, Width(common), 4);
+    }
+
+    [Fact]
+    public void SignInLoadsTheAchievementsFromTheAssetData()
+    {
+        Boot();
+        new GameObject("GameSettingsMenu").AddComponent<GameSettingsMenu>();
+        AchievementList list = new GameObject("AchievementList").AddComponent<AchievementList>();
+        list.achievementRow = NewRow<AchievementConstruct>("AchievementRow");
+        list.questRow = NewRow<QuestConstruct>("QuestRow");
+        new GameObject("PlayFabLogin").AddComponent<PlayFabLogin>();
+
+        for (int i = 0; i < 5; i++)
+        {
+            EngineLoop.Frame();
+        }
+
+        AchievementConstruct[] rows = list.achievementRows.GetComponentsInChildren<AchievementConstruct>(true);
+        Assert.Contains(GlobalController.instance.achievements.achievements, a => a.nameToDisplay == "Winner" && a.t2Pts == 25);
+        Assert.Equal(GlobalController.instance.achievements.achievements.Count, rows.Length);
+        Assert.Contains(rows, r => r.achName.text == "Winner" && r.tier1.coinPrize.text == "200");
+        Assert.Equal(3, list.questRows.GetComponentsInChildren<QuestConstruct>(true).Length);
+    }
+
+    [Fact]
+    public void TheOneMoreChanceOfferStopsTheHitThatLosesTheLastRound()
+    {
+        Boot();
+        Component offer = new GameObject("CustomOffer").AddComponent(GameType("Ragdoll.Offers.CustomOffer"));
+        GameObject banner = (GameObject)Get(Get(offer, "moreChanceProperty"), "banner");
+        banner.SetActive(false);
+        Component hero = NewHero();
+        Delegate roundStarts = (Delegate)Get(null, GameType("ResultsHandler"), "onLastRoundEvent");
+        object oneMoreChance = Activator.CreateInstance(GameType("Ragdoll.Offers.OneMoreChance"));
+        object[] lethalHit = { null, Get(hero, "current"), 150f, null, 0f, null, hero };
+
+        roundStarts.DynamicInvoke(false);
+        Assert.False((bool)Call(oneMoreChance, "GetOneMoreChanse", lethalHit));
+
+        roundStarts.DynamicInvoke(true);
+        Assert.True((bool)Call(oneMoreChance, "GetOneMoreChanse", lethalHit));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(banner.activeSelf);
+        Assert.True((bool)Call(offer, "IsOneMoreChance"));
+        Assert.Equal(100f, (float)Get(hero, "health"));
+    }
+
+    #region Scene parts
+    // what the boot scene leaves behind: the global objects, the audio and the wallet
+    private static void Boot()
+    {
+        EngineLoop.Reset();
+        Time.timeScale = 1;
+        Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N"))).FullName;
+        PlayerGlobalSettings.Instance = null;
+        DailyQuestData.Instance = null;
+        Ragdoll.Upgrades.UpgradesData.Instance = null;
+        new GameObject("Achievements").AddComponent<AchievementListData>();
+        new GameObject("DailyQuests").AddComponent<DailyQuestList>();
+        new GameObject("GlobalController").AddComponent<GlobalController>();
+        new GameObject("AudioManager").AddComponent<AudioManager>();
+        new GameObject("PlayFabStats").AddComponent<PlayFabStats>();
+        new GameObject("Coins").AddComponent<CoinsHandler>();
+        new GameObject("Souls").AddComponent<SoulsHandler>();
+        PlayerGlobalSettings.Instance.CustomMenu = 5;
+        EngineLoop.Frame();
+    }
+
+    // a row prefab; each button sits in a group of its own (a tier shows either its claim button or
+    // the group of its claim-more button)
+    private static T NewRow<T>(string name) where T : Component
+    {
+        GameObject row = GameObject.CreatePrefab(name);
+        T construct = row.AddComponent<T>();
+        foreach (Button button in row.GetComponentsInChildren<Button>(true))
+        {
+            if (button.transform.parent == row.transform)
+            {
+                GameObject group = GameObject.CreatePrefab(button.name + "Group");
+                group.transform.SetParent(row.transform);
+                button.transform.SetParent(group.transform);
+            }
+        }
+        return construct;
+    }
+
+    // the player's hero: its Target says Player before either wakes
+    private static Component NewHero()
+    {
+        GameObject body = new GameObject("Hero");
+        body.SetActive(false);
+        body.AddComponent<Rigidbody2D>();
+        Component target = body.AddComponent(GameType("Ragdoll.Targets.Target"));
+        Set(target, "type", Enum.Parse(GameType("Ragdoll.Targets.TargetType"), "Player"));
+        Component hero = body.AddComponent(GameType("Person.Player"));
+        body.SetActive(true);
+        return hero;
+    }
+
+    private static object NewItem(object group, string itemType, int count)
+    {
+        object item = RuntimeHelpers.GetUninitializedObject(GameType("Ragdoll.Roulette.Item"));
+        Set(item, "groupType", group);
+        Set(item, "itemType", Enum.Parse(GameType("Ragdoll.Roulette.ItemType"), itemType));
+        Set(item, "count", count);
+        Set(item, "max", 2f);
+        Set(item, "length", 5);
+        Set(item, "k", 1f);
+        return item;
+    }
+
+    private static object NewGroup(object group, params object[] items)
+    {
+        object g = Activator.CreateInstance(GameType("Ragdoll.Roulette.Group"), true);
+        Set(g, "groupType", group);
+        Set(g, "max", 2f);
+        Set(g, "k", 1f);
+        foreach (object item in items)
+        {
+            ((IList)Get(g, "itemsInGroup")).Add(item);
+        }
+        return g;
+    }
+
+    private static float Width(object item)
+    {
+        return (float)Get(item, "rangeTo") - (float)Get(item, "rangeFrom");
+    }
+
+    private static Button NewButton(string name)
+    {
+        return new GameObject(name).AddComponent<Button>();
+    }
+
+    private static Text NewText(string name)
+    {
+        return new GameObject(name).AddComponent<Text>();
+    }
+
+    private static Image NewImage()
+    {
+        return new GameObject("image").AddComponent<Image>();
+    }
+    #endregion
+
+    #region Reflection
+    private static Type GameType(string name)
+    {
+        return Game.GetType(name, true);
+    }
+
+    private static object Get(object o, string name)
+    {
+        return Get(o, o.GetType(), name);
+    }
+
+    private static object Get(object o, Type type, string name)
+    {
+        for (Type t = type; t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, Any);
+            if (f != null) return f.GetValue(o);
+            PropertyInfo p = t.GetProperty(name, Any);
+            if (p != null) return p.GetValue(o);
+        }
+        throw new MissingMemberException(type.Name, name);
+    }
+
+    private static void Set(object o, string name, object value)
+    {
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, Any);
+            if (f != null)
+            {
+                f.SetValue(o, value);
+                return;
+            }
+        }
+        throw new MissingMemberException(o.GetType().Name, name);
+    }
+
+    private static object Call(object o, string name, params object[] args)
+    {
+        foreach (MethodInfo m in o.GetType().GetMethods(Any))
+        {
+            if (m.Name == name && m.GetParameters().Length == args.Length)
+            {
+                return m.Invoke(o, args);
+            }
+        }
+        throw new MissingMethodException(o.GetType().Name, name);
+    }
+    #endregion
+}
