@@ -5,7 +5,7 @@
  * raise the energy and elite bonuses. RouletteTable adds these bonuses to the base chances of the
  * items (so they shift the odds inside a group), and a prize that is won spends its bonus: the
  * Decrease methods set it back to zero, and a won premium waits premiumWonHours before its bonus
- * counts again. The bonuses are saved next to the roulette's tries and goods.
+ * counts again. The bonuses are saved beside the roulette's tries and goods.
  */
 using System;
 using UnityEngine;
@@ -47,7 +47,7 @@ namespace Ragdoll.Roulette
             {
                 instance = this;
                 DontDestroyOnLoad(gameObject);
-                data = LoadManager.Load(data, "RouletteMods", PathsAndNames.RewardFolder());
+                data = LoadManager.Load(data, "RouletteMods", SavePath());
             }
             else if (instance != this)
             {
@@ -190,9 +190,14 @@ namespace Ragdoll.Roulette
             return Mathf.Min(chance + step, maxChance);
         }
 
+        private string SavePath()
+        {
+            return Application.persistentDataPath + "/Save/Roulette/";
+        }
+
         private void Save()
         {
-            data = LoadManager.Save(data, "RouletteMods", PathsAndNames.RewardFolder());
+            data = LoadManager.Save(data, "RouletteMods", SavePath());
         }
     }
 }
