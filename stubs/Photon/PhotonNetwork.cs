@@ -28,11 +28,6 @@ namespace Photon.Pun
         static List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
         static PhotonHandler handler;
 
-        static PhotonNetwork()
-        {
-            SceneManager.sceneLoaded += (scene, mode) => loadingLevel = false;
-        }
-
         public static string GameVersion { get; set; }
 
         public static bool AutomaticallySyncScene { get; set; }
@@ -186,7 +181,14 @@ namespace Photon.Pun
         public static void LoadLevel(string levelName)
         {
             loadingLevel = true;
+            SceneManager.sceneLoaded += LevelLoaded;
             SceneManager.LoadScene(levelName);
+        }
+
+        static void LevelLoaded(Scene scene, LoadSceneMode mode)
+        {
+            SceneManager.sceneLoaded -= LevelLoaded;
+            loadingLevel = false;
         }
 
         public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group = 0)
@@ -293,7 +295,7 @@ namespace Photon.Pun
                 return null;
             }
             GameObject go = Object.Instantiate(prefab, position, rotation);
-            foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>())
+            foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>(true))
             {
                 view.ViewID = AllocateViewID();
                 view.SetOwner(owner);
