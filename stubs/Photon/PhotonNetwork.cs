@@ -25,7 +25,7 @@ namespace Photon.Pun
         // Raised by Disconnect: answers queued before it are dropped.
         static int generation;
         static readonly List<object> callbackTargets = new List<object>();
-        static List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
+        static readonly List<Answer> pending = new List<Answer>();
         static PhotonHandler handler;
 
         public static string GameVersion { get; set; }
@@ -247,29 +247,50 @@ namespace Photon.Pun
                 Object.DontDestroyOnLoad(go);
                 handler = go.AddComponent<PhotonHandler>();
             }
-            pending.Add(new KeyValuePair<int, Action>(generation, answer));
+            pending.Add(new Answer { Generation = generation, Frame = Time.frameCount, Run = answer });
         }
 
+        // Back to offline, as at start.
+        internal static void EndSession()
+        {
+            connecting = false;
+            connected = false;
+            room = null;
+            LocalPlayer.ActorNumber = -1;
+            generation++;
+            pending.Clear();
+            callbackTargets.Clear();
+            loadingLevel = false;
+        }
+
+        // Runs the answers queued before this frame.
         internal static void DispatchPending()
         {
-            if (pending.Count == 0)
+            List<Answer> due = pending.FindAll(a => a.Frame != Time.frameCount);
+            if (due.Count == 0)
                 return;
-            List<KeyValuePair<int, Action>> batch = pending;
-            pending = new List<KeyValuePair<int, Action>>();
-            foreach (KeyValuePair<int, Action> answer in batch)
+            pending.RemoveAll(a => a.Frame != Time.frameCount);
+            foreach (Answer answer in due)
             {
-                if (answer.Key != generation)
+                if (answer.Generation != generation)
                     continue;
                 // One answer's failing callback doesn't hold back the others.
                 try
                 {
-                    answer.Value();
+                    answer.Run();
                 }
                 catch (Exception e)
                 {
                     Debug.LogException(e);
                 }
             }
+        }
+
+        sealed class Answer
+        {
+            public int Generation;
+            public int Frame;
+            public Action Run;
         }
 
         static void ForTargets<T>(Action<T> call) where T : class
@@ -310,12 +331,18 @@ namespace Photon.Pun
         public AppSettings AppSettings = new AppSettings();
     }
 
-    // Runs the server's queued answers once per frame (kept across scene loads).
+    // Runs the server's queued answers once per frame (kept across scene loads). It is destroyed only when
+    // the engine unloads everything (quit, or a reset between tests): the session ends with it.
     internal sealed class PhotonHandler : MonoBehaviour
     {
         void Update()
         {
             PhotonNetwork.DispatchPending();
+        }
+
+        void OnDestroy()
+        {
+            PhotonNetwork.EndSession();
         }
     }
 }

@@ -27,7 +27,7 @@ namespace PlayFab
     public static class PlayFabClientAPI
     {
         static bool loggedIn;
-        static List<Action> pending = new List<Action>();
+        static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
         static PlayFabAnswers answers;
 
         public static bool IsClientLoggedIn()
@@ -167,21 +167,29 @@ namespace PlayFab
                 Object.DontDestroyOnLoad(go);
                 answers = go.AddComponent<PlayFabAnswers>();
             }
-            pending.Add(answer);
+            pending.Add(new KeyValuePair<int, Action>(Time.frameCount, answer));
         }
 
+        // Signed out, nothing pending.
+        internal static void EndSession()
+        {
+            loggedIn = false;
+            pending.Clear();
+        }
+
+        // Delivers the answers queued before this frame.
         internal static void DeliverPending()
         {
-            if (pending.Count == 0)
+            List<KeyValuePair<int, Action>> due = pending.FindAll(a => a.Key != Time.frameCount);
+            if (due.Count == 0)
                 return;
-            List<Action> batch = pending;
-            pending = new List<Action>();
-            foreach (Action answer in batch)
+            pending.RemoveAll(a => a.Key != Time.frameCount);
+            foreach (KeyValuePair<int, Action> answer in due)
             {
                 // One answer's failing callback doesn't hold back the others.
                 try
                 {
-                    answer();
+                    answer.Value();
                 }
                 catch (Exception e)
                 {
@@ -191,12 +199,18 @@ namespace PlayFab
         }
     }
 
-    // Delivers the queued answers once per frame (kept across scene loads).
+    // Delivers the queued answers once per frame (kept across scene loads). It is destroyed only when the
+    // engine unloads everything (quit, or a reset between tests): the session ends with it.
     internal sealed class PlayFabAnswers : MonoBehaviour
     {
         void Update()
         {
             PlayFabClientAPI.DeliverPending();
+        }
+
+        void OnDestroy()
+        {
+            PlayFabClientAPI.EndSession();
         }
     }
 
