@@ -41,8 +41,7 @@ namespace UnityEngine
         public static readonly string[] StandInNamespaces =
         {
             "UnityEngine", "Unity", "Photon", "ExitGames", "Cinemachine", "GoogleMobileAds", "Facebook", "DevToDev",
-            "VoxelBusters", "PlayFab", "ChartboostSDK", "AppsFlyerSDK", "Anima2D", "TMPro", "LootLocker",
-            "UnityEngine.Purchasing", "Lofelt", "Ionic", "DG"
+            "VoxelBusters", "PlayFab", "ChartboostSDK", "Anima2D", "LootLocker", "Coffee", "DarkTonic", "EZCameraShake", "Hovl"
         };
 
         public static readonly string[] GameNamespaces =
@@ -57,7 +56,8 @@ namespace UnityEngine
 
         public static readonly HashSet<string> StandInGlobalNames = new HashSet<string>
         {
-            "SLayout", "SLayoutAnimation", "IAPButton", "AndroidVibration", "TapticEngine", "BetterStreamingAssets"
+            "SLayout", "SLayoutAnimation", "SLayoutAnimator", "SAnimatedProperty", "SAnimatedProperty`1", "IAPButton",
+            "AndroidVibration", "TapticEngine", "BetterStreamingAssets", "AppsFlyer"
         };
 
         private static readonly Dictionary<Type, bool> s_StandIn = new Dictionary<Type, bool>();
