@@ -294,7 +294,7 @@ public class GunController : MonoBehaviour
             if (gp.type != CharacterType.Bot && gp.player.alive && time >= asset.fireRate + upgrades.Rate)
             {
                 if ((PlayerGlobalSettings.Instance.ControlsType != (int)ControlsType.Mouse && gp.joystick != Vector2.zero)
-                || (PlayerGlobalSettings.Instance.ControlsType == (int)ControlsType.Mouse && gp.inputManager.FirePressed() && gp.player.current.type == CharacterType.Player))
+                || (PlayerGlobalSettings.Instance.ControlsType == (int)ControlsType.Mouse && gp.inputManager.FirePressed() && gp.player.current.type == Ragdoll.Targets.TargetType.Player))
                 {
                     if (canShoot && gp.gunRB == rb && gp.enabled)
                     {
