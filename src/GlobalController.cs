@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using DevToDev.Analytics;
+using static DevToDev.Analytics;
 using DevToDev.Core.Utils.Debugging;
 using UnityEngine;
 using UnityEngine.SceneManagement;
