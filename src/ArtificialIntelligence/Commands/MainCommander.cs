@@ -496,7 +496,7 @@ namespace ArtificialIntelligence.Commands
 			float distance = dirPosition.magnitude;
 			Vector3 direction = dirPosition / distance;
 
-			if (bot.botGun.asset.weaponType == WeaponTypes.Acid)
+			if (bot.botGun.asset.weaponType == WeaponType.AcidGun)
 				targePosition = bot.transform.position + direction.normalized * DistanceForAcidGun;
 			else
 				targePosition = bot.transform.position + direction.normalized * anyOtherGunDistance;
