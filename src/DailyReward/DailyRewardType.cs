@@ -5,7 +5,7 @@ namespace DailyReward
 {
     internal enum DailyRewardType
     {
-        Coin,
+        Coins,
         Souls,
         Energy,
         Skin,

@@ -6,18 +6,7 @@ namespace SOLID.Time
 
         internal bool IsReady(ulong lastGiftTime, float minutes)
         {
-            long currentTime = GetCurrentTime();
-            
-            ulong delta = (ulong)(currentTime - (long)lastGiftTime) / 10000;
-            
-            float secondsToTarget = converter.ConvertMinutesToMilliseconds(minutes) - delta;
-
-            if(secondsToTarget/1000 < 0)
-            {
-                return true;
-            }
-         
-            return false;
+            return new RewardReadiness().isReady(GetCurrentTime(), lastGiftTime, minutes, RewardReadiness.TimeType.InMinutes);
         }
     }
 }

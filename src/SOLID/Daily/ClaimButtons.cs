@@ -1,0 +1,7 @@
+namespace SOLID.Daily
+{
+    [System.Serializable]
+    class ClaimButtons
+    {
+    }
+}

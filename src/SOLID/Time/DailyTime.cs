@@ -1,0 +1,7 @@
+namespace SOLID.Time
+{
+    [System.Serializable]
+    struct DailyTime
+    {
+    }
+}
