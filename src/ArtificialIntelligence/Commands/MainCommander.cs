@@ -238,7 +238,25 @@ namespace ArtificialIntelligence.Commands
 					TargetSearchingForGun();
 				else
 					TargetSearchingMelee();
+
+				// Shoots when armed with the target on sight, else punches when it is within reach,
+				// else lowers the arms.
+				new FireCommand(bot, targetForCombat, AimAtTarget, () => new MeleeCommand(bot, targetForCombat, AimAtTarget, StopAiming));
 			}
+		}
+
+		/// <summary>
+		/// Points the bot's joystick from the bot at the target: a held gun fires along it
+		/// (GunController), bare hands punch along it (MeleeCon).
+		/// </summary>
+		private void AimAtTarget(Target target, GunPosition gunPosition)
+		{
+			gunPosition.BotJoystick((target.transform.position - gunPosition.transform.position).normalized);
+		}
+
+		private void StopAiming()
+		{
+			bot.gunPos.BotJoystick(Vector2.zero);
 		}
 
 		/// <summary>
