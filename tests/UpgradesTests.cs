@@ -22,6 +22,8 @@ public class UpgradesTests
         int price = ClickFirstWeaponAndBuy(menu, 1);
 
         JObject saved = Saved(weapon.type);
+        Assert.Same(GlobalController.instance.gameSettings.upgradeSettings, menu.upgradeSettings);
+        Assert.InRange(price, 1, coins);
         Assert.Equal(coins - price, PlayerGlobalSettings.Instance.Points);
         Assert.Equal(1, (int)saved["level"]);
         Assert.Equal(0, (int)saved["currentTier"]);
@@ -79,22 +81,20 @@ public class UpgradesTests
         UpgradesData.Instance = null;
         PlayerGlobalSettings.Instance = null;
         DailyQuestData.Instance = null;
+        new GameObject("Achievements").AddComponent<AchievementListData>();
         new GameObject("GlobalController").AddComponent<GlobalController>();
         new GameObject("AudioManager").AddComponent<AudioManager>();
         new GameObject("PlayFabStats").AddComponent<PlayFabStats>();
         new GameObject("Coins").AddComponent<CoinsHandler>();
 
-        // the icon prefab (logo and button), the glowing icons and two rows of upgrade fields
+        // the icon prefab (logo and button), the glowing icon and two rows of upgrade fields
         GameObject icon = new GameObject("UpgradeIcon");
         icon.AddComponent<Button>();
         icon.AddComponent<UpgradeIcon>();
         UpgradesMenu menu = new GameObject("UpgradesMenu").AddComponent<UpgradesMenu>();
         menu.weaponIcon = icon;
-        foreach (GameObject effect in new[] { menu.iconEffect, menu.finishedIconEffect })
-        {
-            effect.AddComponent<Image>();
-            effect.AddComponent<SetGlowShaderTexture>();
-        }
+        menu.iconEffect.AddComponent<Image>();
+        menu.iconEffect.AddComponent<SetGlowShaderTexture>();
         menu.upgradeFields = new[] { Row(menu.transform), Row(menu.transform) };
         EngineLoop.Frame();
         menu.OpenUpgrades();
