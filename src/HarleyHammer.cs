@@ -54,9 +54,15 @@ public class HarleyHammer : MonoBehaviour
         // Taken once as the local position, so every throw restarts from the same pose under its
         // parent.
         startPos = transform.localPosition;
-        // The pool type chooses the player's or the bot's current target as shootedUnit, so damage
-        // is credited to the thrower.
-        if (gp.type == PoolType.player)
+    }
+
+    // CollisionEffectsController.OnEnable clears shootedUnit on every activation, so the thrower
+    // is set again when the hammer is enabled and when it is thrown.
+    void SetShooter()
+    {
+        // The character type chooses the player's or the bot's current target as shootedUnit, so
+        // damage is credited to the thrower.
+        if (gp.type == CharacterType.Player)
             GetComponent<CollisionEffectsController>().shootedUnit = gp.player.current;       //от цели бросившего молоток = добавить для статистики
         else
             GetComponent<CollisionEffectsController>().shootedUnit = gp.bot.current;       //от цели бросившего молоток = добавить для статистики
@@ -74,6 +80,7 @@ public class HarleyHammer : MonoBehaviour
         col.enabled = true;
 
         SetLayer();
+        SetShooter();
 
         if (gp.gunRB != null)
         {
@@ -142,6 +149,7 @@ public class HarleyHammer : MonoBehaviour
     {
         AndroidModel.AdInjectLog("xxz   HarleyHammer::AddForce");
 
+        SetShooter();
         StartCoroutine(AddForceOverTime());
     }
 
