@@ -241,23 +241,14 @@ namespace ArtificialIntelligence.Commands
 
 				// Shoots when armed with the target on sight, else punches when it is within reach,
 				// else lowers the arms.
-				new FireCommand(bot, targetForCombat, AimAtTarget, () => new MeleeCommand(bot, targetForCombat, AimAtTarget, StopAiming));
+				new FireCommand(bot, targetForCombat, AimAtTarget, () => new MeleeCommand(bot, targetForCombat, AimAtTarget, bot.StopAim));
 			}
 		}
 
 		/// <summary>
-		/// Points the bot's joystick from the bot at the target: a held gun fires along it
-		/// (GunController), bare hands punch along it (MeleeCon).
+		/// While aimed, a held gun fires (GunController) and bare hands punch (MeleeCon, Knuckle).
 		/// </summary>
-		private void AimAtTarget(Target target, GunPosition gunPosition)
-		{
-			gunPosition.BotJoystick((target.transform.position - gunPosition.transform.position).normalized);
-		}
-
-		private void StopAiming()
-		{
-			bot.gunPos.BotJoystick(Vector2.zero);
-		}
+		private void AimAtTarget(Target target, GunPosition gunPosition) => bot.AimAt(target.transform.position);
 
 		/// <summary>
 		/// Returns true once gameWithBotPlayed reaches 20, and applies SetNormalSettings on every
