@@ -52,7 +52,14 @@ namespace ArtificialIntelligence
         {
             base.Awake();
             bot = this;
+            // The bot's own AI parts, whatever the level's loading filled in; the grid is the level's.
+            targeting = GetComponent<BotTargeting>();
+            sight = GetComponent<BotSight>();
             commander = GetComponent<MainCommander>();
+            if (grid == null)
+            {
+                grid = FindObjectOfType<Path.Grid>();
+            }
         }
 
         protected override void FixedUpdate()
