@@ -1,21 +1,16 @@
+using UnityEngine;
+
 namespace Ragdoll.Boosts
 {
     /// <summary>
-    /// Keeps the one BoostData that every Boost works with: the first one given is held, and
-    /// each Boost takes the held one when it wakes.
+    /// Gives a Boost the data it works with: its own, or BoostData's default values when it was
+    /// given none.
     /// </summary>
     internal static class BoostDataHolder
     {
-        private static BoostData data;
-
-        internal static BoostData InitializeData(BoostData boostData)
+        internal static BoostData InitializeData(BoostData data)
         {
-            if (data == null)
-            {
-                data = boostData;
-            }
-
-            return data;
+            return data != null ? data : ScriptableObject.CreateInstance<BoostData>();
         }
     }
 }
