@@ -48,6 +48,9 @@ namespace Cinemachine
     {
         public LensSettings m_Lens;
 
+        /// <summary>The transform the camera follows (data: no camera is moved).</summary>
+        public Transform m_Follow;
+
         /// <summary>The pipeline component of type T on this camera's object or below it, else null.</summary>
         public T GetCinemachineComponent<T>() where T : CinemachineComponentBase
         {

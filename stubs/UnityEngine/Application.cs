@@ -12,6 +12,12 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
+    /// <summary>Quality settings, as data.</summary>
+    public static class QualitySettings
+    {
+        public static int vSyncCount;
+    }
+
     public enum NetworkReachability
     {
         NotReachable = 0,
