@@ -96,7 +96,14 @@ namespace UnityEngine
     {
         private static string s_DataPath;
 
-        public static string persistentDataPath { get; set; } = Path.GetFullPath("save");
+        private static string s_PersistentDataPath = Path.GetFullPath("save");
+
+        // As on a device, the folder is there whenever it is asked for (the game may delete it).
+        public static string persistentDataPath
+        {
+            get { Directory.CreateDirectory(s_PersistentDataPath); return s_PersistentDataPath; }
+            set { s_PersistentDataPath = value; }
+        }
 
         public static string dataPath
         {

@@ -1,0 +1,94 @@
+/*
+ * The game's start. Unity loads the scenes and prefabs made in the editor; there are none here, so
+ * this class keeps the build's scene list and, when a scene loads, puts that scene's objects in place
+ * from the game's own components, and builds once the prefabs that the game instantiates. Serialized
+ * fields left empty are filled by the engine as loading a scene would have (placeholders for engine
+ * parts, the scene's objects for the game's components, assets for ScriptableObjects).
+ */
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static partial class GameStart
+{
+    #region Fields
+
+    /// <summary>
+    /// Сцены сборки: 0 - загрузочная (SceneSelector), меню и загрузка, туториалы, уровни.
+    /// </summary>
+    private static readonly string[] scenes =
+    {
+        "Selector", "Menu", "Load", "MultiReset", "Tutorial 1", "Tutorial 2", "Tutorial_3.1", "Tutorial_3.2"
+    };
+
+    #endregion
+
+    #region Start
+
+    [RuntimeInitializeOnLoadMethod]
+    private static void Initialize()
+    {
+        SceneManager.buildSceneNames.Clear();
+        SceneManager.buildSceneNames.AddRange(scenes);
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        switch (scene.name)
+        {
+            case "Selector":
+                Selector();
+                break;
+        }
+    }
+
+    #endregion
+
+    #region Scenes
+
+    /// <summary>
+    /// Загрузочная сцена: выбор сцены, согласие GDPR, глобальный контроллер; аналитика включается
+    /// после согласия.
+    /// </summary>
+    private static void Selector()
+    {
+        Add("GlobalController", null, typeof(GlobalController), typeof(AudioManager), typeof(NotificationWrapper), typeof(Screenshot));
+
+        GameObject analytics = Add("Analytics", null, typeof(AnalyticsModuleManager), typeof(AnalyticsModule.DevToDevController),
+            typeof(AppsFlyerController), typeof(AnalyticsModule.FacebookController));
+        analytics.SetActive(false);
+
+        Set(Add("SceneSelector", null, typeof(SceneSelector), typeof(SelectorEnabler)).GetComponent<SelectorEnabler>(), "objects", new[] { analytics });
+        Add("GDPR", null, typeof(Canvas), typeof(GDPR));
+    }
+
+    #endregion
+
+    #region Helpers
+
+    /// <summary>
+    /// Объект сцены с компонентами, дочерний для parent.
+    /// </summary>
+    private static GameObject Add(string name, Transform parent, params Type[] components)
+    {
+        GameObject go = new GameObject(name, components);
+        if (parent != null)
+        {
+            go.transform.SetParent(parent, false);
+        }
+
+        return go;
+    }
+
+    /// <summary>
+    /// Значение сериализованного поля, как его задал бы редактор (и для закрытых полей).
+    /// </summary>
+    private static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    #endregion
+}
