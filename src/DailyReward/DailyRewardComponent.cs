@@ -29,6 +29,7 @@ namespace DailyReward
         {
             base.Awake();
             SetupGifts();
+            ShowWaitingButtons();
         }
 
         //===============GIFTS=============
@@ -89,6 +90,14 @@ namespace DailyReward
             adsButton.gameObject.SetActive(false);
         }
 
+        // Until a day is ready: no claim, but the next day for a video (past the tutorial).
+        private void ShowWaitingButtons()
+        {
+            button.gameObject.SetActive(false);
+            doubleButton.gameObject.SetActive(false);
+            adsButton.gameObject.SetActive(PlayerGlobalSettings.Instance.CustomMenu >= 5);
+        }
+
         // The days before this one are claimed, the rest are coming.
         private void ShowDays(int id)
         {
@@ -138,9 +147,7 @@ namespace DailyReward
             Pay(gifts[id], multiplier);
             DailyQuestData.Instance?.AddStatistic(DailyStatName.takeDailyReward, 1);
 
-            button.gameObject.SetActive(false);
-            doubleButton.gameObject.SetActive(false);
-            adsButton.gameObject.SetActive(PlayerGlobalSettings.Instance.CustomMenu >= 5);
+            ShowWaitingButtons();
             ShowDays(id);
             customizer.CustomizeSelectedClaimedDay(id, gifts[id].icon, gifts[id].GetDailyRewardType());
 
