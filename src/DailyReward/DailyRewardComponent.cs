@@ -157,7 +157,7 @@ namespace DailyReward
             {
                 var customMenuManager = FindObjectOfType<CustomMenu.CustomMenuManager>();
                 customMenuManager.Claim();
-                customMenuManager.TurnClaim(false, false);
+                customMenuManager.TurnClaim(true, false);
             }
         }
 
