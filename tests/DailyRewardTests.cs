@@ -130,7 +130,7 @@ public class DailyRewardTests
     private static Component BuildMenu()
     {
         foreach (string type in new[] { "AudioManager", "PlayFabStats", "CoinsHandler", "SoulsHandler", "EnergyHandler",
-            "GameSettingsMenu", "PackTransition", "Ragdoll.Roulette.Roulette", "Ragdoll.Menu.Menu" })
+            "GameSettingsMenu", "StarterPack", "MasterPack", "PackTransition", "Ragdoll.Roulette.Roulette", "Ragdoll.Menu.Menu" })
         {
             new GameObject(type).AddComponent(GameType(type));
         }
