@@ -3,7 +3,9 @@
 //   wait S                      play S seconds of game time
 //   key K / hold K S            press a key (KeyCode name) for one frame / hold it S seconds
 //   click Type.Method [args]    call that public method on the scene's active object of that type
+//   click Path/To/Object        tap that object (pointer down, up and click, as a finger on a button)
 //   screen                      the active scene's name, then every active Text with its object path
+//                               and every active button's path
 //   print Type.member[.member]  a value, static or on the scene's object of that type
 //   quit
 // Lines starting with # are comments. Usage: dotnet run --project host -- [--data DIR] [--offline] [SCRIPT]
@@ -16,6 +18,8 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 internal static class Program
@@ -60,6 +64,9 @@ internal static class Program
                 Console.WriteLine("error: " + line + ": " + e.Message);
             }
         }
+        // the player leaves the game: it loses focus and pauses, then ends
+        EngineLoop.SendApplicationFocus(false);
+        EngineLoop.SendApplicationPause(true);
         EngineLoop.SendApplicationQuit();
         return 0;
     }
@@ -88,7 +95,8 @@ internal static class Program
                 return true;
             case "click":
                 Need(words, 2);
-                Click(words[1], words.Skip(2).ToList());
+                if (words[1].Contains("/")) Tap(words[1]);
+                else Click(words[1], words.Skip(2).ToList());
                 return true;
             case "screen":
                 Screen();
@@ -256,6 +264,19 @@ internal static class Program
         throw new InvalidOperationException("no active object with a public method " + path + " taking " + args.Count + " argument(s)");
     }
 
+    // a finger on the object: its pointer handlers get down, up and click
+    private static void Tap(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null) throw new InvalidOperationException("no active object " + path);
+        PointerEventData data = new PointerEventData(EventSystem.current);
+        Component[] handlers = go.GetComponents<Component>().Where(c => c is IEventSystemHandler).ToArray();
+        if (handlers.Length == 0) throw new InvalidOperationException(path + " takes no taps");
+        foreach (Component c in handlers) (c as IPointerDownHandler)?.OnPointerDown(data);
+        foreach (Component c in handlers) (c as IPointerUpHandler)?.OnPointerUp(data);
+        foreach (Component c in handlers) (c as IPointerClickHandler)?.OnPointerClick(data);
+    }
+
     private static bool Convert(ParameterInfo[] ps, List<string> args, out object[] values)
     {
         values = null;
@@ -338,6 +359,10 @@ internal static class Program
             Behaviour b = o as Behaviour;
             if (b == null || !b.isActiveAndEnabled) continue;
             Console.WriteLine(PathOf(b.transform) + ": " + textProperty?.GetValue(o));
+        }
+        foreach (Button b in Object.FindObjectsOfType<Button>())
+        {
+            if (b.isActiveAndEnabled) Console.WriteLine(PathOf(b.transform) + (b.interactable ? " [button]" : " [button, off]"));
         }
     }
 

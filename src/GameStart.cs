@@ -44,6 +44,12 @@ public static partial class GameStart
         }
     }
 
+    // Части сцен, собираемые в других файлах этого класса.
+    static partial void Menu();
+    static partial void MenuRewards(Transform canvas);
+    static partial void Load();
+    static partial void Level(string name);
+
     #endregion
 
     #region Scenes
