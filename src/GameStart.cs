@@ -41,10 +41,20 @@ public static partial class GameStart
             case "Selector":
                 Selector();
                 break;
+            case "Menu":
+                Menu();
+                break;
+            case "Load":
+                Load();
+                break;
+            default:
+                Level(scene.name);
+                break;
         }
     }
 
-    // Части сцен, собираемые в других файлах этого класса.
+    // Части сцен, собираемые в других файлах этого класса: меню (с наградами), загрузка, уровни и
+    // туториалы.
     static partial void Menu();
     static partial void MenuRewards(Transform canvas);
     static partial void Load();
