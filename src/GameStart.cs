@@ -6,6 +6,7 @@
  * parts, the scene's objects for the game's components, assets for ScriptableObjects).
  */
 using System;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -96,6 +97,15 @@ public static partial class GameStart
         }
 
         return go;
+    }
+
+    /// <summary>
+    /// Значения, которые редактор хранил в сцене для этого компонента: файл Assets/&lt;тип&gt;.json.
+    /// </summary>
+    private static T Values<T>(T component) where T : Component
+    {
+        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Application.dataPath, typeof(T).Name + ".json")), component);
+        return component;
     }
 
     /// <summary>
