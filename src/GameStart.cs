@@ -6,6 +6,7 @@
  * parts, the scene's objects for the game's components, assets for ScriptableObjects).
  */
 using System;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -41,8 +42,24 @@ public static partial class GameStart
             case "Selector":
                 Selector();
                 break;
+            case "Menu":
+                Menu();
+                break;
+            case "Load":
+                Load();
+                break;
+            default:
+                Level(scene.name);
+                break;
         }
     }
+
+    // Части сцен, собираемые в других файлах этого класса: меню (с наградами), загрузка, уровни и
+    // туториалы.
+    static partial void Menu();
+    static partial void MenuRewards(Transform canvas);
+    static partial void Load();
+    static partial void Level(string name);
 
     #endregion
 
@@ -80,6 +97,15 @@ public static partial class GameStart
         }
 
         return go;
+    }
+
+    /// <summary>
+    /// Значения, которые редактор хранил в сцене для этого компонента: файл Assets/&lt;тип&gt;.json.
+    /// </summary>
+    private static T Values<T>(T component) where T : Component
+    {
+        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Application.dataPath, typeof(T).Name + ".json")), component);
+        return component;
     }
 
     /// <summary>
