@@ -1,13 +1,21 @@
 // Fighting through the game's own classes: the hero aims with the right joystick and fires a gun it
 // picked up at a bot; a bot punches the hero; the hero takes a jetpack and a shield. Each test builds
-// the few objects it needs as the level would hold them (a ragdoll per fighter with Target,
-// GunPosition, a Mark and the Player or Bot body; the joysticks; the pool; the level settings).
-// The game's types are internal, so they are reached by name.
+// the few objects it needs as a level holds them: a ragdoll per fighter (the chest as root body with
+// Target, GunPosition, PhotonView, a Mark, two arms and the Player or Bot body), the joysticks, the
+// pool and the level settings.
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using ArtificialIntelligence;
+using ButtonCon;
+using Managers;
+using Person;
+using Person.Helpers;
 using Photon.Pun;
+using Ragdoll.Boosts;
+using Ragdoll.Targets;
+using Ragdoll.Upgrades;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -15,8 +23,6 @@ using Xunit;
 
 public class CombatTests
 {
-    private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-    private static readonly Assembly Game = typeof(GameObject).Assembly;
     private static readonly int BodyLayer = LayerMask.NameToLayer("body");
     private static readonly int EnemyLayer = LayerMask.NameToLayer("enemyBody");
     private static readonly int PlayerBulletLayer = LayerMask.NameToLayer("playerBullet");
@@ -24,65 +30,61 @@ public class CombatTests
     [Fact]
     public void HeroTakesGunAndItsBulletLowersBotHealth()
     {
-        object settings = Level();
+        Level();
         // the health bars of a tutorial (no statistics): the hero's and one bot's
         GameObject bars = GameObject.CreatePrefab("HealthManager");
-        Component hdm = bars.AddComponent(T("Managers.HealthDamageManager"));
-        Set(hdm, "tutorial", true);
-        IList right = (IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(T("Managers.HealthUI")));
-        right.Add(Activator.CreateInstance(T("Managers.HealthUI")));
-        Set(hdm, "rightHealths", right);
+        HealthDamageManager hdm = bars.AddComponent<HealthDamageManager>();
+        hdm.tutorial = true;
+        hdm.rightHealths = new List<HealthUI> { new HealthUI() };
         UnityEngine.Object.Instantiate(bars);
         // the layer matrix: a hero's bullets pass through the hero
         Physics2D.IgnoreLayerCollision(PlayerBulletLayer, BodyLayer);
 
-        GameObject hero = Fighter("Person.Player", Vector2.zero, 0f);
-        GameObject bot = Fighter("ArtificialIntelligence.Bot", new Vector2(6f, 0f), 0f);
-        GameObject gun = Gun(damage: 20f);
-        gun.transform.position = hero.transform.position;
+        Player hero = Spawn<Player>(Vector2.zero, 0f);
+        Bot bot = Spawn<Bot>(new Vector2(6f, 0f), 0f);
+        Gun(damage: 20f).transform.position = hero.transform.position;
         EngineLoop.Frame();
-        Assert.True((bool)Get(hero.GetComponent(T("GunPosition")), "hasGun"));
+        Assert.True(hero.gunPos.hasGun);
 
         // the aim joystick pushed right: the gun fires one bullet (fireRate 1 s) at the bot
         Aim(new Vector2(40f, 0f));
         EngineLoop.RunFor(0.6f);
 
-        Assert.Equal(80f, (float)Get(Body(bot), "health"));
+        Assert.Equal(80f, bot.health);
     }
 
     [Fact]
     public void PunchThrowsTheVictim()
     {
-        object settings = Level();
-        GameObject bot = Fighter("ArtificialIntelligence.Bot", Vector2.zero, 0f, knuckle: true);
-        GameObject hero = Fighter("Person.Player", new Vector2(5f, 0f), 0f);
+        Level();
+        Bot bot = Spawn<Bot>(Vector2.zero, 0f, knuckle: true);
+        Player hero = Spawn<Player>(new Vector2(5f, 0f), 0f);
         EngineLoop.Frame();
 
         // the bot aims its fist at the hero, who then steps into it
-        Call(Body(bot), "AimAt", hero.transform.position);
+        bot.AimAt(hero.transform.position);
         hero.transform.position = new Vector3(1.6f, 0f, 0f);
         EngineLoop.RunFor(0.25f);
 
-        Rigidbody2D chest = hero.GetComponent<Rigidbody2D>();
-        Assert.Equal(100f - 20f, (float)Get(Body(hero), "health"));
-        Assert.True(chest.velocity.x > 10f);
-        Assert.True(chest.position.x > 3f);
+        Assert.Equal(100f - 20f, hero.health);
+        Assert.True(hero.ChestRB().velocity.x > 10f);
+        Assert.True(hero.ChestRB().position.x > 3f);
     }
 
     [Fact]
     public void JetpackLiftsItsWearerForItsTime()
     {
-        object settings = Level();
-        GameObject hero = Fighter("Person.Player", Vector2.zero, 1f);
-        Pickup("Ragdoll.Boosts.Boost", hero.transform.position, boost =>
+        Level();
+        Player hero = Spawn<Player>(Vector2.zero, 1f);
+        Pickup<Boost>(hero.transform.position, boost =>
         {
-            ScriptableObject data = ScriptableObject.CreateInstance(T("Ragdoll.Boosts.BoostData"));
-            Set(data, "jetWorkTime", 1f);
+            BoostData data = ScriptableObject.CreateInstance<BoostData>();
+            data.jetWorkTime = 1f;
             Set(boost, "upgradableData", data);
-            Set(boost, "type", Enum.Parse(T("Ragdoll.Boosts.BoostType"), "JetPack"));
+            Set(boost, "type", BoostType.JetPack);
             Set(boost, "trigger", boost.GetComponent<CircleCollider2D>());
         });
-        Rigidbody2D chest = hero.GetComponent<Rigidbody2D>();
+        Rigidbody2D chest = hero.ChestRB();
 
         // while the jet works the chest speeds up upwards; after its second it falls back
         EngineLoop.RunFor(0.3f);
@@ -98,111 +100,97 @@ public class CombatTests
     [Fact]
     public void ShieldAbsorbsItsShareOfAHit()
     {
-        object settings = Level();
+        LevelSettings settings = Level();
         GameObject effect = GameObject.CreatePrefab("BasicShieldEffect");
         Pool(effect);
-        object effects = Activator.CreateInstance(T("ShieldEffects"));
-        Set(settings, "shieldEffects", effects);
-        Array list = Array.CreateInstance(T("ShieldEffects+Effect"), 1);
-        object entry = Activator.CreateInstance(T("ShieldEffects+Effect"));
-        Set(entry, "mainEffect", effect);
-        list.SetValue(entry, 0);
-        Set(effects, "effects", list);
+        settings.shieldEffects = new ShieldEffects { effects = new[] { new ShieldEffects.Effect { mainEffect = effect } } };
 
-        GameObject bot = Fighter("ArtificialIntelligence.Bot", Vector2.zero, 0f, knuckle: true);
-        GameObject hero = Fighter("Person.Player", new Vector2(5f, 0f), 0f);
+        Bot bot = Spawn<Bot>(Vector2.zero, 0f, knuckle: true);
+        Player hero = Spawn<Player>(new Vector2(5f, 0f), 0f);
         // a simple shield of 50 points that takes 40% of each hit
-        Pickup("Shield", hero.transform.position, shield =>
+        Pickup<global::Shield>(hero.transform.position, shield =>
         {
-            ScriptableObject data = ScriptableObject.CreateInstance(T("Ragdoll.Boosts.BoostData"));
-            object basic = Get(data, "BasicShield");
-            Set(basic, "hp", 50f);
-            Set(basic, "absorb", 40f);
-            Set(basic, "workTime", 10f);
-            Set(data, "BasicShield", basic);
+            BoostData data = ScriptableObject.CreateInstance<BoostData>();
+            data.BasicShield.hp = 50f;
+            data.BasicShield.absorb = 40f;
+            data.BasicShield.workTime = 10f;
             Set(shield, "boostData", data);
         });
         EngineLoop.Frame();
 
-        Call(Body(bot), "AimAt", hero.transform.position);
+        bot.AimAt(hero.transform.position);
         hero.transform.position = new Vector3(1.6f, 0f, 0f);
         EngineLoop.RunFor(0.1f);
 
         // the punch of 20: the shield takes 8, the hero 12
-        Assert.Equal(88f, (float)Get(Body(hero), "health"));
-        Assert.Equal(42f, (float)Get(Body(hero), "shieldHealth"));
+        Assert.Equal(88f, hero.health);
+        Assert.Equal(42f, hero.shieldHealth);
     }
 
     #region Level
 
     /// <summary>
     /// The parts of a level that fighting needs: saves, settings, upgrades, the level settings,
-    /// sound, the pool with its damage numbers, and the joysticks. Returns the level settings.
+    /// sound, the pool with its damage numbers, and the joysticks.
     /// </summary>
-    private static object Level()
+    private static LevelSettings Level()
     {
         EngineLoop.Reset();
         Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "combat-" + Guid.NewGuid().ToString("N"))).FullName;
-        Physics2D.gravity = new Vector2(0f, -9.81f);
 
-        ScriptableObject player = ScriptableObject.CreateInstance(T("PlayerGlobalSettings"));
-        T("PlayerGlobalSettings").GetProperty("Instance", Any).SetValue(null, player);
-        Set(player, "ControlsType", 0);
-        ScriptableObject upgrades = ScriptableObject.CreateInstance(T("Ragdoll.Upgrades.UpgradesData"));
-        T("Ragdoll.Upgrades.UpgradesData").GetProperty("Instance", Any).SetValue(null, upgrades);
-        // the bots' upgrades (the level's start sets them from the upgrade settings): none
-        Call(upgrades, "CheckWeaponList", true);
-        Call(upgrades, "CheckShieldList", true);
-        Call(upgrades, "CheckBonusList", true);
+        PlayerGlobalSettings.Instance = ScriptableObject.CreateInstance<PlayerGlobalSettings>();
+        PlayerGlobalSettings.Instance.ControlsType = (int)InputType.fixedJoysticks;
+        UpgradesData.Instance = ScriptableObject.CreateInstance<UpgradesData>();
+        // the bots' upgrades (a level's start sets them from the upgrade settings): none
+        foreach (string list in new[] { "CheckWeaponList", "CheckShieldList", "CheckBonusList" })
+        {
+            typeof(UpgradesData).GetMethod(list, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(UpgradesData.Instance, new object[] { true });
+        }
 
-        ScriptableObject settings = ScriptableObject.CreateInstance(T("LevelSettings"));
-        object layers = Get(settings, "layerMask");
-        Set(layers, "bodyLayerMask", (LayerMask)LayerMask.GetMask("body", "enemyBody"));
-        Set(layers, "bodyLayer", BodyLayer);
-        Set(layers, "enemyBodyLayer", EnemyLayer);
-        Set(layers, "playerBulletLayer", PlayerBulletLayer);
-        Set(layers, "enemyBulletLayer", LayerMask.NameToLayer("enemyBullet"));
-        Set(layers, "walkableLayer", (LayerMask)LayerMask.GetMask("walkable"));
-        Set(settings, "layerMask", layers);
-        Set(settings, "punchDamage", 20f);
-        Set(settings, "punchForce", 15f);
-        Set(settings, "knuckleRadius", 0.3f);
-        Set(settings, "meleeCooldown", 0.5f);
-        Set(settings, "charStopTimer", 1f);
-        GameObject numbers = GameObject.CreatePrefab("DamageNumbers");
-        numbers.AddComponent(T("HealingNumbers"));
-        Set(settings, "damageEffect", numbers);
+        LevelSettings settings = ScriptableObject.CreateInstance<LevelSettings>();
+        settings.layerMask.bodyLayerMask = LayerMask.GetMask("body", "enemyBody");
+        settings.layerMask.bodyLayer = BodyLayer;
+        settings.layerMask.enemyBodyLayer = EnemyLayer;
+        settings.layerMask.playerBulletLayer = PlayerBulletLayer;
+        settings.layerMask.enemyBulletLayer = LayerMask.NameToLayer("enemyBullet");
+        settings.layerMask.walkableLayer = LayerMask.GetMask("walkable");
+        settings.punchDamage = 20f;
+        settings.punchForce = 15f;
+        settings.knuckleRadius = 0.3f;
+        settings.meleeCooldown = 0.5f;
+        settings.charStopTimer = 1f;
+        settings.damageEffect = GameObject.CreatePrefab("DamageNumbers");
+        settings.damageEffect.AddComponent<HealingNumbers>();
 
         // the global controller's settings, without its start-up
         GameObject global = new GameObject("GlobalController");
         global.SetActive(false);
-        Component controller = global.AddComponent(T("GlobalController"));
-        Set(controller, "gameSettings", settings);
-        T("GlobalController").GetField("instance", Any).SetValue(null, controller);
+        GlobalController.instance = global.AddComponent<GlobalController>();
+        GlobalController.instance.gameSettings = settings;
 
-        Component audio = new GameObject("AudioManager").AddComponent(T("AudioManager"));
-        Set(Get(audio, "audioFiles"), "gunAudioList", Array.CreateInstance(T("GunAudioFiles"), 0));
-        new GameObject("ObjectPooler").AddComponent(T("ObjectPooler"));
-        Pool(numbers);
+        AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
+        audio.audioFiles.gunAudioList = new GunAudioFiles[0];
+        new GameObject("ObjectPooler").AddComponent<ObjectPooler>();
+        Pool(settings.damageEffect);
 
         // the two joysticks and the jump button (InputManager reads them through the controller)
-        Component dual = new GameObject("Joysticks").AddComponent(T("DualJoystickTouchContoller"));
-        Set(dual, "leftJoystick", Joystick("LeftJoystick"));
-        Set(dual, "rightJoystick", Joystick("RightJoystick"));
-        Set(dual, "jumpButton", new GameObject("Jump").AddComponent(T("ButtonCon.ButtonController")));
-        ((Behaviour)dual).enabled = false;
+        DualJoystickTouchContoller dual = new GameObject("Joysticks").AddComponent<DualJoystickTouchContoller>();
+        dual.leftJoystick = Joystick<LeftJoystick>();
+        dual.rightJoystick = Joystick<RightJoystick>();
+        dual.jumpButton = new GameObject("Jump").AddComponent<ButtonController>();
+        dual.enabled = false;
         return settings;
     }
 
-    private static Component Joystick(string type)
+    private static T Joystick<T>() where T : LeftJoystick
     {
-        GameObject background = new GameObject(type, typeof(RectTransform));
+        GameObject background = new GameObject(typeof(T).Name, typeof(RectTransform));
         background.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(100f, 100f);
         GameObject knob = new GameObject("Knob", typeof(RectTransform));
         knob.transform.SetParent(background.transform);
         Image knobImage = knob.AddComponent<Image>();
-        Component joystick = background.AddComponent(T(type));
-        Set(joystick, "joystickKnobImage", knobImage);
+        T joystick = background.AddComponent<T>();
+        joystick.joystickKnobImage = knobImage;
         return joystick;
     }
 
@@ -211,19 +199,12 @@ public class CombatTests
     /// </summary>
     private static void Aim(Vector2 point)
     {
-        object dual = T("DualJoystickTouchContoller").GetField("Instance", Any).GetValue(null);
-        IPointerDownHandler joystick = (IPointerDownHandler)Get(dual, "rightJoystick");
-        joystick.OnPointerDown(new PointerEventData(null) { position = point });
+        DualJoystickTouchContoller.Instance.rightJoystick.OnPointerDown(new PointerEventData(null) { position = point });
     }
 
     private static void Pool(GameObject prefab)
     {
-        object pooler = T("ObjectPooler").GetField("instance", Any).GetValue(null);
-        object item = Activator.CreateInstance(T("ObjectPoolItem"));
-        Set(item, "pooledObject", prefab);
-        Set(item, "pooledAmount", 1);
-        Set(item, "willGrow", true);
-        ((IList)Get(pooler, "itemsToPool")).Add(item);
+        ObjectPooler.instance.itemsToPool.Add(new ObjectPoolItem { pooledObject = prefab, pooledAmount = 1, willGrow = true });
     }
 
     #endregion
@@ -235,34 +216,34 @@ public class CombatTests
     /// body or enemy layer), with two arms, a Mark, Target, GunPosition, PhotonView and, for the
     /// hero, the InputManager; a bot may carry a knuckle on its right arm, 1 unit in front.
     /// </summary>
-    private static GameObject Fighter(string type, Vector2 at, float gravity, bool knuckle = false)
+    private static T Spawn<T>(Vector2 at, float gravity, bool knuckle = false) where T : Fighter
     {
-        bool hero = type == "Person.Player";
-        GameObject root = GameObject.CreatePrefab(hero ? "Hero" : "Bot");
+        bool hero = typeof(T) == typeof(Player);
+        GameObject root = GameObject.CreatePrefab(typeof(T).Name);
         root.tag = "Player";
         root.layer = hero ? BodyLayer : EnemyLayer;
         Rigidbody2D chest = root.AddComponent<Rigidbody2D>();
         chest.gravityScale = gravity;
         root.AddComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
-        Set(root.AddComponent(T("Ragdoll.Targets.Target")), "type", Enum.Parse(T("Ragdoll.Targets.TargetType"), hero ? "Player" : "Bot"));
+        root.AddComponent<Target>().type = hero ? TargetType.Player : TargetType.Bot;
         root.AddComponent<PhotonView>();
 
         GameObject leftArm = Part(root, "LeftArm", Vector2.zero);
         GameObject rightArm = Part(root, "RightArm", new Vector2(1f, 0f));
-        Component gunPosition = root.AddComponent(T("GunPosition"));
-        Set(gunPosition, "type", Enum.Parse(T("CharacterType"), hero ? "Player" : "Bot"));
-        Set(gunPosition, "chest", chest);
-        Set(gunPosition, "leftArm", leftArm.GetComponent<DistanceJoint2D>());
-        Set(gunPosition, "rightArm", rightArm.GetComponent<DistanceJoint2D>());
-        Set(gunPosition, "shootingArm", rightArm.GetComponent<Rigidbody2D>());
+        GunPosition gunPosition = root.AddComponent<GunPosition>();
+        gunPosition.type = hero ? CharacterType.Player : CharacterType.Bot;
+        gunPosition.chest = chest;
+        gunPosition.leftArm = leftArm.GetComponent<DistanceJoint2D>();
+        gunPosition.rightArm = rightArm.GetComponent<DistanceJoint2D>();
+        gunPosition.shootingArm = rightArm.GetComponent<Rigidbody2D>();
         if (hero)
         {
-            Set(gunPosition, "inputManager", root.AddComponent(T("Managers.InputManager")));
+            gunPosition.inputManager = root.AddComponent<InputManager>();
         }
 
         GameObject mark = Part(root, "Mark", Vector2.zero);
         mark.AddComponent<SpriteRenderer>();
-        Set(mark.AddComponent(T("Mark")), "target", root.transform);
+        mark.AddComponent<Mark>().target = root.transform;
 
         if (knuckle)
         {
@@ -270,25 +251,19 @@ public class CombatTests
             fist.transform.SetParent(rightArm.transform, false);
             CircleCollider2D fistCollider = fist.AddComponent<CircleCollider2D>();
             fistCollider.radius = 0.3f;
-            Set(fist.AddComponent(T("Knuckle")), "punchCollider", fistCollider);
+            fist.AddComponent<Knuckle>().punchCollider = fistCollider;
         }
 
-        Component body = root.AddComponent(T(type));
-        object balance = Activator.CreateInstance(T("Person.Helpers.Balance"), true);
-        Set(balance, "chestRb", chest);
-        Set(body, "iBalance", balance);
-        object legs = Activator.CreateInstance(T("Person.Helpers.LegsAnimation"), true);
-        foreach (string side in new[] { "rightLeg", "leftLeg" })
+        T body = root.AddComponent<T>();
+        body.iBalance = new Balance { chestRb = chest };
+        body.legs = new LegsAnimation
         {
-            object leg = Activator.CreateInstance(T("Person.Helpers.Leg"), true);
-            Set(leg, "rb", chest);
-            Set(leg, "knee", root.transform);
-            Set(legs, side, leg);
-        }
-        Set(body, "legs", legs);
-        Set(body, "jetForce", 20f);
+            rightLeg = new Leg { rb = chest, knee = root.transform },
+            leftLeg = new Leg { rb = chest, knee = root.transform }
+        };
+        body.jetForce = 20f;
 
-        return UnityEngine.Object.Instantiate(root, at, Quaternion.identity);
+        return UnityEngine.Object.Instantiate(root, at, Quaternion.identity).GetComponent<T>();
     }
 
     /// <summary>
@@ -313,95 +288,55 @@ public class CombatTests
     /// A one-handed pistol lying in the level and the pool of its bullets (speed 20, fired once a
     /// second).
     /// </summary>
-    private static GameObject Gun(float damage)
+    private static GunController Gun(float damage)
     {
-        ScriptableObject impact = ScriptableObject.CreateInstance(T("ImpactEffectsList"));
-        Set(impact, "damage", damage);
-        Set(impact, "playAudio", false);
+        ImpactEffectsList impact = ScriptableObject.CreateInstance<ImpactEffectsList>();
+        impact.damage = damage;
+        impact.playAudio = false;
         GameObject bullet = GameObject.CreatePrefab("Bullet");
         bullet.AddComponent<Rigidbody2D>().gravityScale = 0f;
         bullet.AddComponent<CircleCollider2D>().radius = 0.2f;
-        Component effects = bullet.AddComponent(T("CollisionEffectsController"));
-        Set(effects, "effectsList", impact);
-        object pooler = T("ObjectPooler").GetField("instance", Any).GetValue(null);
-        object item = Activator.CreateInstance(T("BulletsPoolItem"));
-        Set(item, "pooledBullet", effects);
-        Set(item, "pooledAmount", 2);
-        Set(item, "willGrow", true);
-        ((IList)Get(pooler, "BulletsToPool")).Add(item);
+        CollisionEffectsController effects = bullet.AddComponent<CollisionEffectsController>();
+        effects.effectsList = impact;
+        List<BulletsPoolItem> bullets = (List<BulletsPoolItem>)typeof(ObjectPooler)
+            .GetField("BulletsToPool", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ObjectPooler.instance);
+        bullets.Add(new BulletsPoolItem { pooledBullet = effects, pooledAmount = 2, willGrow = true });
 
-        ScriptableObject asset = ScriptableObject.CreateInstance(T("GunObject"));
-        Set(asset, "weaponType", Enum.Parse(T("WeaponType"), "Pistol"));
-        Set(asset, "fireRate", 1f);
-        Set(asset, "burstAmount", 1);
-        Set(asset, "bulletSpeed", 20f);
-        Set(asset, "bullet", effects);
+        GunObject asset = ScriptableObject.CreateInstance<GunObject>();
+        asset.weaponType = WeaponType.Pistol;
+        asset.fireRate = 1f;
+        asset.burstAmount = 1;
+        asset.bulletSpeed = 20f;
+        asset.bullet = effects;
 
         GameObject gun = GameObject.CreatePrefab("Pistol");
         gun.AddComponent<Rigidbody2D>();
         gun.AddComponent<SpriteRenderer>();
         gun.AddComponent<BoxCollider2D>().isTrigger = true;
         gun.AddComponent<SpringJoint2D>().enabled = false;
-        Component controller = gun.AddComponent(T("GunController"));
-        Set(controller, "asset", asset);
-        Set(controller, "disableAfterSpawn", false);
-        return (GameObject)UnityEngine.Object.Instantiate(gun);
+        GunController controller = gun.AddComponent<GunController>();
+        controller.asset = asset;
+        controller.disableAfterSpawn = false;
+        return UnityEngine.Object.Instantiate(gun).GetComponent<GunController>();
     }
 
     /// <summary>
-    /// A pickup of that type lying at a point: a trigger circle, set up by the caller.
+    /// A pickup lying at a point: a trigger circle, set up by the caller.
     /// </summary>
-    private static Component Pickup(string type, Vector3 at, Action<Component> setUp)
+    private static T Pickup<T>(Vector3 at, Action<T> setUp) where T : MonoBehaviour
     {
-        GameObject pickup = GameObject.CreatePrefab(type);
+        GameObject pickup = GameObject.CreatePrefab(typeof(T).Name);
         pickup.AddComponent<CircleCollider2D>().isTrigger = true;
-        Component component = pickup.AddComponent(T(type));
-        setUp(component);
-        return ((GameObject)UnityEngine.Object.Instantiate(pickup, at, Quaternion.identity)).GetComponent(T(type));
+        setUp(pickup.AddComponent<T>());
+        return UnityEngine.Object.Instantiate(pickup, at, Quaternion.identity).GetComponent<T>();
     }
 
-    private static Component Body(GameObject fighter)
+    /// <summary>
+    /// A private serialized field, as the prefab's inspector sets it.
+    /// </summary>
+    private static void Set(object o, string field, object value)
     {
-        return fighter.GetComponent(T("Ragdoll.HealthSystem.Health"));
-    }
-
-    #endregion
-
-    #region Reflection
-
-    private static Type T(string name)
-    {
-        return Game.GetType(name, true);
-    }
-
-    private static MemberInfo Member(Type type, string name)
-    {
-        for (Type t = type; t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-            PropertyInfo p = t.GetProperty(name, Any | BindingFlags.DeclaredOnly);
-            if (p != null) return p;
-        }
-        throw new MissingMemberException(type.Name, name);
-    }
-
-    private static object Get(object o, string name)
-    {
-        MemberInfo m = Member(o.GetType(), name);
-        return m is FieldInfo f ? f.GetValue(o) : ((PropertyInfo)m).GetValue(o);
-    }
-
-    private static void Set(object o, string name, object value)
-    {
-        MemberInfo m = Member(o.GetType(), name);
-        if (m is FieldInfo f) f.SetValue(o, value);
-        else ((PropertyInfo)m).SetValue(o, value);
-    }
-
-    private static object Call(object o, string name, params object[] args)
-    {
-        return o.GetType().GetMethod(name, Any).Invoke(o, args);
+        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
     }
 
     #endregion
