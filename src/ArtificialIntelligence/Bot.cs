@@ -6,7 +6,6 @@
  */
 using System;
 using ArtificialIntelligence.Commands;
-using ArtificialIntelligence.Path;
 using Person;
 using UnityEngine;
 
@@ -104,7 +103,7 @@ namespace ArtificialIntelligence
         /// </summary>
         internal void FindPathToPoint(Vector3 point)
         {
-            PathRequestManager.RequestPath(new PathRequest(transform.position, point, OnPathFound));
+            new PathFindCommand(this, point, OnPathFound, null);
         }
 
         private void OnPathFound(Vector3[] waypoints, bool success)

@@ -107,6 +107,12 @@ namespace UnityEngine
 
     public static partial class EngineLoop
     {
+        static partial void InputReset()
+        {
+            Input.ResetAll();
+            Screen.ResetAll();
+        }
+
         static partial void InputEndFrame()
         {
             Input.EndFrame();

@@ -43,6 +43,11 @@ namespace UnityEngine
         {
             Physics2D.Step(dt);
         }
+
+        static partial void PhysicsReset()
+        {
+            Physics2D.ResetAll();
+        }
     }
 
     #region Bodies
@@ -622,6 +627,18 @@ namespace UnityEngine
         }
 
         private static Dictionary<long, Contact> touching = new Dictionary<long, Contact>();
+
+        internal static void ResetAll()
+        {
+            gravity = new Vector2(0f, -9.81f);
+            queriesHitTriggers = true;
+            ignoredPairs.Clear();
+            Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
+            touching.Clear();
+            Rigidbody2D.all.Clear();
+            Collider2D.all.Clear();
+            Joint2D.all.Clear();
+        }
 
         internal static long Key(int a, int b)
         {
