@@ -48,6 +48,15 @@ public static partial class GameStart
             case "Load":
                 Load();
                 break;
+            case "MultiReset":
+                MultiReset();
+                break;
+            case "Tutorial 1":
+            case "Tutorial 2":
+            case "Tutorial_3.1":
+            case "Tutorial_3.2":
+                Tutorial(scene.name);
+                break;
             default:
                 Level(scene.name);
                 break;
@@ -60,6 +69,8 @@ public static partial class GameStart
     static partial void MenuRewards(Transform canvas);
     static partial void Load();
     static partial void Level(string name);
+    static partial void Tutorial(string name);
+    static partial void MultiReset();
 
     #endregion
 
