@@ -20,7 +20,8 @@ public static partial class GameStart
     /// </summary>
     private static readonly string[] scenes =
     {
-        "Selector", "Menu", "Load", "MultiReset", "Tutorial 1", "Tutorial 2", "Tutorial_3.1", "Tutorial_3.2"
+        "Selector", "Menu", "Load", "MultiReset", "Tutorial 1", "Tutorial 2", "Tutorial_3.1", "Tutorial_3.2",
+        "Asia 1", "City 1", "Space 1", "Fantasy 1", "Asia 2", "City 2", "Space 2"
     };
 
     #endregion
@@ -33,6 +34,7 @@ public static partial class GameStart
         SceneManager.buildSceneNames.Clear();
         SceneManager.buildSceneNames.AddRange(scenes);
         SceneManager.sceneLoaded += OnSceneLoaded;
+        Prefabs();
     }
 
     private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
@@ -71,6 +73,7 @@ public static partial class GameStart
     static partial void Level(string name);
     static partial void Tutorial(string name);
     static partial void MultiReset();
+    static partial void Prefabs();
 
     #endregion
 
