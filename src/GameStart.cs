@@ -6,9 +6,12 @@
  * parts, the scene's objects for the game's components, assets for ScriptableObjects).
  */
 using System;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static partial class GameStart
 {
@@ -70,14 +73,33 @@ public static partial class GameStart
     /// </summary>
     private static void Selector()
     {
-        Add("GlobalController", null, typeof(GlobalController), typeof(AudioManager), typeof(NotificationWrapper), typeof(Screenshot));
+        GameObject global = Add("GlobalController", null, typeof(AchievementListData), typeof(DailyQuestList), typeof(GlobalController), typeof(AudioManager),
+            typeof(NotificationWrapper), typeof(Screenshot));
+        // два источника фоновой музыки, между которыми AudioManager переходит
+        global.GetComponent<AudioManager>().bgSource = new[] { global.AddComponent<AudioSource>(), global.AddComponent<AudioSource>() };
+        // шансы рулетки, которые двигают реклама, покупки и поражения (живёт между сценами)
+        Add("RouletteModManager", null, typeof(Ragdoll.Roulette.RouletteModManager));
 
         GameObject analytics = Add("Analytics", null, typeof(AnalyticsModuleManager), typeof(AnalyticsModule.DevToDevController),
-            typeof(AppsFlyerController), typeof(AnalyticsModule.FacebookController));
+            typeof(AppsFlyerController), typeof(AnalyticsModule.FacebookController), typeof(SocialShare));
+        AnalyticsModuleManager manager = analytics.GetComponent<AnalyticsModuleManager>();
+        manager.devToDev = analytics.GetComponent<AnalyticsModule.DevToDevController>();
+        manager.appsFlyer = analytics.GetComponent<AppsFlyerController>();
+        manager.facebook = analytics.GetComponent<AnalyticsModule.FacebookController>();
+        manager.facebook.share = analytics.GetComponent<SocialShare>();
         analytics.SetActive(false);
 
         Set(Add("SceneSelector", null, typeof(SceneSelector), typeof(SelectorEnabler)).GetComponent<SelectorEnabler>(), "objects", new[] { analytics });
-        Add("GDPR", null, typeof(Canvas), typeof(GDPR));
+
+        // панель согласия: заголовок, текст и кнопки «принять», «читать», «отказаться»
+        GDPR gdpr = Add("GDPR", null, typeof(Canvas), typeof(GDPR)).GetComponent<GDPR>();
+        Transform panel = Add("Panel", gdpr.transform, typeof(Image), typeof(SLayout)).transform;
+        gdpr.panel = panel.GetComponent<SLayout>();
+        gdpr.title = Label("Title", panel);
+        gdpr.mainText = Label("Text", panel);
+        gdpr.acceptButton = Label("Text", Tap("Accept", panel, gdpr.Accept).transform);
+        gdpr.readButton = Label("Text", Tap("Read", panel, gdpr.Read).transform);
+        Tap("Decline", panel, gdpr.Decline);
     }
 
     #endregion
@@ -99,11 +121,48 @@ public static partial class GameStart
     }
 
     /// <summary>
-    /// Значение сериализованного поля, как его задал бы редактор (и для закрытых полей).
+    /// Надпись (Text), дочерняя для parent.
+    /// </summary>
+    private static Text Label(string name, Transform parent)
+    {
+        return Add(name, parent, typeof(Text)).GetComponent<Text>();
+    }
+
+    /// <summary>
+    /// Кнопка, дочерняя для parent, с обработчиками нажатия, как их связал бы редактор.
+    /// </summary>
+    private static Button Tap(string name, Transform parent, params UnityAction[] onClick)
+    {
+        Button button = Add(name, parent, typeof(Image), typeof(Button)).GetComponent<Button>();
+        foreach (UnityAction action in onClick)
+        {
+            button.onClick.AddListener(action);
+        }
+
+        return button;
+    }
+
+    /// <summary>
+    /// Значения, которые редактор хранил в сцене для этого компонента: файл Assets/&lt;тип&gt;.json.
+    /// </summary>
+    private static T Values<T>(T component) where T : Component
+    {
+        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Application.dataPath, typeof(T).Name + ".json")), component);
+        return component;
+    }
+
+    /// <summary>
+    /// Значение сериализованного поля, как его задал бы редактор (и для закрытых полей, и для полей базовых классов).
     /// </summary>
     private static void Set(object target, string field, object value)
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        Type type = target.GetType();
+        while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null)
+        {
+            type = type.BaseType;
+        }
+
+        type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).SetValue(target, value);
     }
 
     #endregion

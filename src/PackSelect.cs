@@ -115,9 +115,6 @@ public class PackSelect : MonoBehaviour
             b.anim.enabled = false;
             b.particles.SetActive(false);
         }
-
-        PlayerGlobalSettings.Instance.OpenedPacks.Clear();
-        PlayerGlobalSettings.Instance.SaveToDefaultPath();
     }
 
     void BuyCoins(ButtonSetup buttons)

@@ -239,7 +239,7 @@ public class PlayerGlobalSettings : ScriptableObject
     [JsonIgnore]
     public bool Gdpr
     {
-        get { return true; }
+        get { return gdpr; }
         set { gdpr = value; }
     }
 

@@ -1,9 +1,8 @@
-// Jobs 3, 4, 7, 10 and 16 through the game's own code: a hero bought with too few coins opens the
-// mini bank; the energy shop turns coins into energy; a watched ad moves the roulette's odds as
+// Jobs 7, 10 and 16 through the game's own code: a watched ad moves the roulette's odds as
 // RouletteModManager says; sign-in loads the achievement and quest definitions from the asset data
 // into the screens' rows; the one-more-chance offer stops the hit that would lose the last round.
-// Until the game's start builds the Menu scene, each test builds the few objects it needs. Most of
-// the game's types are internal, so they are reached by name.
+// (Jobs 3 and 4 boot the game's own menu: MenuJobsTests.) Each test here builds the few objects it
+// needs. Most of the game's types are internal, so they are reached by name.
 using System;
 using System.Collections;
 using System.IO;
@@ -17,58 +16,6 @@ public class MenuTests
 {
     private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
     private static readonly Assembly Game = typeof(GlobalController).Assembly;
-
-    [Fact]
-    public void AHeroBoughtWithTooFewCoinsOpensTheMiniBank()
-    {
-        Boot();
-        PlayerGlobalSettings.Instance.Points = 100;
-        MiniBank bank = new GameObject("MiniBank").AddComponent<MiniBank>();
-        bank.banner.SetActive(false);
-        Component hero = new GameObject("Ninja").AddComponent(GameType("UnityEngine.UI.Extensions.CharacterStore.Character"));
-        Set(Get(hero, "data"), "characterType", Enum.Parse(GameType("UnityEngine.UI.Extensions.CharacterStore.HeroType"), "Ninja"));
-        Set(Get(hero, "storeData"), "pricePoints", 3000);
-        Button buy = NewButton("buy");
-        Call(hero, "SetupButtonPoints", 1, NewButton("play"), buy, NewButton("souls"), NewText("price"), NewImage(), (Action)(() => { }), NewImage(), NewImage());
-
-        buy.onClick.Invoke();
-
-        Assert.True(bank.banner.activeSelf);
-        Assert.Equal(100, PlayerGlobalSettings.Instance.Points);
-        Assert.False((bool)Get(Get(hero, "data"), "isUnlocked"));
-    }
-
-    [Fact]
-    public void TheEnergyShopTurnsCoinsIntoEnergy()
-    {
-        Boot();
-        PlayerGlobalSettings.Instance.Points = 500;
-        PlayerGlobalSettings.Instance.Energy = 2;
-        MiniBank bank = new GameObject("MiniBank").AddComponent<MiniBank>();
-        bank.banner.SetActive(false);
-        new GameObject("Energy").AddComponent<EnergyHandler>();
-        BuyCoinsEnergy shop = new GameObject("EnergyShop").AddComponent<BuyCoinsEnergy>();
-        shop.energyPanel.SetActive(false);
-        Button buy = NewButton("buy");
-        shop.buttons = new[]
-        {
-            new BuyEnergyButtonSetup { energyAmount = NewText("amount"), price = NewText("price"), priceInt = 300, energyAmountInt = 2, type = BuyEnergyButtonType.coins, buyButton = buy }
-        };
-        EngineLoop.Frame();
-
-        shop.OpenEnergy();
-        buy.onClick.Invoke();
-
-        Assert.True(shop.energyPanel.activeSelf);
-        Assert.Equal(200, PlayerGlobalSettings.Instance.Points);
-        Assert.Equal(4, PlayerGlobalSettings.Instance.Energy);
-
-        buy.onClick.Invoke();
-
-        Assert.True(bank.banner.activeSelf);
-        Assert.Equal(200, PlayerGlobalSettings.Instance.Points);
-        Assert.Equal(4, PlayerGlobalSettings.Instance.Energy);
-    }
 
     [Fact]
     public void AfterAnAdTheRoulettesOddsMoveAsRouletteModManagerSays()
@@ -220,21 +167,6 @@ public class MenuTests
     private static float Width(object item)
     {
         return (float)Get(item, "rangeTo") - (float)Get(item, "rangeFrom");
-    }
-
-    private static Button NewButton(string name)
-    {
-        return new GameObject(name).AddComponent<Button>();
-    }
-
-    private static Text NewText(string name)
-    {
-        return new GameObject(name).AddComponent<Text>();
-    }
-
-    private static Image NewImage()
-    {
-        return new GameObject("image").AddComponent<Image>();
     }
     #endregion
 

@@ -1,6 +1,6 @@
 // Job 6, upgrades: in the upgrades menu the player taps a weapon's icon and its coin buy button; the menu
 // takes the price shown and UpgradesData raises the weapon within its tier and saves it; the tier's last
-// level sets the tier's end values and starts the next tier. The menu is set up as its scene holds it.
+// level sets the tier's end values and starts the next tier. The game boots into its own menu.
 using System;
 using System.IO;
 using System.Linq;
@@ -74,45 +74,19 @@ public class UpgradesTests
         return saved["weaponUpgrades"].Cast<JObject>().Single(w => (int)w["type"] == (int)type);
     }
 
+    // the game boots into its menu (a save whose tutorials are done) and the player opens the upgrades
     static UpgradesMenu OpenMenu()
     {
         EngineLoop.Reset();
-        Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "upgrades-" + Guid.NewGuid().ToString("N"))).FullName;
         UpgradesData.Instance = null;
         PlayerGlobalSettings.Instance = null;
         DailyQuestData.Instance = null;
-        new GameObject("Achievements").AddComponent<AchievementListData>();
-        new GameObject("GlobalController").AddComponent<GlobalController>();
-        new GameObject("AudioManager").AddComponent<AudioManager>();
-        new GameObject("PlayFabStats").AddComponent<PlayFabStats>();
-        new GameObject("Coins").AddComponent<CoinsHandler>();
-
-        // the icon prefab (logo and button), the glowing icon and two rows of upgrade fields
-        GameObject icon = new GameObject("UpgradeIcon");
-        icon.AddComponent<Button>();
-        icon.AddComponent<UpgradeIcon>();
-        UpgradesMenu menu = new GameObject("UpgradesMenu").AddComponent<UpgradesMenu>();
-        menu.weaponIcon = icon;
-        menu.iconEffect.AddComponent<Image>();
-        menu.iconEffect.AddComponent<SetGlowShaderTexture>();
-        menu.upgradeFields = new[] { Row(menu.transform), Row(menu.transform) };
-        EngineLoop.Frame();
+        string data = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "upgrades-" + Guid.NewGuid().ToString("N"))).FullName;
+        File.WriteAllText(Path.Combine(data, "settings.json"), "{\"tutorialsFinished\": 2, \"customMenu\": 5, \"gdpr\": true}");
+        EngineLoop.Boot(data, null);
+        EngineLoop.RunFor(2);
+        UpgradesMenu menu = UnityEngine.Object.FindObjectOfType<UpgradesMenu>();
         menu.OpenUpgrades();
         return menu;
-    }
-
-    static MenuUpgradeField Row(Transform parent)
-    {
-        GameObject row = new GameObject("row");
-        row.transform.SetParent(parent);
-        GameObject image = new GameObject("image");
-        image.transform.SetParent(row.transform);
-        return new MenuUpgradeField
-        {
-            image = image.AddComponent<Image>(),
-            amount = new GameObject("amount").AddComponent<Text>(),
-            progressBar = new GameObject("progressBar").AddComponent<Image>(),
-            desc = new GameObject("desc").AddComponent<Text>()
-        };
     }
 }

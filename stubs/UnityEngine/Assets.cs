@@ -3,10 +3,11 @@
 // through the same field rules as Unity's serializer (UnitySerializationSettings, also used by JsonUtility).
 //
 // Asset of a ScriptableObject field of type T named f: Assets/<T>/<f>.json, else Assets/<T>.json, else a
-// fresh CreateInstance; one instance per file. In a file, a value for a field of a UnityEngine.Object type
-// is a name: ScriptableObject → Assets/<FieldType>/<name>.json; GameObject/Component → the prefab
-// registered under that name (Resources.Register); Sprite, AudioClip, Material, ... → a blank one of that
-// name. After loading, the asset's still-empty fields are filled (Serialization), then Awake/OnEnable.
+// blank asset (no file) whose fields are filled the same way; one instance per file. In a file, a value for
+// a field of a UnityEngine.Object type is a name: ScriptableObject → Assets/<FieldType>/<name>.json;
+// GameObject/Component → the prefab registered under that name (Resources.Register); Sprite, AudioClip,
+// Material, ... → a blank one of that name. After loading, the asset's still-empty fields are filled
+// (Serialization), then Awake/OnEnable.
 //
 // Stand-in only: Resources.Register(string path, Object obj) — the game's start registers prefabs and
 // objects that Resources.Load (and asset files) name; Resources.Load answers from: registered objects,
@@ -82,9 +83,7 @@ namespace UnityEngine
             if (File.Exists(byField)) return Load(type, byField);
             string byType = Path.Combine(Root, type.Name + ".json");
             if (File.Exists(byType)) return Load(type, byType);
-            ScriptableObject so = ScriptableObject.CreateInstance(type);
-            so.name = fieldName;
-            return so;
+            return Empty(type, fieldName);
         }
 
         // the asset named in a file for a field of that type
@@ -93,8 +92,18 @@ namespace UnityEngine
             string path = Path.Combine(Root, type.Name, name + ".json");
             if (File.Exists(path)) return Load(type, path);
             Debug.LogWarning("No asset file " + path + "; a blank " + type.Name + " stands in.");
-            ScriptableObject so = ScriptableObject.CreateInstance(type);
+            return Empty(type, name);
+        }
+
+        // an asset without a file: its fields are filled as a loaded asset's (empty arrays and lists,
+        // blank art), then Awake/OnEnable
+        private static ScriptableObject Empty(Type type, string name)
+        {
+            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = name;
+            Serialization.FillAsset(so);
+            EngineLoop.CallMessage(so, "Awake");
+            EngineLoop.CallMessage(so, "OnEnable");
             return so;
         }
 

@@ -1,0 +1,211 @@
+// Jobs 1, 3, 4, 5, 18, 23, 25 and 26 as a player runs them: the game boots at scene 0 through its own
+// start (a fresh install, or a save whose tutorials are done), the player taps the scene's buttons and
+// reads the texts and the saved files.
+using System;
+using System.IO;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
+using Xunit;
+
+public class MenuJobsTests
+{
+    // a player whose tutorials and guided menu are done
+    const string Done = "\"tutorialsFinished\": 2, \"customMenu\": 5, \"gdpr\": true";
+
+    [Fact]
+    public void AFreshInstallWaitsForConsentAndAcceptLoadsTheFirstTutorial()
+    {
+        string data = Boot(null);
+        Assert.Equal("Selector", SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, UnityEngine.Object.FindObjectOfType<GDPR>().panel.scale);
+
+        Tap("GDPR/Panel/Accept");
+        EngineLoop.RunFor(2);
+
+        Assert.Equal("Tutorial 1", SceneManager.GetActiveScene().name);
+        Assert.True((bool)Saved(data, "settings.json")["gdpr"]);
+        Boot(Done);
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void EnergyGrowsByTheServerClockAndTheEnergyShopSellsItForCoins()
+    {
+        Boot(Done + ", \"energy\": 1, \"timeEnergy\": \"" + DateTime.Now.AddMinutes(-6).ToString("o") + "\"");
+        Assert.Equal("2", Text("Canvas/Energy/Amount"));
+        Assert.StartsWith("0", Text("Canvas/Energy/Time"));
+        Assert.NotEqual("00:00", Text("Canvas/Energy/Time"));
+
+        Tap("Canvas/Energy/Add");
+        Tap("Canvas/EnergyShop/Panel/coins");
+        Assert.Equal("3", Text("Canvas/Energy/Amount"));
+        Assert.Equal("400", Text("Canvas/Coins/Amount"));
+
+        Tap("Canvas/EnergyShop/Panel/souls");
+        Assert.NotNull(GameObject.Find("Canvas/MiniBank/Banner"));
+        Assert.Equal(3, PlayerGlobalSettings.Instance.Energy);
+    }
+
+    [Fact]
+    public void TooFewCoinsOpenTheMiniBankAndSoulsBuyTheHeroWhoIsSavedAsSelected()
+    {
+        string data = Boot(Done + ", \"points\": 500, \"souls\": 100");
+        Tap("Canvas/Bots1");
+        UnityEngine.Object.FindObjectOfType<ScrollPositionController>().SetScrollPosition(2);
+        Assert.Equal("Ninja", Text("Canvas/Store/Title"));
+
+        Tap("Canvas/Store/BuyCoins");
+        Assert.NotNull(GameObject.Find("Canvas/MiniBank/Banner"));
+        Assert.Equal(500, PlayerGlobalSettings.Instance.Points);
+
+        Tap("Canvas/Store/BuySouls");
+        EngineLoop.RunFor(1.5f);
+        Assert.Equal("20", Text("Canvas/Souls/Amount"));
+        Assert.NotNull(GameObject.Find("Canvas/Store/Play"));
+        Assert.True((bool)Saved(data, "Save/Characters/Ninja.json")["isSelected"]);
+        Assert.False((bool)Saved(data, "Save/Characters/Man.json")["isSelected"]);
+    }
+
+    [Fact]
+    public void ALevelPackBoughtForCoinsStaysOpened()
+    {
+        string data = Boot(Done + ", \"points\": 2000");
+        Tap("Canvas/OpenPacks");
+        Tap("Canvas/Packs/Panel/Fantasy/BuyCoins");
+        Tap("Canvas/Packs/Panel/Asia/BuyCoins");
+        EngineLoop.RunFor(1.5f);
+        Tap("Canvas/Packs/Panel/Close");
+
+        Assert.Equal("500", Text("Canvas/Coins/Amount"));
+        Assert.Equal(new[] { (int)LevelPackType.Asia }, Saved(data, "settings.json")["openedPacks"].ToObject<int[]>());
+    }
+
+    [Fact]
+    public void BillingAnswersUnpaidSoTheShopAndTheStarterOfferGrantNothing()
+    {
+        Boot(Done);
+        Tap("Canvas/OpenShop");
+        Tap("Canvas/Shop/Panel/Souls3");
+        Call(UnityEngine.Object.FindObjectOfType<PackTransition>(), "ShowStarterBanner", true);
+        Tap("Canvas/Offers/Starter/Banner/Buy");
+        EngineLoop.RunFor(1.5f);
+
+        Assert.NotNull(GameObject.Find("Canvas/Offers/Starter/Panel/Button"));
+        Assert.Equal("0", Text("Canvas/Souls/Amount"));
+        Assert.Equal("500", Text("Canvas/Coins/Amount"));
+        Assert.False(PlayerGlobalSettings.Instance.NoAds);
+        Assert.False(PlayerGlobalSettings.Instance.IsStarterPurchased);
+    }
+
+    [Fact]
+    public void SettingsHeroesAndUpgradesLoadBackOnTheNextStart()
+    {
+        string data = Boot(Done + ", \"souls\": 100");
+        Tap("Canvas/Settings");
+        EngineLoop.Frame();
+        Tap("Canvas/Panels/Settings/Music");
+        Tap("Canvas/Panels/Settings/Controls2");
+        Tap("Canvas/Bots1");
+        UnityEngine.Object.FindObjectOfType<ScrollPositionController>().SetScrollPosition(2);
+        Tap("Canvas/Store/BuySouls");
+        Tap("Canvas/OpenUpgrades");
+        Tap("Canvas/Upgrades/Panel/Weapons/Icons/UpgradeIcon(Clone)");
+        Tap("Canvas/Upgrades/Panel/Upgrade/BuyCoins");
+        EngineLoop.RunFor(1.5f);
+
+        Boot(Done, data);
+        Tap("Canvas/OpenUpgrades");
+        Tap("Canvas/Upgrades/Panel/Weapons/Icons/UpgradeIcon(Clone)");
+        Assert.False(PlayerGlobalSettings.Instance.Music);
+        Assert.Equal((int)InputType.moveAndShoot, PlayerGlobalSettings.Instance.ControlsType);
+        Assert.Equal("Ninja", Call(PlayerGlobalSettings.Instance, "GetCurrentType").ToString());
+        Assert.Equal("20", Text("Canvas/Souls/Amount"));
+        Assert.Equal("400", Text("Canvas/Coins/Amount"));
+        Assert.Equal("1/2", Text("Canvas/Upgrades/Panel/Upgrade/Level"));
+    }
+
+    [Fact]
+    public void AVideoPaysByTheGamesRuleAndNoAdsStopsTheBanner()
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        string data = Boot(Done + ", \"winCountForAds\": 5");
+        Assert.Contains("banner", output.ToString());
+        Tap("Canvas/Bots1");
+        UnityEngine.Object.FindObjectOfType<ScrollPositionController>().SetScrollPosition(4);
+        for (int i = 0; i < 5; i++)
+        {
+            Tap("Canvas/Store/WatchAds");
+        }
+
+        Assert.True((bool)Saved(data, "Save/Characters/Potter.json")["isUnlocked"]);
+        output.GetStringBuilder().Clear();
+        Boot(Done + ", \"winCountForAds\": 5, \"noAds\": true");
+        Console.SetOut(console);
+        Assert.DoesNotContain("banner", output.ToString());
+    }
+
+    [Fact]
+    public void ATabletScreenTurnsOnTheTabletLayoutAndSprite()
+    {
+        EngineLoop.Reset();
+        Screen.SetResolution(1024, 768, true);
+        Boot(Done, reset: false);
+
+        Assert.NotNull(GameObject.Find("Canvas/Background/Tablet"));
+        Assert.Null(GameObject.Find("Canvas/Background/Wide"));
+        Assert.Equal("tab", GameObject.Find("Canvas/Background").GetComponent<Image>().sprite.name);
+    }
+
+    #region Player
+
+    // starts the game at scene 0 (the save, if any, holds these settings) and plays two seconds
+    static string Boot(string settings, string data = null, bool reset = true)
+    {
+        if (reset)
+        {
+            EngineLoop.Reset();
+        }
+
+        PlayerGlobalSettings.Instance = null;
+        DailyQuestData.Instance = null;
+        Ragdoll.Upgrades.UpgradesData.Instance = null;
+        data = data ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "menu-jobs-" + Guid.NewGuid().ToString("N"))).FullName;
+        if (settings != null && !File.Exists(Path.Combine(data, "settings.json")))
+        {
+            File.WriteAllText(Path.Combine(data, "settings.json"), "{" + settings + "}");
+        }
+
+        EngineLoop.Boot(data, null);
+        EngineLoop.RunFor(2);
+        return data;
+    }
+
+    static void Tap(string path)
+    {
+        GameObject.Find(path).GetComponent<Button>().OnPointerClick(null);
+    }
+
+    static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<Text>().text;
+    }
+
+    // what the game's own code calls (internal to the game)
+    static object Call(object target, string method, params object[] args)
+    {
+        return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+    }
+
+    static JObject Saved(string data, string file)
+    {
+        return JObject.Parse(File.ReadAllText(Path.Combine(data, file)));
+    }
+
+    #endregion
+}
