@@ -99,7 +99,7 @@ public static partial class GameStart
 
         Transform[] spawns = layout.bots.Select((at, i) => Point("BotSpawn" + (i + 1), at)).ToArray();
         InputSelector selector = Controls();
-        GameSettingsMenu settingsMenu = Settings(selector);
+        GameSettingsMenu settingsMenu = Settings();
         GameObject blocker = Add("InputBlocker", null, typeof(Canvas));
         Hud(out Text counter, out GameObject clock, out Text timer, out HealthUI left, out List<HealthUI> right, settingsMenu);
 
@@ -296,13 +296,8 @@ public static partial class GameStart
         timer = Label("Timer", canvas);
         left = HealthBar("LeftHealth", canvas);
         right = new List<HealthUI> { HealthBar("RightHealth1", canvas), HealthBar("RightHealth2", canvas), HealthBar("RightHealth3", canvas) };
-        GameSettings settings = settingsMenu.GetComponent<GameSettings>();
-        Button("Settings", canvas, () =>
-        {
-            settings.DrawMenu();
-            settingsMenu.blocker.SetActive(true);
-            settingsMenu.settingsBanner.SetActive(true);
-        });
+        Tap("Settings", canvas, () => settingsMenu.blocker.SetActive(true), () => settingsMenu.settingsBanner.SetActive(true),
+            settingsMenu.settingsBanner.GetComponent<GameSettings>().DrawMenu);
     }
 
     /// <summary>
@@ -334,39 +329,12 @@ public static partial class GameStart
     }
 
     /// <summary>
-    /// The in-match settings: music, sound and vibration toggles, the four control schemes, the
-    /// privacy statement and flee, on a banner over a blocker; GameSettingsMenu closes it.
+    /// The in-match settings: the menu's settings banner (music, sound and vibration toggles, the
+    /// four control schemes, the privacy statement and flee) over its blocker, on its own canvas.
     /// </summary>
-    private static GameSettingsMenu Settings(InputSelector selector)
+    private static GameSettingsMenu Settings()
     {
-        GameObject canvas = Add("Settings", null, typeof(Canvas), typeof(GameSettingsMenu), typeof(GameSettings));
-        GameSettingsMenu menu = canvas.GetComponent<GameSettingsMenu>();
-        menu.blocker = Add("Blocker", canvas.transform, typeof(Image));
-        menu.blocker.SetActive(false);
-        GameObject banner = Add("Banner", canvas.transform, typeof(SLayout));
-        menu.settingsBanner = banner;
-        banner.SetActive(false);
-        Button("Close", banner.transform, menu.ClosePanels);
-
-        GameSettings settings = canvas.GetComponent<GameSettings>();
-        settings.sSettings = banner.GetComponent<SLayout>();
-        settings.buttons = new[] { SettingType.music, SettingType.sound, SettingType.vibro }.Select(type =>
-        {
-            Button button = Button(type.ToString(), banner.transform, null);
-            return new SettingButton { type = type, button = button, image = button.GetComponent<Image>() };
-        }).ToArray();
-        settings.inputButtons = ((InputType[])Enum.GetValues(typeof(InputType))).Distinct().Select(type =>
-        {
-            Button button = Button(type.ToString(), banner.transform, null);
-            return new InputSelectButton { type = type, button = button, image = button.GetComponent<Image>(), anim = button.gameObject.AddComponent<Animator>() };
-        }).ToArray();
-        settings.info = Button("Info", banner.transform, null);
-        settings.flee = Button("Flee", banner.transform, null);
-        settings.infoBG = Add("InfoBackground", canvas.transform, typeof(SLayout)).GetComponent<SLayout>();
-        settings.infoBanner = Add("InfoBanner", settings.infoBG.transform, typeof(SLayout)).GetComponent<SLayout>();
-        settings.infoText = Label("InfoText", settings.infoBanner.transform);
-        settings.restoreButton = Add("Restore", banner.transform);
-        return menu;
+        return Panels(Add("Settings", null, typeof(Canvas)).transform);
     }
 
     /// <summary>
@@ -378,7 +346,7 @@ public static partial class GameStart
     {
         Set(results, "timerText", timer);
         results.gameCam = Camera.main;
-        results.settingsCanvas = Object.FindObjectOfType<GameSettingsMenu>().GetComponent<Canvas>();
+        results.settingsCanvas = GameObject.Find("Settings").GetComponent<Canvas>();
         results.gameSettings = results.settingsCanvas.gameObject;
         results.inputCanvas = GameObject.Find("Input").GetComponent<Canvas>();
         results.HUDCanvas = GameObject.Find("HUD").GetComponent<Canvas>();
@@ -411,7 +379,7 @@ public static partial class GameStart
 
         GameObject banner = Add("ChestBanner", canvas, typeof(SLayout));
         results.chestBanner = banner.GetComponent<SLayout>();
-        results.chestOpenButton = Button("OpenChest", banner.transform, results.ChestOpen);
+        results.chestOpenButton = Tap("OpenChest", banner.transform, results.ChestOpen);
         results.chestBanChest = Add("ChestShine", banner.transform, typeof(Animator), typeof(ParticleSystem), typeof(GameOverSWCallBack));
         ParticleSystem.MainModule shine = results.chestBanChest.GetComponent<ParticleSystem>().main;
         shine.loop = false;
@@ -419,45 +387,22 @@ public static partial class GameStart
         shine.stopAction = ParticleSystemStopAction.Callback;
         GameObject buttons = Add("Buttons", banner.transform);
         results.buttons = buttons;
-        results.claimButton = Button("Claim", buttons.transform, results.Claim);
-        results.claim2Button = Button("ClaimTwice", buttons.transform, results.Claim2);
-        results.nextButton = Button("Next", canvas, results.Next);
-        results.mainBut = Button("Menu", canvas, results.ExitGame);
-        Button("Share", results.sideButtons.transform, results.Share);
+        results.claimButton = Tap("Claim", buttons.transform, results.Claim);
+        results.claim2Button = Tap("ClaimTwice", buttons.transform, results.Claim2);
+        results.nextButton = Tap("Next", canvas, results.Next);
+        results.mainBut = Tap("Menu", canvas, results.ExitGame);
+        Tap("Share", results.sideButtons.transform, results.Share);
         banner.SetActive(false);
         results.Packs = prefabs["Packs"];
 
-        Transform fader = Add("Fader", null, typeof(Canvas), typeof(GraphicRaycaster), typeof(FaderToLevel)).transform;
-        FaderToLevel faderToLevel = fader.GetComponent<FaderToLevel>();
-        faderToLevel.raycaster = fader.GetComponent<GraphicRaycaster>();
-        faderToLevel.image = Add("Image", fader, typeof(SLayout));
-        faderToLevel.fill = Picture("Fill", fader);
-        results.fader = faderToLevel;
-    }
-
-    internal static Text Label(string name, Transform parent, string text = "")
-    {
-        Text label = Add(name, parent, typeof(Text)).GetComponent<Text>();
-        label.text = text;
-        return label;
+        Transform transitions = Add("Transitions", null, typeof(Canvas)).transform;
+        Fader(transitions);
+        results.fader = transitions.GetComponentInChildren<FaderToLevel>();
     }
 
     internal static Image Picture(string name, Transform parent)
     {
         return Add(name, parent, typeof(Image)).GetComponent<Image>();
-    }
-
-    /// <summary>
-    /// A button whose click does what the editor wired to it.
-    /// </summary>
-    internal static Button Button(string name, Transform parent, UnityAction onClick)
-    {
-        Button button = Add(name, parent, typeof(Button)).GetComponent<Button>();
-        if (onClick != null)
-        {
-            button.onClick.AddListener(onClick);
-        }
-        return button;
     }
 
     /// <summary>
