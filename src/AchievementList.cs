@@ -166,7 +166,6 @@ public class AchievementList : MonoBehaviour
                 {
                     PlayFabLogin login =  FindObjectOfType<PlayFabLogin>();
                     SetImagesToAchievements();
-                    CreateAchievementRows();
                     // The multiplayer button is turned on only once at least two tutorials are
                     // finished and a PlayFabLogin exists in the scene.
                     if (PlayerGlobalSettings.Instance.TutorialsFinished >= 2 && login != null)
@@ -183,6 +182,8 @@ public class AchievementList : MonoBehaviour
                         PlayFabStats.instance.UploadStat(StatName.testXP);
                     }
                     GetNewAchievements();
+                    // the rows after the new tiers are counted, so that a reached tier can be claimed
+                    CreateAchievementRows();
                 }
                 else
                 {

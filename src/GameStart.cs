@@ -82,10 +82,11 @@ public static partial class GameStart
     /// </summary>
     private static void Selector()
     {
-        Add("GlobalController", null, typeof(GlobalController), typeof(AudioManager), typeof(NotificationWrapper), typeof(Screenshot));
+        Add("GlobalController", null, typeof(AchievementListData), typeof(DailyQuestList), typeof(GlobalController), typeof(AudioManager),
+            typeof(NotificationWrapper), typeof(Screenshot));
 
         GameObject analytics = Add("Analytics", null, typeof(AnalyticsModuleManager), typeof(AnalyticsModule.DevToDevController),
-            typeof(AppsFlyerController), typeof(AnalyticsModule.FacebookController));
+            typeof(AppsFlyerController), typeof(AnalyticsModule.FacebookController), typeof(SocialShare));
         analytics.SetActive(false);
 
         Set(Add("SceneSelector", null, typeof(SceneSelector), typeof(SelectorEnabler)).GetComponent<SelectorEnabler>(), "objects", new[] { analytics });

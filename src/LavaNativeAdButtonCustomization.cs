@@ -27,6 +27,10 @@ public class LavaNativeAdButtonCustomization : MonoBehaviour
    [HideInInspector]
    public bool download = true;
 
+   // the host the image and the link are downloaded from (a scene value)
+   [SerializeField]
+   string ftpIP = "ftp://203.0.113.10/";
+
    #endregion
 
    public LavaNativeAdButtonCustomization()
@@ -65,7 +69,6 @@ public class LavaNativeAdButtonCustomization : MonoBehaviour
 
       if (download)
       {
-         string ftpIP = "ftp://203.0.113.10/";
          string user = "FTP_USER";
          string pass = "FTP_PASSWORD";
          FTP ftp = new FTP(ftpIP, user, pass);

@@ -30,6 +30,7 @@ namespace DailyReward
             base.Awake();
             SetupGifts();
             ShowWaitingButtons();
+            ShowDays(data.nextGiftID);
         }
 
         //===============GIFTS=============

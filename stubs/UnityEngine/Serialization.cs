@@ -15,7 +15,7 @@
 // Filling (Fill): for each serialized field of a game script that is still null:
 //   string → ""; [Serializable] class/struct → an instance, filled in turn (an engine one, e.g. UnityEvent,
 //   only made); list/array → empty (their game data elements filled);
-//   a game component type → the scene's active object of that type, if any;
+//   a game component type → the scene's object of that type, if any (an active one first);
 //   a stand-in component → a child GameObject named after the field carrying that component
 //     (Transform/RectTransform: the child's own); GameObject → the child;
 //   a ScriptableObject → its asset (Assets.ForField); another engine object (Sprite, AudioClip,
@@ -396,7 +396,8 @@ namespace UnityEngine
             {
                 if (!IsStandIn(type))
                 {
-                    return owner != null ? Object.FindObjectOfType(type) : null;
+                    // the scene's object of that type: an active one first, else one on an inactive object
+                    return owner != null ? Object.FindObjectOfType(type) ?? Object.FindObjectOfType(type, true) : null;
                 }
                 if (type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour)) return null;
                 Type concrete = Concrete(type);

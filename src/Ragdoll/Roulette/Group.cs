@@ -33,8 +33,8 @@ namespace Ragdoll.Roulette
             }
             foreach (var item in itemsInGroup)
             {
-                item.DataInitialization();
                 item.groupType = groupType;
+                item.DataInitialization();
             }
         }
         internal void IncrementTries()
