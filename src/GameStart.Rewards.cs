@@ -14,6 +14,12 @@ using UnityEngine.UI;
 
 public static partial class GameStart
 {
+    // Префабы наград строятся один раз: строки экранов, значки новых наград, фигура выигранного героя.
+    private static AchievementConstruct achievementRow;
+    private static QuestConstruct questRow;
+    private static GameObject[] newRewardIcons;
+    private static GameObject winAvatar;
+
     static partial void MenuRewards(Transform canvas)
     {
         RouletteParts(canvas);
@@ -49,9 +55,12 @@ public static partial class GameStart
         Set(roulette, "claimXTwoButton", Add("ClaimTwice", banner, typeof(Image), typeof(Button)).GetComponent<Button>());
 
         // герой, выигранный в рулетке, показывается одной и той же фигурой
-        GameObject avatar = GameObject.CreatePrefab("WinAvatar");
-        avatar.AddComponent<Animator>();
-        Resources.Register("WinAvatar", avatar);
+        if (winAvatar == null)
+        {
+            winAvatar = GameObject.CreatePrefab("WinAvatar");
+            winAvatar.AddComponent<Animator>();
+            Resources.Register("WinAvatar", winAvatar);
+        }
         Values(Add("WinCharacter", banner, typeof(WinCharacter)).GetComponent<WinCharacter>());
 
         GiftsUITransitions transitions = Values(Add("GiftsUITransitions", canvas, typeof(GiftsUITransitions)).GetComponent<GiftsUITransitions>());
@@ -127,9 +136,19 @@ public static partial class GameStart
         GameObject slidePlane = Add("SlidePlane", listObject.transform);
         slidePlane.SetActive(false);
         list.slidePlane = slidePlane;
-        list.achievementRow = AchievementRow();
+        if (achievementRow == null)
+        {
+            achievementRow = AchievementRow();
+            questRow = QuestRow();
+            newRewardIcons = new[]
+            {
+                AchievementIcon("Bronze"), AchievementIcon("Silver"), AchievementIcon("Gold"), AchievementIcon("QuestIcon"),
+                GameObject.CreatePrefab("IconHolder")
+            };
+        }
+        list.achievementRow = achievementRow;
         list.achievementRows = Add("AchievementRows", listObject.transform).transform;
-        list.questRow = QuestRow();
+        list.questRow = questRow;
         list.questRows = Add("QuestRows", canvas).transform;
 
         // панель новых достижений: значки уровней и заданий в своих рядах
@@ -138,11 +157,11 @@ public static partial class GameStart
         list.vertGroup = panel.GetComponent<VerticalLayoutGroup>();
         list.achLayout = Add("AchievementIcons", panel.transform).transform;
         list.questLayout = Add("QuestIcons", panel.transform, typeof(HorizontalLayoutGroup)).GetComponent<HorizontalLayoutGroup>();
-        list.bronze = AchievementIcon("Bronze");
-        list.silver = AchievementIcon("Silver");
-        list.gold = AchievementIcon("Gold");
-        list.questIcon = AchievementIcon("QuestIcon");
-        list.iconHolder = GameObject.CreatePrefab("IconHolder");
+        list.bronze = newRewardIcons[0];
+        list.silver = newRewardIcons[1];
+        list.gold = newRewardIcons[2];
+        list.questIcon = newRewardIcons[3];
+        list.iconHolder = newRewardIcons[4];
     }
 
     /// <summary>
