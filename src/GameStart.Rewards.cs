@@ -2,7 +2,7 @@
  * The menu's rewards, as the editor's Menu scene held them: the roulette (its wheel, prize banner,
  * button and timer, with GiftsUITransitions deciding when it may spin), the daily banner (seven days
  * and the claim buttons), the daily quests' and the achievements' screens with their row prefabs and
- * the new-achievements panel, the statistics, and the cross-promotion button. The values the editor
+ * the new-achievements panel, and the cross-promotion button. The values the editor
  * kept are the asset files Assets/<Type>.json (Values).
  */
 using System.Collections.Generic;
@@ -35,8 +35,6 @@ public static partial class GameStart
     /// </summary>
     private static void RouletteParts(Transform canvas)
     {
-        Add("RouletteModManager", null, typeof(RouletteModManager));
-
         GameObject rouletteObject = Add("Roulette", canvas, typeof(Animator), typeof(Roulette));
         Roulette roulette = Values(rouletteObject.GetComponent<Roulette>());
         Transform wheel = Add("Wheel", rouletteObject.transform, typeof(RouletteWheel)).transform;
@@ -125,12 +123,10 @@ public static partial class GameStart
     #region Quests and achievements
 
     /// <summary>
-    /// Экраны заданий и достижений со строками, панель новых достижений, статистика.
+    /// Экраны заданий и достижений со строками, панель новых достижений.
     /// </summary>
     private static void AchievementParts(Transform canvas)
     {
-        Add("PlayFabStats", null, typeof(PlayFabStats));
-
         GameObject listObject = Add("Achievements", canvas, typeof(SLayout), typeof(AchievementList));
         AchievementList list = Values(listObject.GetComponent<AchievementList>());
         GameObject slidePlane = Add("SlidePlane", listObject.transform);
