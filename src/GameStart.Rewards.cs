@@ -127,11 +127,13 @@ public static partial class GameStart
     /// </summary>
     private static void AchievementParts(Transform canvas)
     {
-        GameObject listObject = Add("Achievements", canvas, typeof(SLayout), typeof(AchievementList));
+        GameObject listObject = Add("AchievementList", canvas, typeof(SLayout), typeof(AchievementList));
         AchievementList list = Values(listObject.GetComponent<AchievementList>());
         GameObject slidePlane = Add("SlidePlane", listObject.transform);
         slidePlane.SetActive(false);
         list.slidePlane = slidePlane;
+        // новые уровни отмечаются на кнопке достижений меню
+        list.redButton = Object.FindObjectOfType<GameSettingsMenu>()?.achievementsRedButton;
         if (achievementRow == null)
         {
             achievementRow = AchievementRow();

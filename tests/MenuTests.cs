@@ -1,7 +1,6 @@
-// Jobs 7, 10 and 16 through the game's own code: a watched ad moves the roulette's odds as
-// RouletteModManager says; sign-in loads the achievement and quest definitions from the asset data
-// into the screens' rows; the one-more-chance offer stops the hit that would lose the last round.
-// (Jobs 3 and 4 boot the game's own menu: MenuJobsTests.) Each test here builds the few objects it
+// Jobs 7 and 16 through the game's own code: a watched ad moves the roulette's odds as
+// RouletteModManager says; the one-more-chance offer stops the hit that would lose the last round.
+// (Jobs 3 and 4 boot the game's own menu: MenuJobsTests; job 10's sign-in: RewardJobsTests.) Each test here builds the few objects it
 // needs. Most of the game's types are internal, so they are reached by name.
 using System;
 using System.Collections;
@@ -40,28 +39,6 @@ public class MenuTests
         Assert.True(bonus > 0);
         Assert.Equal(rareBefore + bonus, Width(rare), 4);
         Assert.Equal(commonBefore, Width(common), 4);
-    }
-
-    [Fact]
-    public void SignInLoadsTheAchievementsFromTheAssetData()
-    {
-        Boot();
-        new GameObject("GameSettingsMenu").AddComponent<GameSettingsMenu>();
-        AchievementList list = new GameObject("AchievementList").AddComponent<AchievementList>();
-        list.achievementRow = NewRow<AchievementConstruct>("AchievementRow");
-        list.questRow = NewRow<QuestConstruct>("QuestRow");
-        new GameObject("PlayFabLogin").AddComponent<PlayFabLogin>();
-
-        for (int i = 0; i < 5; i++)
-        {
-            EngineLoop.Frame();
-        }
-
-        AchievementConstruct[] rows = list.achievementRows.GetComponentsInChildren<AchievementConstruct>(true);
-        Assert.Contains(GlobalController.instance.achievements.achievements, a => a.nameToDisplay == "Winner" && a.t2Pts == 25);
-        Assert.Equal(GlobalController.instance.achievements.achievements.Count, rows.Length);
-        Assert.Contains(rows, r => r.achName.text == "Winner" && r.tier1.coinPrize.text == "200");
-        Assert.Equal(3, list.questRows.GetComponentsInChildren<QuestConstruct>(true).Length);
     }
 
     [Fact]
@@ -106,24 +83,6 @@ public class MenuTests
         new GameObject("Souls").AddComponent<SoulsHandler>();
         PlayerGlobalSettings.Instance.CustomMenu = 5;
         EngineLoop.Frame();
-    }
-
-    // a row prefab; each button sits in a group of its own (a tier shows either its claim button or
-    // the group of its claim-more button)
-    private static T NewRow<T>(string name) where T : Component
-    {
-        GameObject row = GameObject.CreatePrefab(name);
-        T construct = row.AddComponent<T>();
-        foreach (Button button in row.GetComponentsInChildren<Button>(true))
-        {
-            if (button.transform.parent == row.transform)
-            {
-                GameObject group = GameObject.CreatePrefab(button.name + "Group");
-                group.transform.SetParent(row.transform);
-                button.transform.SetParent(group.transform);
-            }
-        }
-        return construct;
     }
 
     // the player's hero: its Target says Player before either wakes
