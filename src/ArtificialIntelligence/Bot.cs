@@ -6,7 +6,6 @@
  */
 using System;
 using ArtificialIntelligence.Commands;
-using ArtificialIntelligence.Path;
 using Person;
 using UnityEngine;
 
@@ -52,7 +51,14 @@ namespace ArtificialIntelligence
         {
             base.Awake();
             bot = this;
+            // The bot's own AI parts, whatever the level's loading filled in; the grid is the level's.
+            targeting = GetComponent<BotTargeting>();
+            sight = GetComponent<BotSight>();
             commander = GetComponent<MainCommander>();
+            if (grid == null)
+            {
+                grid = FindObjectOfType<Path.Grid>();
+            }
         }
 
         protected override void FixedUpdate()
@@ -97,7 +103,7 @@ namespace ArtificialIntelligence
         /// </summary>
         internal void FindPathToPoint(Vector3 point)
         {
-            PathRequestManager.RequestPath(new PathRequest(transform.position, point, OnPathFound));
+            new PathFindCommand(this, point, OnPathFound, null);
         }
 
         private void OnPathFound(Vector3[] waypoints, bool success)
