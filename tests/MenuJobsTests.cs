@@ -3,7 +3,6 @@
 // reads the texts and the saved files.
 using System;
 using System.IO;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -90,7 +89,7 @@ public class MenuJobsTests
         Boot(Done);
         Tap("Canvas/OpenShop");
         Tap("Canvas/Shop/Panel/Souls3");
-        Call(UnityEngine.Object.FindObjectOfType<PackTransition>(), "ShowStarterBanner", true);
+        UnityEngine.Object.FindObjectOfType<PackTransition>().ShowStarterBanner(true);
         Tap("Canvas/Offers/Starter/Banner/Buy");
         EngineLoop.RunFor(1.5f);
 
@@ -122,7 +121,7 @@ public class MenuJobsTests
         Tap("Canvas/Upgrades/Panel/Weapons/Icons/UpgradeIcon(Clone)");
         Assert.False(PlayerGlobalSettings.Instance.Music);
         Assert.Equal((int)InputType.moveAndShoot, PlayerGlobalSettings.Instance.ControlsType);
-        Assert.Equal("Ninja", Call(PlayerGlobalSettings.Instance, "GetCurrentType").ToString());
+        Assert.Equal("Ninja", PlayerGlobalSettings.Instance.GetCurrentType().ToString());
         Assert.Equal("20", Text("Canvas/Souls/Amount"));
         Assert.Equal("400", Text("Canvas/Coins/Amount"));
         Assert.Equal("1/2", Text("Canvas/Upgrades/Panel/Upgrade/Level"));
@@ -194,12 +193,6 @@ public class MenuJobsTests
     static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<Text>().text;
-    }
-
-    // what the game's own code calls (internal to the game)
-    static object Call(object target, string method, params object[] args)
-    {
-        return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
     }
 
     static JObject Saved(string data, string file)
