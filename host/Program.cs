@@ -3,7 +3,9 @@
 //   wait S                      play S seconds of game time
 //   key K / hold K S            press a key (KeyCode name) for one frame / hold it S seconds
 //   click Type.Method [args]    call that public method on the scene's active object of that type
-//   click Path/To/Object        tap that object (pointer down, up and click, as a finger on a button)
+//   click Path/To/Object [X Y]  tap that object (pointer down, up and click, as a finger on a button),
+//                               X Y from its centre
+//   hold Path/To/Object S [X Y] a finger on that object for S seconds (a joystick pushed, a button held)
 //   screen                      the active scene's name, then every active Text with its object path
 //                               and every active button's path
 //   print Type.member[.member]  a value, static or on the scene's object of that type
@@ -89,13 +91,18 @@ internal static class Program
                 return true;
             case "hold":
                 Need(words, 3);
+                if (words[1].Contains("/"))
+                {
+                    Tap(words[1], Offset(words, 3), Number(words, 2));
+                    return true;
+                }
                 SetKey(words[1], true);
                 EngineLoop.RunFor(Number(words, 2));
                 SetKey(words[1], false);
                 return true;
             case "click":
                 Need(words, 2);
-                if (words[1].Contains("/")) Tap(words[1]);
+                if (words[1].Contains("/")) Tap(words[1], Offset(words, 2), 0f);
                 else Click(words[1], words.Skip(2).ToList());
                 return true;
             case "screen":
@@ -265,16 +272,26 @@ internal static class Program
     }
 
     // a finger on the object: its pointer handlers get down, up and click
-    private static void Tap(string path)
+    // a finger at offset X Y from the object's centre, held for S seconds of game time (a tap: 0)
+    private static void Tap(string path, Vector2 offset, float seconds)
     {
         GameObject go = GameObject.Find(path);
         if (go == null) throw new InvalidOperationException("no active object " + path);
         PointerEventData data = new PointerEventData(EventSystem.current);
+        data.position = (Vector2)go.transform.position + offset;
+        data.pressPosition = data.position;
         Component[] handlers = go.GetComponents<Component>().Where(c => c is IEventSystemHandler).ToArray();
         if (handlers.Length == 0) throw new InvalidOperationException(path + " takes no taps");
         foreach (Component c in handlers) (c as IPointerDownHandler)?.OnPointerDown(data);
+        if (seconds > 0f) EngineLoop.RunFor(seconds);
         foreach (Component c in handlers) (c as IPointerUpHandler)?.OnPointerUp(data);
         foreach (Component c in handlers) (c as IPointerClickHandler)?.OnPointerClick(data);
+    }
+
+    // optional X Y after the object's path
+    private static Vector2 Offset(List<string> words, int index)
+    {
+        return words.Count > index + 1 ? new Vector2(Number(words, index), Number(words, index + 1)) : Vector2.zero;
     }
 
     private static bool Convert(ParameterInfo[] ps, List<string> args, out object[] values)
