@@ -374,7 +374,13 @@ public static partial class GameStart
         results.sideButtons = Add("SideButtons", canvas);
         Add("Energy", canvas, typeof(EnergyHandler)).GetComponent<EnergyHandler>().currentEnergy = new[] { Label("EnergyText", canvas) };
         Add("EnergyShop", canvas, typeof(BuyCoinsEnergy));
-        Add("RankBadge", canvas, typeof(RankBadge));
+        RankBadge rank = Add("RankBadge", canvas, typeof(RankBadge)).GetComponent<RankBadge>();
+        rank.badge = Picture("Badge", rank.transform);
+        rank.r25_21 = Stars("Ranks25To21", rank.transform);
+        rank.r20_16 = Stars("Ranks20To16", rank.transform);
+        rank.r15_11 = Stars("Ranks15To11", rank.transform);
+        rank.r10_6 = Stars("Ranks10To6", rank.transform);
+        rank.r5_1 = Stars("Ranks5To1", rank.transform);
         Add("Achievements", canvas, typeof(AchievementList));
 
         GameObject banner = Add("ChestBanner", canvas, typeof(SLayout));
@@ -398,6 +404,15 @@ public static partial class GameStart
         Transform transitions = Add("Transitions", null, typeof(Canvas)).transform;
         Fader(transitions);
         results.fader = transitions.GetComponentInChildren<FaderToLevel>();
+    }
+
+    /// <summary>
+    /// The five stars of a group of ranks on the rank badge.
+    /// </summary>
+    private static RankImageData Stars(string name, Transform badge)
+    {
+        GameObject holder = Add(name, badge);
+        return new RankImageData { holder = holder, images = Enumerable.Range(1, 5).Select(i => Picture("Star" + i, holder.transform)).ToArray() };
     }
 
     internal static Image Picture(string name, Transform parent)
