@@ -284,6 +284,7 @@ internal static class Program
         if (handlers.Length == 0) throw new InvalidOperationException(path + " takes no taps");
         foreach (Component c in handlers) (c as IPointerDownHandler)?.OnPointerDown(data);
         if (seconds > 0f) EngineLoop.RunFor(seconds);
+        if (go == null) return; // the finger was on a scene that has gone
         foreach (Component c in handlers) (c as IPointerUpHandler)?.OnPointerUp(data);
         foreach (Component c in handlers) (c as IPointerClickHandler)?.OnPointerClick(data);
     }

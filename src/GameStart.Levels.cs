@@ -54,7 +54,7 @@ public static partial class GameStart
         public Box[] platforms = new Box[0];
         public Vector2 hero = new Vector2(-10f, 1f);
         public Vector2[] bots = { new Vector2(10f, 1f), new Vector2(5f, 1f), new Vector2(15f, 1f) };
-        public Vector2 guns = new Vector2(0f, 0.5f);
+        public Vector2 guns = new Vector2(0f, 0.2f);
         public float gunsWidth = 20f;
         public Thing[] things = new Thing[0];
     }
@@ -111,7 +111,7 @@ public static partial class GameStart
         mm.counter = counter;
         mm.clock = clock;
         mm.ping = Add("Ping", null);
-        GameOver(game.GetComponent<ResultsHandler>(), timer);
+        GameOver(Values(game.GetComponent<ResultsHandler>()), timer);
 
         BotCustomizer customizer = Add("BotCustomizer", null, typeof(BotCustomizer)).GetComponent<BotCustomizer>();
         Set(customizer, "points", spawns);
@@ -130,6 +130,7 @@ public static partial class GameStart
         Set(grid.GetComponent<ArtificialIntelligence.Path.Grid>(), "unwalkableMask", (LayerMask)LayerMask.GetMask("Default"));
         Set(grid.GetComponent<ArtificialIntelligence.Path.Grid>(), "gridWorldSize", layout.size);
 
+        Offers();
         foreach (Thing thing in layout.things)
         {
             Object.Instantiate(prefabs[thing.prefab], thing.at, Quaternion.identity);
@@ -407,6 +408,35 @@ public static partial class GameStart
     }
 
     /// <summary>
+    /// The offers around a match against bots (one more chance, hero rent, rate the game): one
+    /// object that lives through the scenes, made by the first level that finds none, each offer a
+    /// banner with its two buttons.
+    /// </summary>
+    internal static void Offers()
+    {
+        if (CustomOffer.instance != null)
+        {
+            return;
+        }
+        GameObject canvas = Add("Offers", null, typeof(Canvas), typeof(CustomOffer));
+        CustomOffer offer = canvas.GetComponent<CustomOffer>();
+        offer.current = canvas.GetComponent<Canvas>();
+        offer.moreChanceProperty = new CustomOffer.OfferProperty { banner = Banner("OneMoreChance", canvas.transform, "One more chance?", offer.AcceptOneMoreChance, offer.DeclineOneMoreChance) };
+        offer.characterRentProperty = new CustomOffer.OfferProperty { banner = Banner("RentHero", canvas.transform, "Play the next match with this hero?", offer.AcceptRent, offer.DeclineRent) };
+        offer.rateGameProperty = new CustomOffer.OfferProperty { banner = Banner("RateGame", canvas.transform, "Do you like the game?", offer.RateGame, offer.RateLater) };
+    }
+
+    private static GameObject Banner(string name, Transform parent, string text, UnityAction yes, UnityAction no)
+    {
+        GameObject banner = Add(name, parent, typeof(Image));
+        Label("Text", banner.transform).text = text;
+        Tap("Yes", banner.transform, yes);
+        Tap("No", banner.transform, no);
+        banner.SetActive(false);
+        return banner;
+    }
+
+    /// <summary>
     /// The five stars of a group of ranks on the rank badge.
     /// </summary>
     private static RankImageData Stars(string name, Transform badge)
@@ -461,11 +491,17 @@ public static partial class GameStart
         {
             Register(Numbers(effect));
         }
-        foreach (string effect in new[] { "PunchEffect", "BodyImpact", "WallImpact", "Explosion", "Shell" })
+        foreach (string effect in new[] { "PunchEffect", "BodyImpact", "WallImpact", "Explosion", "Shell",
+            "Poison", "AquaShieldHit", "HarleyGround", "HarleyHit", "RickTeleport", "RickPortal" })
         {
             Register(Effect(effect));
         }
+        Register(SpecialShield("WonderShield", typeof(WonderShield)));
+        Register(SpecialShield("WitcherShield", typeof(WitcherShield)));
+        Register(SpecialShield("AquaShield", null));
 
+        Register(Acid("Acid"));
+        Register(Acid("AcidPool"));
         GameObject packs = Part("Packs", null, Vector2.zero, typeof(Canvas), typeof(PackTransition));
         Register(packs);
 
@@ -482,6 +518,26 @@ public static partial class GameStart
             {
                 Register(Gun(weapon.ToString()));
             }
+        }
+
+        Register(Bullet("TurretBullet"));
+        Register(TurretLaser("TurretLaser"));
+        Register(Jet("JetSprite"));
+        Register(Amoeba("Amoeba"));
+        foreach (ShieldType shield in Enum.GetValues(typeof(ShieldType)))
+        {
+            Register(ShieldEffect(shield));
+            Register(ShieldPickup(shield));
+        }
+        Register(Boost("JetPack", BoostType.JetPack));
+        Register(Boost("AmoebaBoost", BoostType.Ameba));
+        Register(AntiGravity("AntiGravity"));
+        Register(FirstAid("FirstAid"));
+
+        foreach (GameObject trap in new[] { Turret("Turret"), LaserTurret("LaserTurret"), Bomb("Bomb"), Barrel("Barrel"), Obstacle("Obstacle"),
+            MovingPlatform("MovingPlatform"), Trampoline("Trampoline"), Teleport("Teleport") })
+        {
+            Register(trap);
         }
 
         foreach (HeroType hero in Enum.GetValues(typeof(HeroType)))
@@ -557,7 +613,7 @@ public static partial class GameStart
         root.tag = "Player";
         root.layer = LayerMask.NameToLayer(isBot ? "enemyBody" : "body");
         Rigidbody2D chest = root.GetComponent<Rigidbody2D>();
-        chest.drag = 5f;
+        chest.drag = 10f;
         root.GetComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
         root.GetComponent<Target>().type = isBot ? TargetType.Bot : TargetType.Player;
 
@@ -565,8 +621,9 @@ public static partial class GameStart
         MeleeHand rightHand = Arm("Right", root, 1f);
         GameObject mark = Part("Mark", root, Vector2.zero, typeof(SpriteRenderer), typeof(Mark));
         mark.GetComponent<Mark>().target = root.transform;
-        GameObject head = Part("Head", root, new Vector2(0f, 1.3f), typeof(CircleCollider2D));
+        GameObject head = Part("Head", root, new Vector2(0f, 1.3f), typeof(Rigidbody2D), typeof(CircleCollider2D));
         head.tag = "head";
+        head.GetComponent<Rigidbody2D>().isKinematic = true;
         head.GetComponent<CircleCollider2D>().radius = 0.3f;
         GameObject center = Part("DeathEffect", root, Vector2.zero);
 
@@ -592,9 +649,20 @@ public static partial class GameStart
         {
             root.AddComponent<SpecialsCon>().specialType = special;
         }
+        if (special == SpecialType.PoisonIvy)
+        {
+            leftHand.punchCon.buffEffect = prefabs["Poison"];
+            rightHand.punchCon.buffEffect = prefabs["Poison"];
+        }
+        if (special == SpecialType.HarleyQueen)
+        {
+            gunPosition.harleyHammer = Hammer(root, gunPosition);
+        }
 
         Fighter body = isBot ? (Fighter)root.AddComponent<Bot>() : root.AddComponent<Player>();
         body.deathEffect = center;
+        body.jumpForce = 5f;
+        body.jetForce = 20f;
         body.iBalance = new Balance { chestRb = chest };
         body.iAnimation = new ArmsAnimation { elbowJoints = new[] { leftHand.elbow, rightHand.elbow } };
         body.legs = new LegsAnimation
@@ -620,9 +688,11 @@ public static partial class GameStart
         GameObject arm = Part(side + "Arm", root, new Vector2(x * 0.5f, 0.5f),
             typeof(Rigidbody2D), typeof(DistanceJoint2D), typeof(HingeJoint2D));
         arm.GetComponent<Rigidbody2D>().isKinematic = true;
+        arm.GetComponent<HingeJoint2D>().connectedBody = root.GetComponent<Rigidbody2D>();
         GameObject fist = Part(side + "Fist", arm, new Vector2(x * 0.6f, 0f),
             typeof(Rigidbody2D), typeof(HingeJoint2D), typeof(CircleCollider2D), typeof(Knuckle));
         fist.GetComponent<Rigidbody2D>().isKinematic = true;
+        fist.GetComponent<HingeJoint2D>().connectedBody = root.GetComponent<Rigidbody2D>();
         fist.GetComponent<CircleCollider2D>().radius = 0.3f;
         Knuckle knuckle = fist.GetComponent<Knuckle>();
         knuckle.punchCollider = fist.GetComponent<CircleCollider2D>();
@@ -633,6 +703,47 @@ public static partial class GameStart
             knuckle = fist.GetComponent<Rigidbody2D>(),
             punchCon = knuckle
         };
+    }
+
+    /// <summary>
+    /// Harley Queen's hammer: hidden in her hands until she stands over a head, then thrown at it.
+    /// </summary>
+    private static GameObject Hammer(GameObject root, GunPosition gunPosition)
+    {
+        GameObject hammer = Part("HarleyHammer", root, new Vector2(0f, 1.5f), typeof(Rigidbody2D), typeof(BoxCollider2D));
+        hammer.GetComponent<Rigidbody2D>().gravityScale = 0f;
+        hammer.AddComponent<CollisionEffectsController>().effectsList = Asset<ImpactEffectsList>("HarleyHammer");
+        HarleyHammer throwing = Values(hammer.AddComponent<HarleyHammer>(), "HarleyHammer");
+        throwing.rb = hammer.GetComponent<Rigidbody2D>();
+        throwing.gp = gunPosition;
+        throwing.forcePoint = Part("ForcePoint", hammer, Vector2.zero).transform;
+        hammer.SetActive(false);
+        return hammer;
+    }
+
+    /// <summary>
+    /// A shield that a hero's special puts around its body (on the shield layer), with its glow; a
+    /// component (WonderShield, WitcherShield) or none (Aquaman's water shield, only the glow).
+    /// </summary>
+    private static GameObject SpecialShield(string name, Type component)
+    {
+        GameObject shield = Part(name, null, Vector2.zero);
+        ParticleSystem glow = Part("Glow", shield, Vector2.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        if (component != null)
+        {
+            shield.layer = LayerMask.NameToLayer("shield");
+            shield.AddComponent<CircleCollider2D>().radius = 1.5f;
+            Component special = shield.AddComponent(component);
+            if (special is WonderShield wonder)
+            {
+                wonder.hitsToDisable = 3;
+            }
+            else
+            {
+                ((WitcherShield)special).hitPS = glow;
+            }
+        }
+        return shield;
     }
 
     #endregion
@@ -746,6 +857,309 @@ public static partial class GameStart
         controller.endAnim = Part("EndAnimation", crab, Vector2.zero, typeof(Animator)).GetComponent<Animator>();
         controller.moveAnim = Part("MoveAnimation", crab, Vector2.zero, typeof(Animator)).GetComponent<Animator>();
         return crab;
+    }
+
+    #endregion
+
+    #region Pickups
+
+    /// <summary>
+    /// A pickup lying in the level: a body that stays where it spawns (on a layer that neither
+    /// blocks paths nor sight) with the trigger that a fighter touches, and its data
+    /// (Assets/BoostData/Boosts.json).
+    /// </summary>
+    private static GameObject Pickup(string name, Type component)
+    {
+        GameObject pickup = Part(name, null, Vector2.zero, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(PhotonView));
+        pickup.layer = LayerMask.NameToLayer("Ignore Raycast");
+        pickup.GetComponent<Rigidbody2D>().drag = 3f;
+        CircleCollider2D trigger = pickup.GetComponent<CircleCollider2D>();
+        trigger.radius = 0.5f;
+        trigger.isTrigger = true;
+        pickup.AddComponent(component);
+        return pickup;
+    }
+
+    /// <summary>
+    /// One of the four shields to pick up (ShieldType): it puts its effect (ShieldEffect) around
+    /// the fighter that touches it.
+    /// </summary>
+    private static GameObject ShieldPickup(ShieldType type)
+    {
+        GameObject pickup = Pickup(ShieldName(type), typeof(global::Shield));
+        global::Shield shield = pickup.GetComponent<global::Shield>();
+        shield.type = type;
+        Set(shield, "boostData", Asset<BoostData>("Boosts"));
+        return pickup;
+    }
+
+    private static string ShieldName(ShieldType type)
+    {
+        return new[] { "BasicShield", "MirrorShield", "LightningShield", "SpinesShield" }[(int)type];
+    }
+
+    /// <summary>
+    /// A shield's effect around its wearer (LevelSettings.shieldEffects names them), on the shield
+    /// layer: the simple one only absorbs; the mirror throws bullets back; the lightning and thorns
+    /// ones hurt who comes near; each plays its hit, attack, end and body-hit effects.
+    /// </summary>
+    private static GameObject ShieldEffect(ShieldType type)
+    {
+        GameObject effect = Part(ShieldName(type) + "Effect", null, Vector2.zero);
+        effect.layer = LayerMask.NameToLayer("shield");
+        Type component = new[] { typeof(Ragdoll.HealthSystem.BasicShield), typeof(MirrorShield), typeof(LightningShield), typeof(SpinesShield) }[(int)type];
+        if (type == ShieldType.mirror)
+        {
+            effect.tag = "mirrorShield";
+            effect.AddComponent<Rigidbody2D>().isKinematic = true;
+            effect.AddComponent<CircleCollider2D>().radius = 1.5f;
+        }
+        else if (type == ShieldType.shock)
+        {
+            CircleCollider2D zone = effect.AddComponent<CircleCollider2D>();
+            zone.radius = 2f;
+            zone.isTrigger = true;
+        }
+        else if (type == ShieldType.thorns)
+        {
+            CapsuleCollider2D zone = effect.AddComponent<CapsuleCollider2D>();
+            zone.size = new Vector2(2f, 3f);
+            zone.isTrigger = true;
+        }
+        Ragdoll.HealthSystem.Shield shield = (Ragdoll.HealthSystem.Shield)effect.AddComponent(component);
+        shield.hitEffect = Part("Hit", effect, Vector2.zero, typeof(SOLID.Effects.EffectPlayer)).GetComponent<SOLID.Effects.EffectPlayer>();
+        shield.attackEffect = Part("Attack", effect, Vector2.zero, typeof(SOLID.Effects.EffectPlayer)).GetComponent<SOLID.Effects.EffectPlayer>();
+        shield.endEffect = Part("End", effect, Vector2.zero, typeof(SOLID.Effects.EffectPlayer)).GetComponent<SOLID.Effects.EffectPlayer>();
+        shield.charHit = Part("CharHit", effect, Vector2.zero, typeof(SOLID.Effects.EffectPlayer)).GetComponent<SOLID.Effects.EffectPlayer>();
+        if (shield is SpinesShield)
+        {
+            Set(shield, "capsule", effect.GetComponent<CapsuleCollider2D>());
+        }
+        return effect;
+    }
+
+    /// <summary>
+    /// A jetpack (lifts its wearer for its time, its jet shown on the chest) or an amoeba (sets an
+    /// amoeba hunting the others).
+    /// </summary>
+    private static GameObject Boost(string name, BoostType type)
+    {
+        GameObject pickup = Pickup(name, typeof(Ragdoll.Boosts.Boost));
+        Ragdoll.Boosts.Boost boost = pickup.GetComponent<Ragdoll.Boosts.Boost>();
+        Set(boost, "type", type);
+        Set(boost, "upgradableData", Asset<BoostData>("Boosts"));
+        Set(boost, "trigger", pickup.GetComponent<CircleCollider2D>());
+        Set(boost, "propertyes", new BoostsPropertyes
+        {
+            JetSpritePrefab = (RectTransform)prefabs["JetSprite"].transform,
+            JetSpritePrefabLocalPosition = new Vector3(0f, -0.5f, 0f),
+            amoeba = prefabs["Amoeba"].GetComponent<SuperAmeba>()
+        });
+        return pickup;
+    }
+
+    private static GameObject Jet(string name)
+    {
+        return Part(name, null, Vector2.zero, typeof(RectTransform), typeof(SpriteRenderer));
+    }
+
+    private static GameObject Amoeba(string name)
+    {
+        GameObject amoeba = Part(name, null, Vector2.zero, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(PhotonView), typeof(SuperAmeba));
+        amoeba.GetComponent<Rigidbody2D>().gravityScale = 0f;
+        amoeba.GetComponent<CircleCollider2D>().radius = 0.4f;
+        return amoeba;
+    }
+
+    /// <summary>
+    /// Anti-gravity: a body touching its box opens a zone where fighters fly for its time.
+    /// </summary>
+    private static GameObject AntiGravity(string name)
+    {
+        GameObject pickup = Part(name, null, Vector2.zero, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer));
+        pickup.layer = LayerMask.NameToLayer("Ignore Raycast");
+        CircleCollider2D zone = pickup.AddComponent<CircleCollider2D>();
+        zone.isTrigger = true;
+        zone.radius = 6f;
+        AntiGrav antiGrav = pickup.AddComponent<AntiGrav>();
+        Set(antiGrav, "data", Asset<BoostData>("Boosts"));
+        Set(antiGrav, "trigger", zone);
+        Set(antiGrav, "col", pickup.GetComponent<BoxCollider2D>());
+        Set(antiGrav, "rb", pickup.GetComponent<Rigidbody2D>());
+        Set(antiGrav, "sRenderer", pickup.GetComponent<SpriteRenderer>());
+        Set(antiGrav, "effect", Part("Effect", pickup, Vector2.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+        return pickup;
+    }
+
+    private static GameObject FirstAid(string name)
+    {
+        GameObject pickup = Pickup(name, typeof(FirstAid));
+        FirstAid aid = pickup.GetComponent<FirstAid>();
+        aid.type = Ragdoll.Upgrades.BonusType.firstAid;
+        aid.bdata = Asset<BoostData>("Boosts");
+        return pickup;
+    }
+
+    #endregion
+
+    #region Traps
+
+    /// <summary>
+    /// A part of a trap on a layer that neither blocks the bots' paths nor their sight: without
+    /// gravity a bot can't jump over it, but it walks through it.
+    /// </summary>
+    private static GameObject TrapPart(string name, GameObject parent, Vector2 at, params Type[] components)
+    {
+        GameObject part = Part(name, parent, at, components);
+        part.layer = LayerMask.NameToLayer("Ignore Raycast");
+        return part;
+    }
+
+    /// <summary>
+    /// A turret on the left wall: it swings along its curve and fires turret bullets to the right
+    /// (Assets/Turret.json).
+    /// </summary>
+    private static GameObject Turret(string name)
+    {
+        GameObject turret = TrapPart(name, null, Vector2.zero, typeof(SpriteRenderer), typeof(PhotonView));
+        Turret gun = Values(turret.AddComponent<Turret>());
+        gun.curve = new AnimationCurve(new Keyframe(0f, -1f), new Keyframe(1f, 1f), new Keyframe(2f, -1f));
+        gun.shootPoint = Part("ShootPoint", turret, new Vector2(0.5f, 0f)).transform;
+        gun.shootPoint.localRotation = Quaternion.Euler(0f, 0f, -90f);
+        gun.shellPosition = gun.shootPoint;
+        gun.flash = Part("Flash", turret, Vector2.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        return turret;
+    }
+
+    /// <summary>
+    /// A laser turret on the left wall: it rests, then holds a laser beam to the right for a while
+    /// (Assets/LaserTurret.json).
+    /// </summary>
+    private static GameObject LaserTurret(string name)
+    {
+        GameObject turret = TrapPart(name, null, Vector2.zero, typeof(SpriteRenderer), typeof(PhotonView));
+        Ragdoll.Guns.Laser.LaserTurret laser = Values(turret.AddComponent<Ragdoll.Guns.Laser.LaserTurret>());
+        Transform shootPoint = Part("ShootPoint", turret, new Vector2(0.5f, 0f)).transform;
+        shootPoint.localRotation = Quaternion.Euler(0f, 0f, -90f);
+        Set(laser, "shootPoint", shootPoint);
+        return turret;
+    }
+
+    private static GameObject TurretLaser(string name)
+    {
+        GameObject beam = Part(name, null, Vector2.zero, typeof(Rigidbody2D), typeof(LineRenderer), typeof(EdgeCollider2D), typeof(PhotonView));
+        beam.GetComponent<Rigidbody2D>().isKinematic = true;
+        beam.GetComponent<EdgeCollider2D>().points = new[] { Vector2.zero, Vector2.right };
+        beam.AddComponent<CollisionEffectsController>().effectsList = Asset<ImpactEffectsList>(name);
+        Ragdoll.Guns.Laser.LaserLine line = Values(beam.AddComponent<Ragdoll.Guns.Laser.LaserLine>());
+        Set(line, "line", beam.GetComponent<LineRenderer>());
+        line.col = beam.GetComponent<EdgeCollider2D>();
+        Set(line, "system", Part("Particles", beam, Vector2.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+        return beam;
+    }
+
+    /// <summary>
+    /// A bomb: it goes off its time after it appears, hurting the bodies in its blast.
+    /// </summary>
+    private static GameObject Bomb(string name)
+    {
+        GameObject bomb = TrapPart(name, null, Vector2.zero, typeof(SpriteRenderer), typeof(PhotonView));
+        Bomb fuse = Values(bomb.AddComponent<Bomb>());
+        fuse.effectsList = Asset<ImpactEffectsList>(name);
+        fuse.explosionCol = Part("Blast", bomb, Vector2.zero, typeof(CircleCollider2D)).GetComponent<CircleCollider2D>();
+        fuse.explosionCol.radius = 3f;
+        fuse.explosionCol.isTrigger = true;
+        return bomb;
+    }
+
+    /// <summary>
+    /// A barrel: shot to pieces, it explodes and hurts what stands around.
+    /// </summary>
+    private static GameObject Barrel(string name)
+    {
+        GameObject holder = TrapPart(name, null, Vector2.zero);
+        GameObject barrel = TrapPart("Body", holder, new Vector2(0f, 0.75f), typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator));
+        barrel.GetComponent<BoxCollider2D>().size = new Vector2(1f, 1.5f);
+        Ragdoll.Obstacle.BarrelHealth health = Values(barrel.AddComponent<Ragdoll.Obstacle.BarrelHealth>());
+        health.deathEffect = prefabs["Explosion"];
+        CircleCollider2D blast = Part("Blast", barrel, Vector2.zero, typeof(CircleCollider2D)).GetComponent<CircleCollider2D>();
+        blast.radius = 3f;
+        blast.isTrigger = true;
+        Set(health, "explosionCol", blast);
+        Set(health, "anim", barrel.GetComponent<Animator>());
+        return holder;
+    }
+
+    /// <summary>
+    /// A breakable obstacle (glass): it blocks paths until it is shot to pieces, then frees them.
+    /// </summary>
+    private static GameObject Obstacle(string name)
+    {
+        GameObject obstacle = TrapPart(name, null, Vector2.zero, typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(BoxCollider2D));
+        obstacle.GetComponent<BoxCollider2D>().size = new Vector2(1f, 3f);
+        Values(obstacle.AddComponent<Ragdoll.Obstacle.ObjectHealth>()).deathEffect = prefabs["WallImpact"];
+        return obstacle;
+    }
+
+    /// <summary>
+    /// A platform going back and forth between two waypoints, carrying who stands on it.
+    /// </summary>
+    private static GameObject MovingPlatform(string name)
+    {
+        GameObject holder = Part(name, null, Vector2.zero, typeof(PhotonView));
+        GameObject platform = Part("Platform", holder, Vector2.zero, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(MovingPlatform));
+        platform.layer = LayerMask.NameToLayer("walkable");
+        platform.GetComponent<Rigidbody2D>().isKinematic = true;
+        platform.GetComponent<BoxCollider2D>().size = new Vector2(4f, 0.5f);
+        WaypointMover mover = Values(holder.AddComponent<WaypointMover>());
+        mover.platform = platform;
+        mover.myWaypoints = new List<Transform> { Part("From", holder, new Vector2(-4f, 0f)).transform, Part("To", holder, new Vector2(4f, 0f)).transform };
+        return holder;
+    }
+
+    /// <summary>
+    /// A trampoline: a body landing on it is thrown up once per cooldown.
+    /// </summary>
+    private static GameObject Trampoline(string name)
+    {
+        GameObject trampoline = TrapPart(name, null, Vector2.zero, typeof(BoxCollider2D), typeof(Animator));
+        trampoline.tag = "trampoline";
+        trampoline.GetComponent<BoxCollider2D>().size = new Vector2(3f, 0.5f);
+        Values(trampoline.AddComponent<TrampAnim>());
+        return trampoline;
+    }
+
+    /// <summary>
+    /// A teleport: it pulls a body in and throws it out at its destination.
+    /// </summary>
+    private static GameObject Teleport(string name)
+    {
+        GameObject teleport = Part(name, null, Vector2.zero, typeof(BoxCollider2D));
+        BoxCollider2D box = teleport.GetComponent<BoxCollider2D>();
+        box.size = new Vector2(1.5f, 2.5f);
+        box.isTrigger = true;
+        DoodleJump jump = Values(teleport.AddComponent<DoodleJump>());
+        Set(jump, "teleportBox", box);
+        Set(jump, "destinationPoint", Part("Destination", teleport, new Vector2(20f, 0f)).transform);
+        return teleport;
+    }
+
+    /// <summary>
+    /// Acid: a pool that burns and pushes the bodies touching it (the acid gun leaves small ones).
+    /// </summary>
+    private static GameObject Acid(string name)
+    {
+        GameObject acid = TrapPart(name, null, Vector2.zero, typeof(BoxCollider2D), typeof(AudioSource), typeof(AudioForAcidPool), typeof(PhotonView));
+        acid.GetComponent<BoxCollider2D>().size = name == "Acid" ? new Vector2(4f, 0.5f) : new Vector2(1f, 0.3f);
+        NonBulletCon burn = acid.AddComponent<NonBulletCon>();
+        burn.effectsList = Asset<ImpactEffectsList>("Acid");
+        burn.damageCooldown = 0.5f;
+        burn.nonBulletImpactForce = 3f;
+        if (name != "Acid")
+        {
+            acid.AddComponent<LifeTime>();
+        }
+        return acid;
     }
 
     #endregion
