@@ -139,8 +139,8 @@ public static partial class GameStart
 
     /// <summary>
     /// The project's 2D physics settings for a match: no gravity (see the header) and the layer
-    /// matrix: a fighter's parts don't touch each other, its bullets pass through its own body and
-    /// bullets pass through bullets.
+    /// matrix: a fighter's parts don't touch each other, its bullets pass through its own body,
+    /// bullets pass through bullets and shields through the level.
     /// </summary>
     internal static void LevelPhysics()
     {
@@ -151,6 +151,10 @@ public static partial class GameStart
         {
             Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(bodies[i]), LayerMask.NameToLayer(bodies[i]));
             Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(bullets[i]), LayerMask.NameToLayer(bodies[i]));
+        }
+        foreach (string level in new[] { "Default", "walkable", "Ignore Raycast" })
+        {
+            Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("shield"), LayerMask.NameToLayer(level));
         }
         foreach (string a in bullets)
         {
@@ -621,9 +625,10 @@ public static partial class GameStart
         MeleeHand rightHand = Arm("Right", root, 1f);
         GameObject mark = Part("Mark", root, Vector2.zero, typeof(SpriteRenderer), typeof(Mark));
         mark.GetComponent<Mark>().target = root.transform;
-        GameObject head = Part("Head", root, new Vector2(0f, 1.3f), typeof(Rigidbody2D), typeof(CircleCollider2D));
+        GameObject head = Part("Head", root, new Vector2(0f, 1.3f), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(HingeJoint2D));
         head.tag = "head";
         head.GetComponent<Rigidbody2D>().isKinematic = true;
+        head.GetComponent<HingeJoint2D>().connectedBody = chest;
         head.GetComponent<CircleCollider2D>().radius = 0.3f;
         GameObject center = Part("DeathEffect", root, Vector2.zero);
 
@@ -1045,9 +1050,13 @@ public static partial class GameStart
         return turret;
     }
 
+    /// <summary>
+    /// The laser turret's beam: it casts past its own layer (Assets/LaserLine.json), so it never
+    /// stops at itself.
+    /// </summary>
     private static GameObject TurretLaser(string name)
     {
-        GameObject beam = Part(name, null, Vector2.zero, typeof(Rigidbody2D), typeof(LineRenderer), typeof(EdgeCollider2D), typeof(PhotonView));
+        GameObject beam = TrapPart(name, null, Vector2.zero, typeof(Rigidbody2D), typeof(LineRenderer), typeof(EdgeCollider2D), typeof(PhotonView));
         beam.GetComponent<Rigidbody2D>().isKinematic = true;
         beam.GetComponent<EdgeCollider2D>().points = new[] { Vector2.zero, Vector2.right };
         beam.AddComponent<CollisionEffectsController>().effectsList = Asset<ImpactEffectsList>(name);
@@ -1113,6 +1122,9 @@ public static partial class GameStart
         platform.GetComponent<BoxCollider2D>().size = new Vector2(4f, 0.5f);
         WaypointMover mover = Values(holder.AddComponent<WaypointMover>());
         mover.platform = platform;
+        // the platform whose breaking would start this one: none here, as if already broken
+        mover.platformToDestroy = Part("PlatformToDestroy", holder, Vector2.zero);
+        mover.platformToDestroy.SetActive(false);
         mover.myWaypoints = new List<Transform> { Part("From", holder, new Vector2(-4f, 0f)).transform, Part("To", holder, new Vector2(4f, 0f)).transform };
         return holder;
     }
@@ -1130,7 +1142,7 @@ public static partial class GameStart
     }
 
     /// <summary>
-    /// A teleport: it pulls a body in and throws it out at its destination.
+    /// A teleport on the right: it pulls a body in and throws it out far to the left.
     /// </summary>
     private static GameObject Teleport(string name)
     {
@@ -1140,7 +1152,7 @@ public static partial class GameStart
         box.isTrigger = true;
         DoodleJump jump = Values(teleport.AddComponent<DoodleJump>());
         Set(jump, "teleportBox", box);
-        Set(jump, "destinationPoint", Part("Destination", teleport, new Vector2(20f, 0f)).transform);
+        Set(jump, "destinationPoint", Part("Destination", teleport, new Vector2(-25f, 0f)).transform);
         return teleport;
     }
 

@@ -75,7 +75,97 @@ public class LevelJobsTests : IDisposable
         Assert.Equal(Mathf.Max(0, Mathf.RoundToInt(bot.health)).ToString(), Text("HUD/RightHealth1/HP"));
     }
 
+    [Fact]
+    public void EachPickupAndTrapActsOnTheHeroWhoTouchesIt()
+    {
+        // pickups are dropped by the hero, who then steps beside each trap that a level holds
+        Func<bool> hurt = () => Hero.health < 80f;
+        Func<bool> thrown = () => Hero.ChestRB().position.y > 2f;
+        var steps = new (string level, string thing, float x, float y, float seconds, Func<GameObject, bool> acted)[]
+        {
+            ("Asia 1", "JetPack", 0f, 0f, 0.5f, t => Hero.ChestRB().velocity.y > 1f),
+            ("Asia 1", "AntiGravity", 0f, 0f, 0.5f, t => Hero.ChestRB().mass == 50f),
+            ("Asia 1", "FirstAid", 0f, 0f, 0.2f, t => Hero.health == 100f),
+            ("Asia 1", "AmoebaBoost", 0f, 0f, 0.2f, t => Object.FindObjectOfType<Ragdoll.Boosts.SuperAmeba>() != null),
+            ("Asia 1", "BasicShield", 0f, 0f, 0.2f, t => Hero.shieldHealth == 50f),
+            ("Asia 1", "MirrorShield", 0f, 0f, 0.2f, t => Hero.shieldHealth == 50f),
+            ("Asia 1", "LightningShield", 0f, 0f, 0.2f, t => Hero.shieldHealth == 50f),
+            ("Asia 1", "SpinesShield", 0f, 0f, 0.2f, t => Hero.shieldHealth == 50f),
+            ("City 1", "Turret", 3f, 0f, 3f, t => hurt()),
+            ("City 1", "Barrel", -1.5f, 1f, 0f, t => Shot(t) && hurt()),
+            ("City 1", "Obstacle", -2f, -0.5f, 0f, t => Shot(t) && !t.activeSelf),
+            ("Space 1", "LaserTurret", 3f, 0f, 4.5f, t => hurt()),
+            ("Space 1", "MovingPlatform", 0f, -7f, 2f, t => t.transform.Find("Platform").localPosition.x != 0f),
+            ("Space 1", "Teleport", 0f, 0f, 1f, t => Hero.ChestRB().position.x < t.transform.position.x - 20f),
+            ("Fantasy 1", "Acid", 0f, 1f, 1f, t => hurt()),
+            ("Fantasy 1", "Trampoline", 0f, 0.75f, 0.2f, t => thrown()),
+            ("Fantasy 1", "Bomb", 1f, 0.5f, 9f, t => hurt() && !t.activeSelf),
+        };
+        foreach (var step in steps)
+        {
+            if (SceneManager.GetActiveScene().name != step.level)
+            {
+                Play(step.level);
+                Object.FindObjectOfType<Bot>().gameObject.SetActive(false);
+            }
+            Hero.health = 80f;
+            Hero.ChestRB().velocity = Vector2.zero;
+            GameObject thing = GameObject.Find(step.thing + "(Clone)") ?? (GameObject)Object.Instantiate(Resources.Load(step.thing), Hero.transform.position, Quaternion.identity);
+            Hero.transform.position = thing.transform.position + new Vector3(step.x, step.y, 0f);
+            EngineLoop.RunFor(step.seconds);
+            Assert.True(step.acted(thing), step.thing);
+            Object.Destroy(thing);
+        }
+    }
+
+    [Fact]
+    public void EachHerosSpecialActsInAFight()
+    {
+        // each special on a bot that looks like that hero, which the hero fights
+        var specials = new (HeroType look, Action<Bot> fight, Func<Bot, bool> acted)[]
+        {
+            (HeroType.Deadpool, bot => bot.health = 50f, bot => bot.health > 50f),
+            (HeroType.Aquaman, bot => { Hit(bot, 55f); Hit(bot, 10f); }, bot => bot.health == 40f && bot.specials.aquaShield.activeSelf),
+            (HeroType.WonderWoman, bot => { Hit(bot, 5f); Hit(bot, 5f); Hit(bot, 5f); Hit(bot, 5f); }, bot => bot.health == 85f),
+            (HeroType.Rick, bot => Hit(bot, 85f), bot => bot.specials.rickTeleported && bot.transform.position.x != 10f),
+            (HeroType.PoisonIvy, bot => { Hero.transform.position = bot.transform.position + Vector3.left * 1.6f; bot.AimAt(Hero.transform.position); }, bot => Hero.poisonEffect != null),
+            (HeroType.HarleyQueen, bot => bot.transform.position = Hero.transform.position + Vector3.up * 2.5f, bot => Hero.health < 100f),
+            (HeroType.Witcher, bot => Object.Instantiate(Resources.Load("BasicShield"), bot.transform.position, Quaternion.identity), bot => Waited(10f) && bot.shieldHealth > 0f),
+        };
+        foreach (var special in specials)
+        {
+            Play("Asia 1", look: special.look);
+            Bot bot = Object.FindObjectOfType<Bot>();
+            Assert.Equal(special.look + " Bot(Clone)", bot.name);
+            bot.enabled = false;
+            Object.Destroy(bot.commander);
+            special.fight(bot);
+            EngineLoop.RunFor(2.5f);
+            Assert.True(special.acted(bot), special.look.ToString());
+        }
+    }
+
     #region Player
+
+    static bool Waited(float seconds)
+    {
+        EngineLoop.RunFor(seconds);
+        return true;
+    }
+
+    static void Hit(Health health, float damage)
+    {
+        health.TakeDamage(damage, null, 0f);
+        EngineLoop.RunFor(0.1f);
+    }
+
+    // bullets break a breakable thing: its health goes to zero, then it has a second to fall apart
+    static bool Shot(GameObject thing)
+    {
+        thing.GetComponentInChildren<Health>().TakeDamage(100f, null, 0f);
+        EngineLoop.RunFor(1.5f);
+        return true;
+    }
 
     // starts the game at scene 0 with this save and plays two seconds
     static string Boot(string settings)
