@@ -377,7 +377,12 @@ public static partial class GameStart
         results.coinsHandle = coins;
         results.chest = Add("Chest", canvas);
         results.sideButtons = Add("SideButtons", canvas);
-        Add("Energy", canvas, typeof(EnergyHandler)).GetComponent<EnergyHandler>().currentEnergy = new[] { Label("EnergyText", canvas) };
+        EnergyHandler energy = Add("Energy", null, typeof(EnergyHandler)).GetComponent<EnergyHandler>();
+        energy.currentEnergy = new[] { Label("Energy", canvas) };
+        energy.timeToEnergy = Label("EnergyTime", canvas);
+        energy.noInternet = Add("NoInternet", canvas);
+        energy.noInternet.SetActive(false);
+        Add("PlayFabStats", null, typeof(PlayFabStats));
         Add("EnergyShop", canvas, typeof(BuyCoinsEnergy));
         RankBadge rank = Add("RankBadge", canvas, typeof(RankBadge)).GetComponent<RankBadge>();
         rank.badge = Picture("Badge", rank.transform);

@@ -16,6 +16,7 @@ using UnityEngine.UI;
 using UnityEngine.UI.Extensions.CharacterStore;
 using Xunit;
 using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
 
 public class LevelJobsTests : IDisposable
 {
@@ -75,10 +76,10 @@ public class LevelJobsTests : IDisposable
         Assert.Equal(Mathf.Max(0, Mathf.RoundToInt(bot.health)).ToString(), Text("HUD/RightHealth1/HP"));
     }
 
+    // pickups are dropped at the hero; then the hero steps beside each trap that a level holds
     [Fact]
     public void EachPickupAndTrapActsOnTheHeroWhoTouchesIt()
     {
-        // pickups are dropped by the hero, who then steps beside each trap that a level holds
         Func<bool> hurt = () => Hero.health < 80f;
         Func<bool> thrown = () => Hero.ChestRB().position.y > 2f;
         var steps = new (string level, string thing, float x, float y, float seconds, Func<GameObject, bool> acted)[]
@@ -145,6 +146,79 @@ public class LevelJobsTests : IDisposable
         }
     }
 
+    [Fact]
+    public void TheBotWalksToTheHeroAndPunchesThenTakesTheGunThatFallsAndShoots()
+    {
+        // the hero stands still; the bot walks over the first aid kit on its way
+        Play("Asia 1");
+        Bot bot = Object.FindObjectOfType<Bot>();
+        EngineLoop.RunFor(1f);
+        Assert.Null(GameObject.Find("FirstAid(Clone)"));
+        Assert.Equal("90", Text("HUD/LeftHealth/HP"));
+        Assert.True(bot.gunPos.melee);
+
+        EngineLoop.RunFor(1f);
+        Assert.True(bot.IsBotHasGun());
+        Assert.Equal("WeaponSearch", bot.commander.commandType.ToString());
+        EngineLoop.RunFor(1.5f);
+        Assert.True(Hero.health < 90f);
+        Assert.Equal(Hero.health.ToString(), Text("HUD/LeftHealth/HP"));
+    }
+
+    [Fact]
+    public void BestOfThreeWithOneMoreChanceEndsInCoinsAChestTheDoubleClaimAndTheNextLevel()
+    {
+        Play("Asia 1");
+        Hero.TakeDamage(1000f, null, 0f);
+        EngineLoop.RunFor(9.5f);
+        // the bot won a round, so this one is the last chance: its punch would kill the hero
+        Assert.Equal(1, PlayerGlobalSettings.Instance.matchData[2]);
+        Hero.health = 5f;
+        EngineLoop.RunFor(2f);
+        Assert.Equal(0f, Time.timeScale);
+        Tap("Offers/OneMoreChance/Yes");
+        Assert.Equal(100f, Hero.health);
+
+        Object.FindObjectOfType<Bot>().TakeDamage(1000f, null, 0f);
+        EngineLoop.RunFor(9.5f);
+        Object.FindObjectOfType<Bot>().TakeDamage(1000f, null, 0f);
+        EngineLoop.RunFor(9f);
+        Assert.Equal(2, PlayerGlobalSettings.Instance.matchData[1]);
+        int points = int.Parse(Text("GameOver/UnderCoins").TrimStart('+'));
+        Assert.Equal(points + " 获得金币!", Text("GameOver/Points"));
+        Tap("GameOver/ChestBanner/Buttons/ClaimTwice");
+        EngineLoop.RunFor(2f);
+        Assert.Equal((500 + 2 * points).ToString(), Text("GameOver/CoinsHandler/Coins"));
+        Assert.Equal(1, DailyQuestData.Instance.statisticList.Find(s => s.statName == DailyStatName.wins).Value);
+
+        Tap("GameOver/Next");
+        EngineLoop.RunFor(2f);
+        Assert.Equal("City 1", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void InMatchSettingsChooseTheControlsAndSoundsAndFleeingCostsEnergyAndLeaves()
+    {
+        string data = Boot(Done);
+        Play("Asia 1", data: data);
+        Tap("HUD/Settings");
+        EngineLoop.Frame();
+        Tap("Settings/Panels/Settings/Controls3");
+        Assert.Null(GameObject.Find("Input/RightJoystick"));
+        Assert.NotNull(GameObject.Find("Input/SideButtons/SideFire"));
+        Tap("Settings/Panels/Settings/Music");
+        Tap("Settings/Panels/Settings/Vibration");
+        string saved = File.ReadAllText(Path.Combine(data, "settings.json"));
+        Assert.Contains("\"controlsType\": 3", saved);
+        Assert.Contains("\"music\": false", saved);
+        Assert.Contains("\"vibro\": false", saved);
+
+        Tap("Settings/Panels/Settings/Flee");
+        EngineLoop.RunFor(2f);
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal("4", Text("Canvas/Energy/Amount"));
+    }
+
     #region Player
 
     static bool Waited(float seconds)
@@ -182,9 +256,13 @@ public class LevelJobsTests : IDisposable
     }
 
     // a match against bots of that look in that level, as the launcher loads it, after its countdown
-    static void Play(string level, int bots = 1, HeroType look = HeroType.Man)
+    static void Play(string level, int bots = 1, HeroType look = HeroType.Man, string data = null)
     {
-        Boot(Done);
+        if (data == null)
+        {
+            Boot(Done);
+        }
+        Random.InitState(1);
         StaticSettings.IsThisGameThisBot = true;
         StaticSettings.botCount = bots;
         BotSkinManager.SetRandomBotObject();
