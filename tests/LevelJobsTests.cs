@@ -10,23 +10,18 @@ using Person;
 using Ragdoll.HealthSystem;
 using Ragdoll.Settings;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions.CharacterStore;
 using Xunit;
+using static Match;
 using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
 
 public class LevelJobsTests : IDisposable
 {
-    const string Done = "\"tutorialsFinished\": 2, \"customMenu\": 5, \"gdpr\": true";
-
     public void Dispose()
     {
-        StaticSettings.IsGameStarted = false;
-        Input.SetKey(KeyCode.RightArrow, false);
-        EngineLoop.Reset();
+        End();
     }
 
     [Fact]
@@ -199,8 +194,8 @@ public class LevelJobsTests : IDisposable
     [Fact]
     public void InMatchSettingsChooseTheControlsAndSoundsAndFleeingCostsEnergyAndLeaves()
     {
-        string data = Boot(Done);
-        Play("Asia 1", data: data);
+        string data = Boot();
+        Play("Asia 1", booted: true);
         Tap("HUD/Settings");
         EngineLoop.Frame();
         Tap("Settings/Panels/Settings/Controls3");
@@ -221,6 +216,14 @@ public class LevelJobsTests : IDisposable
 
     #region Player
 
+    // bullets break a breakable thing: its health goes to zero, then it has a second to fall apart
+    static bool Shot(GameObject thing)
+    {
+        thing.GetComponentInChildren<Health>().TakeDamage(100f, null, 0f);
+        EngineLoop.RunFor(1.5f);
+        return true;
+    }
+
     static bool Waited(float seconds)
     {
         EngineLoop.RunFor(seconds);
@@ -231,67 +234,6 @@ public class LevelJobsTests : IDisposable
     {
         health.TakeDamage(damage, null, 0f);
         EngineLoop.RunFor(0.1f);
-    }
-
-    // bullets break a breakable thing: its health goes to zero, then it has a second to fall apart
-    static bool Shot(GameObject thing)
-    {
-        thing.GetComponentInChildren<Health>().TakeDamage(100f, null, 0f);
-        EngineLoop.RunFor(1.5f);
-        return true;
-    }
-
-    // starts the game at scene 0 with this save and plays two seconds
-    static string Boot(string settings)
-    {
-        EngineLoop.Reset();
-        PlayerGlobalSettings.Instance = null;
-        DailyQuestData.Instance = null;
-        Ragdoll.Upgrades.UpgradesData.Instance = null;
-        string data = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "level-jobs-" + Guid.NewGuid().ToString("N"))).FullName;
-        File.WriteAllText(Path.Combine(data, "settings.json"), "{" + settings + "}");
-        EngineLoop.Boot(data, null);
-        EngineLoop.RunFor(2);
-        return data;
-    }
-
-    // a match against bots of that look in that level, as the launcher loads it, after its countdown
-    static void Play(string level, int bots = 1, HeroType look = HeroType.Man, string data = null)
-    {
-        if (data == null)
-        {
-            Boot(Done);
-        }
-        Random.InitState(1);
-        StaticSettings.IsThisGameThisBot = true;
-        StaticSettings.botCount = bots;
-        BotSkinManager.SetRandomBotObject();
-        BotSkinManager.GetBotObject().currentBot.characterType = look;
-        Ragdoll.Upgrades.UpgradesData.Instance.SetBotUpgrades();
-        SceneManager.LoadScene(level);
-        EngineLoop.RunFor(3.5f);
-    }
-
-    static Player Hero
-    {
-        get { return Player.LocalPlayerInstance.GetComponent<Player>(); }
-    }
-
-    static void Tap(string path)
-    {
-        GameObject.Find(path).GetComponent<Button>().OnPointerClick(null);
-    }
-
-    // a finger on a joystick at this point from its centre (it is 100 across)
-    static void Push(string joystick, Vector2 at)
-    {
-        GameObject go = GameObject.Find(joystick);
-        go.GetComponent<LeftJoystick>().OnPointerDown(new PointerEventData(null) { position = (Vector2)go.transform.position + at });
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<Text>().text;
     }
 
     #endregion
