@@ -71,14 +71,23 @@ public static partial class GameStart
         Set(menu, "friend", modes[3]);
         Set(menu, "coop", modes[4]);
         Set(menu, "EnergyHolderUI", energy.gameObject);
-        menu.Settings = Side(Tap("Settings", canvas, () => panels.blocker.SetActive(true), () => panels.settingsBanner.SetActive(true),
+        menu.Settings = Side(Tap("OpenSettings", canvas, () => panels.blocker.SetActive(true), () => panels.settingsBanner.SetActive(true),
             panels.settingsBanner.GetComponent<GameSettings>().DrawMenu));
-        menu.Quests = Side(Tap("Quests", canvas));
-        menu.Achievements = Side(Tap("Achievements", canvas));
+        Button quests = Tap("OpenQuests", canvas);
+        menu.Quests = Side(quests);
+        Button achievements = Tap("OpenAchievements", canvas);
+        menu.Achievements = Side(achievements);
         login.mpButton = modes[3];
 
-        panels.achievementsRedButton = Add("New", canvas.Find("Achievements"));
-        panels.questsRedButton = Add("New", canvas.Find("Quests"));
+        panels.achievementsRedButton = Add("New", achievements.transform);
+        panels.achievementsRedButton.SetActive(false);
+        panels.questsRedButton = Add("New", quests.transform);
+        panels.questsRedButton.SetActive(false);
+
+        // кнопка ежедневной награды: её включает награда, когда подарок готов
+        GameObject daily = Tap("Daily", canvas, menu.EveryDayBonus).gameObject;
+        daily.SetActive(false);
+        Set(menu, "bonusButton", daily);
         panels.menuButtons = new[] { modes[0].gameObject, modes[1].gameObject, modes[2].gameObject, modes[3].gameObject, modes[4].gameObject };
 
         Offers(canvas);

@@ -104,7 +104,7 @@ public class MenuJobsTests
     public void SettingsHeroesAndUpgradesLoadBackOnTheNextStart()
     {
         string data = Boot(Done + ", \"souls\": 100");
-        Tap("Canvas/Settings");
+        Tap("Canvas/OpenSettings");
         EngineLoop.Frame();
         Tap("Canvas/Panels/Settings/Music");
         Tap("Canvas/Panels/Settings/Controls2");
