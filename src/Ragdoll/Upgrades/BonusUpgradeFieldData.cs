@@ -3,9 +3,7 @@ using System;
 namespace Ragdoll.Upgrades
 {
     [Serializable]
-    public class BonusUpgradeFieldData
+    public class BonusUpgradeFieldData : UpgradeFieldData<BonusUpgradeField>
     {
-        public BonusUpgradeField field;
-        public float value;
     }
 }

@@ -3,9 +3,7 @@ using System;
 namespace Ragdoll.Upgrades
 {
     [Serializable]
-    public class ShieldUpgradeFieldData
+    public class ShieldUpgradeFieldData : UpgradeFieldData<ShieldUpgradeField>
     {
-        public ShieldUpgradeField field;
-        public float value;
     }
 }

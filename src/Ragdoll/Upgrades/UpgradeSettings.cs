@@ -18,15 +18,13 @@ namespace Ragdoll.Upgrades
         public Sprite[] bonusFieldImages;
         public string[] bonusFieldDescs;
 
-        #region Weapons
-        public WeaponUpgradeSetting GetUpgradeSettings(WeaponType type)
+        /// <summary>
+        /// The setting's tier (0..2), null for another number.
+        /// </summary>
+        static TTier GetTier<TType, TField, TData, TTier>(UpgradeSetting<TType, TField, TData, TTier> setting, int tier)
+            where TData : UpgradeFieldData<TField>
+            where TTier : UpgradeTier<TField, TData>
         {
-            return Array.Find(weaponUpgrades, x => x.type == type);
-        }
-
-        public WeaponUpgradeTier GetTierData(WeaponType type, int tier)
-        {
-            WeaponUpgradeSetting setting = GetUpgradeSettings(type);
             if (tier == 0)
             {
                 return setting.tier1;
@@ -40,6 +38,17 @@ namespace Ragdoll.Upgrades
                 return setting.tier3;
             }
             return null;
+        }
+
+        #region Weapons
+        public WeaponUpgradeSetting GetUpgradeSettings(WeaponType type)
+        {
+            return Array.Find(weaponUpgrades, x => x.type == type);
+        }
+
+        public WeaponUpgradeTier GetTierData(WeaponType type, int tier)
+        {
+            return GetTier(GetUpgradeSettings(type), tier);
         }
 
         public float GetTierEndValue(WeaponType type, WeaponUpgradeField field, int tier)
@@ -66,20 +75,7 @@ namespace Ragdoll.Upgrades
 
         public ShieldUpgradeTier GetTierData(ShieldType type, int tier)
         {
-            ShieldUpgradeSetting setting = GetUpgradeSettings(type);
-            if (tier == 0)
-            {
-                return setting.tier1;
-            }
-            if (tier == 1)
-            {
-                return setting.tier2;
-            }
-            if (tier == 2)
-            {
-                return setting.tier3;
-            }
-            return null;
+            return GetTier(GetUpgradeSettings(type), tier);
         }
 
         public float GetTierEndValue(ShieldType type, ShieldUpgradeField field, int tier)
@@ -106,20 +102,7 @@ namespace Ragdoll.Upgrades
 
         public BonusUpgradeTier GetTierData(BonusType type, int tier)
         {
-            BonusUpgradeSetting setting = GetUpgradeSettings(type);
-            if (tier == 0)
-            {
-                return setting.tier1;
-            }
-            if (tier == 1)
-            {
-                return setting.tier2;
-            }
-            if (tier == 2)
-            {
-                return setting.tier3;
-            }
-            return null;
+            return GetTier(GetUpgradeSettings(type), tier);
         }
 
         public float GetTierEndValue(BonusType type, BonusUpgradeField field, int tier)

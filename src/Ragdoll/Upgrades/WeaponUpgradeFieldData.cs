@@ -3,9 +3,7 @@ using System;
 namespace Ragdoll.Upgrades
 {
     [Serializable]
-    public class WeaponUpgradeFieldData
+    public class WeaponUpgradeFieldData : UpgradeFieldData<WeaponUpgradeField>
     {
-        public WeaponUpgradeField field;
-        public float value;
     }
 }
