@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Ragdoll.Upgrades
 {
     [Serializable]
-    public class WeaponUpgradeData
+    public class WeaponUpgradeData : UpgradeProgressData
     {
         [JsonProperty]
         public WeaponType type;
@@ -36,11 +36,6 @@ namespace Ragdoll.Upgrades
         [JsonProperty]
         [SerializeField]
         float crabSpeed;
-        [JsonProperty]
-        [SerializeField]
-        internal int level;
-        [JsonProperty]
-        internal int currentTier;
         [JsonIgnore]
         public float Damage { get => damage; set => damage = value; }
         [JsonIgnore]
@@ -202,31 +197,6 @@ namespace Ragdoll.Upgrades
                 return CheckValue(crabSpeed, tier1, tier2, tier3);
             }
             return false;
-        }
-        private bool CheckValue(float leftSide, float tier1, float tier2, float tier3)
-        {
-            if (currentTier == 0)
-            {
-                if (Mathf.Abs(Mathf.Abs(leftSide) - Mathf.Abs(tier1)) <= 0.0001f)
-                {
-                    return false;
-                }
-            }
-            else if (currentTier == 1)
-            {
-                if (Mathf.Abs(Mathf.Abs(leftSide) - Mathf.Abs(tier1 + tier2)) <= 0.0001f)
-                {
-                    return false;
-                }
-            }
-            else
-            {
-                if (Mathf.Abs(Mathf.Abs(leftSide) - Mathf.Abs(tier1 + tier2 + tier3)) <= 0.0001f)
-                {
-                    return false;
-                }
-            }
-            return true;
         }
     }
 }
