@@ -446,7 +446,7 @@ public static partial class GameStart
         {
             Register(Numbers(effect));
         }
-        foreach (string effect in new[] { "PunchEffect", "BodyImpact", "WallImpact", "Explosion", "AcidPool" })
+        foreach (string effect in new[] { "PunchEffect", "BodyImpact", "WallImpact", "Explosion", "Shell" })
         {
             Register(Effect(effect));
         }
@@ -542,7 +542,7 @@ public static partial class GameStart
         root.tag = "Player";
         root.layer = LayerMask.NameToLayer(isBot ? "enemyBody" : "body");
         Rigidbody2D chest = root.GetComponent<Rigidbody2D>();
-        chest.drag = 3f;
+        chest.drag = 5f;
         root.GetComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
         root.GetComponent<Target>().type = isBot ? TargetType.Bot : TargetType.Player;
 
