@@ -202,6 +202,9 @@ public static partial class GameStart
         charge.layerToExplode = LayerMask.GetMask("body");
         bomb.GetComponent<TutorBomb>().delay = 4f;
 
+        // the coins the skip button pays for the tutorials
+        CoinsHandler coins = Add("Coins", canvas, typeof(CoinsHandler)).GetComponent<CoinsHandler>();
+        coins.coinsText = Label("Amount", coins.transform);
         Skip(canvas, false, "Tutorial_3.1");
     }
 
@@ -256,8 +259,6 @@ public static partial class GameStart
         arrows.exitArrow = Add("Exit", upgrades.close.transform);
         upgrades.close.GetComponent<Image>().enabled = false;
         Trigger(upgrades.close, UnityEngine.EventSystems.EventTriggerType.PointerClick, upgrades.CloseUpgrades);
-
-        Skip(canvas, true, null);
     }
 
     #endregion
