@@ -34,6 +34,29 @@ public class Emotes : MonoBehaviour
     internal EmoteIcon iconRight;
     internal PhotonView photonView;
 
+    /// <summary>
+    /// Takes its parts from the serialized fields, wires each emote button and, offline, follows
+    /// the local hero.
+    /// </summary>
+    private void Start()
+    {
+        photonView = PhotonView.Get(this);
+        centerStartY = center.position.y;
+        downStartY = down.position.y;
+        leftRend = emoteLeft.GetComponent<SpriteRenderer>();
+        rightRend = emoteRight.GetComponent<SpriteRenderer>();
+        iconLeft = emoteLeft.GetComponent<EmoteIcon>();
+        iconRight = emoteRight.GetComponent<EmoteIcon>();
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            AddButton(buttons[i], i);
+        }
+        if (!PhotonNetwork.IsConnected && Person.Player.LocalPlayerInstance != null)
+        {
+            SetLocalPlayer(Person.Player.LocalPlayerInstance.transform);
+        }
+    }
+
     public void OpenAll()
     {
         if (center.isAnimating)

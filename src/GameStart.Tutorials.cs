@@ -337,7 +337,57 @@ public static partial class GameStart
 
     #endregion
 
-    #region Online restart
+    #region Online
+
+    /// <summary>
+    /// A level played online (or against the bot the game puts in when no opponent comes in time):
+    /// the emote buttons, which open from their button and show the chosen emote above the hero.
+    /// </summary>
+    static partial void OnlineMatch()
+    {
+        ResultsHandler results = Object.FindObjectOfType<ResultsHandler>();
+        if (results == null || !PlayerGlobalSettings.Instance.isFromPvp)
+        {
+            return;
+        }
+
+        Emotes emotes = Add("Emotes", null, typeof(Canvas), typeof(Photon.Pun.PhotonView), typeof(Emotes)).GetComponent<Emotes>();
+        results.emotesCanvas = emotes.GetComponent<Canvas>();
+        emotes.center = Add("Center", emotes.transform, typeof(Image), typeof(SLayout)).GetComponent<SLayout>();
+        emotes.down = Add("Down", emotes.transform, typeof(Image), typeof(SLayout)).GetComponent<SLayout>();
+        emotes.height = 300f;
+        emotes.animTime = 0.2f;
+        emotes.bodyOffset = new Vector2(0f, 2.5f);
+        string[] names = { "Laugh", "Angry", "Cry", "Cool" };
+        emotes.buttons = new EmoteButton[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            GameObject button = Add(names[i], emotes.center.transform, typeof(Image), typeof(UnityEngine.EventSystems.EventTrigger), typeof(SLayout));
+            emotes.buttons[i] = new EmoteButton
+            {
+                im = button.GetComponent<Image>(),
+                trigger = button.GetComponent<UnityEngine.EventSystems.EventTrigger>(),
+                icon = Resources.Load<Sprite>(names[i]),
+                sl = button.GetComponent<SLayout>()
+            };
+        }
+        emotes.emoteLeft = Emote("EmoteLeft");
+        emotes.emoteRight = Emote("EmoteRight");
+        Tap("Open", emotes.transform, emotes.UpdatePlayers, emotes.OpenAll);
+    }
+
+    /// <summary>
+    /// An emote shown over a hero's head: it grows, stays a while and shrinks away.
+    /// </summary>
+    private static GameObject Emote(string name)
+    {
+        GameObject emote = Add(name, null, typeof(SpriteRenderer), typeof(EmoteIcon));
+        EmoteIcon icon = emote.GetComponent<EmoteIcon>();
+        icon.animTime = 0.2f;
+        icon.emoteLiveTime = 2f;
+        emote.SetActive(false);
+        return emote;
+    }
 
     /// <summary>
     /// The restart of an online match: it loads the last level again through its fader.

@@ -63,6 +63,7 @@ public static partial class GameStart
                 break;
             default:
                 Level(scene.name);
+                OnlineMatch();
                 break;
         }
     }
@@ -75,6 +76,7 @@ public static partial class GameStart
     static partial void Level(string name);
     static partial void Tutorial(string name);
     static partial void MultiReset();
+    static partial void OnlineMatch();
     static partial void Prefabs();
 
     #endregion

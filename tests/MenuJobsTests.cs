@@ -164,7 +164,7 @@ public class MenuJobsTests
     #region Player
 
     // starts the game at scene 0 (the save, if any, holds these settings) and plays two seconds
-    static string Boot(string settings, string data = null, bool reset = true)
+    internal static string Boot(string settings, string data = null, bool reset = true)
     {
         if (reset)
         {
@@ -185,7 +185,7 @@ public class MenuJobsTests
         return data;
     }
 
-    static void Tap(string path)
+    internal static void Tap(string path)
     {
         GameObject.Find(path).GetComponent<Button>().OnPointerClick(null);
     }

@@ -226,7 +226,7 @@ public class RewardJobsTests
     }
 
     // what the game and the stand-ins print while the action runs
-    private static string Printed(Action action)
+    internal static string Printed(Action action)
     {
         TextWriter console = Console.Out;
         StringWriter printed = new StringWriter();

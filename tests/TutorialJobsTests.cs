@@ -1,0 +1,55 @@
+// Job 2 as a player runs it: a fresh install accepts the consent, learns the controls in the first
+// tutorial (move, jump up to the gun, shoot the bot, walk into the saw), then skips the second one.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class TutorialJobsTests
+{
+    [Fact]
+    public void AFreshInstallLearnsTheControlsStepByStepAndTheSkipButtonEndsTheTutorialsInTheMenu()
+    {
+        string log = RewardJobsTests.Printed(() =>
+        {
+            MenuJobsTests.Boot(null);
+            MenuJobsTests.Tap("GDPR/Panel/Accept");
+            EngineLoop.RunFor(2);
+            Hold("Input/LeftJoystick", 0.5f, new Vector2(40f, 0f));
+            EngineLoop.RunFor(1);
+            Hold("Tutorial/JumpHint", 0f, Vector2.zero);
+            Hold("Input/LeftJoystick", 0.2f, new Vector2(0f, 40f));
+            Hold("Input/LeftJoystick", 1.5f, new Vector2(40f, 0f));
+            EngineLoop.RunFor(1.5f);
+            Assert.True(GameObject.Find("Tutorial/Fire").GetComponent<Text>().enabled);
+            Hold("Input/RightJoystick", 6f, new Vector2(40f, 0f));
+            Hold("Input/LeftJoystick", 3f, new Vector2(40f, 0f));
+            EngineLoop.RunFor(6);
+        });
+        Assert.Equal("Tutorial 2", SceneManager.GetActiveScene().name);
+        foreach (int step in new[] { -1, 1, 2, 3, 4, 5, 6 })
+        {
+            Assert.Contains("tutorial step " + step + Environment.NewLine, log);
+        }
+
+        EngineLoop.RunFor(5);
+        MenuJobsTests.Tap("Tutorial/Skip/Button");
+        EngineLoop.RunFor(3);
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, PlayerGlobalSettings.Instance.TutorialsFinished);
+        Assert.Equal("1020", GameObject.Find("Canvas/Coins/Amount").GetComponent<Text>().text);
+    }
+
+    // a finger on the object for that long (0: a tap), at that offset from its centre
+    private static void Hold(string path, float seconds, Vector2 offset)
+    {
+        Component[] handlers = GameObject.Find(path).GetComponents<Component>();
+        PointerEventData finger = new PointerEventData(EventSystem.current) { position = (Vector2)handlers[0].transform.position + offset };
+        foreach (IPointerDownHandler handler in handlers.OfType<IPointerDownHandler>()) handler.OnPointerDown(finger);
+        EngineLoop.RunFor(seconds);
+        foreach (IPointerUpHandler handler in handlers.OfType<IPointerUpHandler>()) handler.OnPointerUp(finger);
+    }
+}
