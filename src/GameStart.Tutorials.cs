@@ -11,8 +11,9 @@
  *   "Tutorial_3.2": the control scheme panel, a teleport, a bot; the game over screen holds the
  *                 upgrades with their arrows.
  * The skip button comes after a while. "MultiReset": the restart of an online match and its fader.
+ * A level played online (or against the bot the game puts in when nobody comes) also gets the emote
+ * buttons (OnlineMatch).
  */
-using ArtificialIntelligence;
 using ArtificialIntelligence.Commands;
 using Cinemachine;
 using Managers;
@@ -100,7 +101,7 @@ public static partial class GameStart
         ledge.anima = joystick.jumpAnim;
         ledge.headerText = Label("Header", canvas);
         ledge.headerText.enabled = false;
-        Object.Instantiate(prefabs["Pistol"], new Vector2(-6f, Ledge), Quaternion.identity).AddComponent<TutorTakeGun>();
+        Pistol(new Vector2(-6f, Ledge)).AddComponent<TutorTakeGun>();
         Zone("FireHere", new Vector2(-2f, 5f), new Vector2(1f, 10f), typeof(TutorJoystEnable)).GetComponent<TutorJoystEnable>().tutorCon = joystick;
 
         // the bot to shoot; when it falls the wall before the saw lowers
@@ -152,7 +153,7 @@ public static partial class GameStart
         GameObject gunArrow = Hint("GunArrow", canvas);
         GunPickUpTutor2 landing = Zone("GunLanding", new Vector2(-12f, 1f), new Vector2(3f, 2f), typeof(GunPickUpTutor2)).GetComponent<GunPickUpTutor2>();
         landing.nextArrow = gunArrow;
-        Object.Instantiate(prefabs["Pistol"], new Vector2(-12f, 0.5f), Quaternion.identity).AddComponent<TutorTakeGun>();
+        Pistol(new Vector2(-12f, 0.5f)).AddComponent<TutorTakeGun>();
 
         // the bot: when it falls the way on opens and the bomb is set
         TutorialWallAnim wall = Add("Wall", null, typeof(SpriteRenderer), typeof(TutorialWallAnim)).GetComponent<TutorialWallAnim>();
@@ -167,7 +168,7 @@ public static partial class GameStart
         target.nextArrow.SetActive(false);
         target.wall = wall;
         Hint("SwitchArrow", target.nextArrow.transform).SetActive(true);
-        SkipTrigger safety = Zone("BotFall", new Vector2(-4f, 1f), new Vector2(4f, 4f), typeof(SkipTrigger)).GetComponent<SkipTrigger>();
+        SkipTrigger safety = Zone("BotFall", new Vector2(-4f, 5f), new Vector2(8f, 10f), typeof(SkipTrigger)).GetComponent<SkipTrigger>();
         Set(safety, "health", bot.GetComponent<Health>());
         safety.colToEnable = safety.GetComponent<BoxCollider2D>();
         safety.fixedTimeToSkip = 20f;
@@ -218,7 +219,7 @@ public static partial class GameStart
         Tap("Ok", punch.panel.transform, punch.Hide);
         GameObject bot = Dummy(new Vector2(-14.5f, 1f));
         bot.AddComponent<TutorialEnd>();
-        Object.Instantiate(prefabs["Pistol"], bot.transform.position, Quaternion.identity).AddComponent<AfterPunchDrop>();
+        Pistol(bot.transform.position).AddComponent<AfterPunchDrop>();
         Skip(canvas, false, "Tutorial_3.2");
     }
 
@@ -240,7 +241,7 @@ public static partial class GameStart
         Set(teleport, "destinationPoint", Point("TeleportExit", new Vector2(4f, 1f)));
         Set(teleport, "enteringDirectionType", 1);
         Set(teleport, "forceAmount", 10f);
-        Object.Instantiate(prefabs["Pistol"], new Vector2(6f, 0.5f), Quaternion.identity);
+        Pistol(new Vector2(6f, 0.5f));
         Dummy(new Vector2(12f, 1f)).AddComponent<TutorialEnd>();
 
         // the game over screen: the upgrades (a weapon bought for coins), their arrows, the shop
@@ -310,6 +311,16 @@ public static partial class GameStart
         box.isTrigger = true;
         zone.transform.position = at;
         return zone;
+    }
+
+    /// <summary>
+    /// A pistol lying in the tutorial; it waits to be taken (it doesn't fade away as dropped guns do).
+    /// </summary>
+    private static GameObject Pistol(Vector2 at)
+    {
+        GameObject gun = Object.Instantiate(prefabs["Pistol"], at, Quaternion.identity);
+        gun.GetComponent<GunController>().disableAfterSpawn = false;
+        return gun;
     }
 
     /// <summary>
