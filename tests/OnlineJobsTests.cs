@@ -38,7 +38,7 @@ public class OnlineJobsTests
         RewardJobsTests.OpenMenu(RewardJobsTests.NewPlayer());
         MenuJobsTests.Tap("Canvas/Online");
         MenuJobsTests.Tap("Canvas/Store/Play");
-        EngineLoop.RunFor(20);
+        EngineLoop.RunFor(16);
 
         MenuJobsTests.Tap("Emotes/Open");
         GameObject.Find("Emotes/Center/Cry").GetComponent<EventTrigger>().OnPointerDown(new PointerEventData(EventSystem.current));
