@@ -55,6 +55,25 @@ public class UpgradesTests
         Assert.Equal("1/" + weapon.tier2.levelsToEndTier, menu.levelText.text);
     }
 
+    [Fact]
+    public void TheGunAndTheShieldInPlayReadTheUpgradedValues()
+    {
+        Match.Boot();
+        UpgradesData.Instance.GetUpgradeData(WeaponType.Pistol, true).Damage = 5f;
+        UpgradesData.Instance.GetUpgradeData(ShieldType.simple, true).Hp = 20f;
+        Match.Play("Asia 1", booted: true);
+        Match.StillBot(new Vector2(8f, 1f));
+
+        Match.Put("BasicShield", Match.Hero.transform.position);
+        Match.Put("Pistol", Match.Hero.transform.position);
+        Match.Push("Input/RightJoystick", new Vector2(40f, 0f));
+        EngineLoop.RunFor(0.5f);
+
+        Assert.Equal(70f, Match.Hero.shieldHealth);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<CollisionEffectsController>(), bullet => bullet.extraDamage == 5f);
+        Match.End();
+    }
+
     // taps the first weapon icon, then the coin buy button that many times; answers the price shown
     static int ClickFirstWeaponAndBuy(UpgradesMenu menu, int times)
     {
