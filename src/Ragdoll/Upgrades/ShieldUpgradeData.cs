@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Ragdoll.Upgrades
 {
     [Serializable]
-    public class ShieldUpgradeData
+    public class ShieldUpgradeData : UpgradeProgressData
     {
         [JsonProperty]
         public ShieldType type;
@@ -24,11 +24,6 @@ namespace Ragdoll.Upgrades
         [JsonProperty]
         [SerializeField]
         float reflect;
-        [JsonProperty]
-        [SerializeField]
-        internal int level;
-        [JsonProperty]
-        internal int currentTier;
         [JsonIgnore]
         public float Resistance { get => resistance; set => resistance = value; }
         [JsonIgnore]
@@ -146,31 +141,6 @@ namespace Ragdoll.Upgrades
                 return CheckValue(reflect, tier1, tier2, tier3);
             }
             return false;
-        }
-        private bool CheckValue(float leftSide, float tier1, float tier2, float tier3)
-        {
-            if (currentTier == 0)
-            {
-                if (Mathf.Abs(Mathf.Abs(leftSide) - Mathf.Abs(tier1)) <= 0.0001f)
-                {
-                    return false;
-                }
-            }
-            else if (currentTier == 1)
-            {
-                if (Mathf.Abs(Mathf.Abs(leftSide) - Mathf.Abs(tier1 + tier2)) <= 0.0001f)
-                {
-                    return false;
-                }
-            }
-            else
-            {
-                if (Mathf.Abs(Mathf.Abs(leftSide) - Mathf.Abs(tier1 + tier2 + tier3)) <= 0.0001f)
-                {
-                    return false;
-                }
-            }
-            return true;
         }
     }
 }

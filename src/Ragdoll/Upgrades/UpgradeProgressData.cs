@@ -5,8 +5,8 @@ using UnityEngine;
 namespace Ragdoll.Upgrades
 {
     /// <summary>
-    /// What the saved weapon and bonus upgrades share: the level within the current tier, the tier, and
-    /// whether a field's value has reached the end of that tier.
+    /// What the saved weapon, shield and bonus upgrades share: the level within the current tier, the
+    /// tier, and whether a field's value has reached the end of that tier.
     /// </summary>
     [Serializable]
     public abstract class UpgradeProgressData
