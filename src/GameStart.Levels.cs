@@ -595,15 +595,6 @@ public static partial class GameStart
         public T asset;
     }
 
-    /// <summary>
-    /// The values the editor kept for this component of this prefab (Assets/&lt;Type&gt;/&lt;prefab&gt;.json).
-    /// </summary>
-    private static T Values<T>(T component, string prefab) where T : Component
-    {
-        JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(System.IO.Path.Combine(Application.dataPath, typeof(T).Name, prefab + ".json")), component);
-        return component;
-    }
-
     #endregion
 
     #region Fighters

@@ -159,11 +159,13 @@ public static partial class GameStart
     }
 
     /// <summary>
-    /// Значения, которые редактор хранил в сцене для этого компонента: файл Assets/&lt;тип&gt;.json.
+    /// Значения, которые редактор хранил для этого компонента: в сцене — файл Assets/&lt;тип&gt;.json,
+    /// в префабе prefab — Assets/&lt;тип&gt;/&lt;prefab&gt;.json.
     /// </summary>
-    private static T Values<T>(T component) where T : Component
+    private static T Values<T>(T component, string prefab = null) where T : Component
     {
-        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Application.dataPath, typeof(T).Name + ".json")), component);
+        string file = prefab == null ? typeof(T).Name + ".json" : Path.Combine(typeof(T).Name, prefab + ".json");
+        JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Application.dataPath, file)), component);
         return component;
     }
 
