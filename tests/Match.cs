@@ -1,5 +1,5 @@
-// A player's way into a match for the tests: the game boots at scene 0 with a save, and a level loads
-// as the Load scene's launcher loads it (a match against bots of one look), after its countdown.
+// A player's way into the game for the tests: it boots at scene 0 with a save; a level loads as the
+// Load scene's launcher loads it (a match against bots of one look), after its countdown.
 using System;
 using System.IO;
 using Person;
@@ -15,15 +15,23 @@ static class Match
     // a player whose tutorials and guided menu are done
     internal const string Done = "\"tutorialsFinished\": 2, \"customMenu\": 5, \"gdpr\": true";
 
-    // starts the game at scene 0 with this save and plays two seconds
-    internal static string Boot(string settings = Done)
+    // starts the game at scene 0 (the save, if any, holds these settings) and plays two seconds
+    internal static string Boot(string settings = Done, string data = null, bool reset = true)
     {
-        EngineLoop.Reset();
+        if (reset)
+        {
+            EngineLoop.Reset();
+        }
+
         PlayerGlobalSettings.Instance = null;
         DailyQuestData.Instance = null;
         Ragdoll.Upgrades.UpgradesData.Instance = null;
-        string data = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "match-" + Guid.NewGuid().ToString("N"))).FullName;
-        File.WriteAllText(Path.Combine(data, "settings.json"), "{" + settings + "}");
+        data = data ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "match-" + Guid.NewGuid().ToString("N"))).FullName;
+        if (settings != null && !File.Exists(Path.Combine(data, "settings.json")))
+        {
+            File.WriteAllText(Path.Combine(data, "settings.json"), "{" + settings + "}");
+        }
+
         EngineLoop.Boot(data, null);
         EngineLoop.RunFor(2);
         return data;

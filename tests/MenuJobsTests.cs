@@ -9,12 +9,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
+using static Match;
 
 public class MenuJobsTests
 {
-    // a player whose tutorials and guided menu are done
-    const string Done = "\"tutorialsFinished\": 2, \"customMenu\": 5, \"gdpr\": true";
-
     [Fact]
     public void AFreshInstallWaitsForConsentAndAcceptLoadsTheFirstTutorial()
     {
@@ -162,38 +160,6 @@ public class MenuJobsTests
     }
 
     #region Player
-
-    // starts the game at scene 0 (the save, if any, holds these settings) and plays two seconds
-    internal static string Boot(string settings, string data = null, bool reset = true)
-    {
-        if (reset)
-        {
-            EngineLoop.Reset();
-        }
-
-        PlayerGlobalSettings.Instance = null;
-        DailyQuestData.Instance = null;
-        Ragdoll.Upgrades.UpgradesData.Instance = null;
-        data = data ?? Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "menu-jobs-" + Guid.NewGuid().ToString("N"))).FullName;
-        if (settings != null && !File.Exists(Path.Combine(data, "settings.json")))
-        {
-            File.WriteAllText(Path.Combine(data, "settings.json"), "{" + settings + "}");
-        }
-
-        EngineLoop.Boot(data, null);
-        EngineLoop.RunFor(2);
-        return data;
-    }
-
-    internal static void Tap(string path)
-    {
-        GameObject.Find(path).GetComponent<Button>().OnPointerClick(null);
-    }
-
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<Text>().text;
-    }
 
     static JObject Saved(string data, string file)
     {

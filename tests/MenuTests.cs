@@ -17,8 +17,8 @@ public class MenuTests
         table.AwakeTable(roulette);
         float before = rare.rangeTo - rare.rangeFrom;
 
-        MenuJobsTests.Tap("Canvas/Energy/Add");
-        MenuJobsTests.Tap("Canvas/EnergyShop/Panel/video");
+        Match.Tap("Canvas/Energy/Add");
+        Match.Tap("Canvas/EnergyShop/Panel/video");
         table.PickItem();
 
         float bonus = RouletteModManager.instance.AddShowedAdsChanceToRare(GroupType.金币);

@@ -15,8 +15,8 @@ public class OnlineJobsTests
     public void OnlinePlayWaitsInARoomOfItsOwnThenTheGameFallsBackToABot()
     {
         RewardJobsTests.OpenMenu(RewardJobsTests.NewPlayer());
-        MenuJobsTests.Tap("Canvas/Online");
-        MenuJobsTests.Tap("Canvas/Store/Play");
+        Match.Tap("Canvas/Online");
+        Match.Tap("Canvas/Store/Play");
         EngineLoop.RunFor(4);
 
         Assert.Equal("Load", SceneManager.GetActiveScene().name);
@@ -36,11 +36,11 @@ public class OnlineJobsTests
     public void InAnOnlineMatchAnEmoteButtonShowsTheEmoteAboveTheHero()
     {
         RewardJobsTests.OpenMenu(RewardJobsTests.NewPlayer());
-        MenuJobsTests.Tap("Canvas/Online");
-        MenuJobsTests.Tap("Canvas/Store/Play");
+        Match.Tap("Canvas/Online");
+        Match.Tap("Canvas/Store/Play");
         EngineLoop.RunFor(16);
 
-        MenuJobsTests.Tap("Emotes/Open");
+        Match.Tap("Emotes/Open");
         GameObject.Find("Emotes/Center/Cry").GetComponent<EventTrigger>().OnPointerDown(new PointerEventData(EventSystem.current));
         EngineLoop.RunFor(0.5f);
 

@@ -15,8 +15,8 @@ public class TutorialJobsTests
     {
         string log = RewardJobsTests.Printed(() =>
         {
-            MenuJobsTests.Boot(null);
-            MenuJobsTests.Tap("GDPR/Panel/Accept");
+            Match.Boot(null);
+            Match.Tap("GDPR/Panel/Accept");
             EngineLoop.RunFor(2);
             Hold("Input/LeftJoystick", 0.5f, new Vector2(40f, 0f));
             EngineLoop.RunFor(1);
@@ -36,7 +36,7 @@ public class TutorialJobsTests
         }
 
         EngineLoop.RunFor(5);
-        MenuJobsTests.Tap("Tutorial/Skip/Button");
+        Match.Tap("Tutorial/Skip/Button");
         EngineLoop.RunFor(3);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.Equal(1, PlayerGlobalSettings.Instance.TutorialsFinished);

@@ -96,14 +96,7 @@ public class UpgradesTests
     // the game boots into its menu (a save whose tutorials are done) and the player opens the upgrades
     static UpgradesMenu OpenMenu()
     {
-        EngineLoop.Reset();
-        UpgradesData.Instance = null;
-        PlayerGlobalSettings.Instance = null;
-        DailyQuestData.Instance = null;
-        string data = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "upgrades-" + Guid.NewGuid().ToString("N"))).FullName;
-        File.WriteAllText(Path.Combine(data, "settings.json"), "{\"tutorialsFinished\": 2, \"customMenu\": 5, \"gdpr\": true}");
-        EngineLoop.Boot(data, null);
-        EngineLoop.RunFor(2);
+        Match.Boot();
         UpgradesMenu menu = UnityEngine.Object.FindObjectOfType<UpgradesMenu>();
         menu.OpenUpgrades();
         return menu;
