@@ -82,9 +82,9 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void BillingAnswersUnpaidSoTheShopAndTheStarterOfferGrantNothing()
+    public void BillingAnswersUnpaidSoNothingIsGrantedUnlessTheStarterIsPaid()
     {
-        Boot(Done);
+        string data = Boot(Done);
         Tap("Canvas/OpenShop");
         Tap("Canvas/Shop/Panel/Souls3");
         UnityEngine.Object.FindObjectOfType<PackTransition>().ShowStarterBanner(true);
@@ -96,6 +96,13 @@ public class MenuJobsTests
         Assert.Equal("500", Text("Canvas/Coins/Amount"));
         Assert.False(PlayerGlobalSettings.Instance.NoAds);
         Assert.False(PlayerGlobalSettings.Instance.IsStarterPurchased);
+
+        // the shell's answer to a paid starter (test only): its coins, souls and hero
+        GameObject.Find("AndroidCustomAPI").SendMessage("OnRewardCall", "com.talrinix.free.ragwars.starter");
+        EngineLoop.RunFor(1.5f);
+        Assert.Equal(1500, PlayerGlobalSettings.Instance.Points);
+        Assert.Equal(100, PlayerGlobalSettings.Instance.Souls);
+        Assert.True((bool)Saved(data, "Save/Characters/Ninja.json")["isUnlocked"]);
     }
 
     [Fact]
