@@ -82,15 +82,21 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void BillingAnswersUnpaidSoNothingIsGrantedUnlessTheStarterIsPaid()
+    public void BillingAnswersUnpaidThroughTheGamesPayCallSoNothingIsGrantedUnlessTheStarterIsPaid()
     {
         string data = Boot(Done);
-        Tap("Canvas/OpenShop");
-        Tap("Canvas/Shop/Panel/Souls3");
-        UnityEngine.Object.FindObjectOfType<PackTransition>().ShowStarterBanner(true);
-        Tap("Canvas/Offers/Starter/Banner/Buy");
-        EngineLoop.RunFor(1.5f);
+        string printed = RewardJobsTests.Printed(() =>
+        {
+            Tap("Canvas/OpenShop");
+            Tap("Canvas/Shop/Panel/Souls3");
+            UnityEngine.Object.FindObjectOfType<PackTransition>().ShowStarterBanner(true);
+            Tap("Canvas/Offers/Starter/Banner/Buy");
+            EngineLoop.RunFor(1.5f);
+        });
 
+        // the game's failure callback answered each (its line names the reward callback)
+        Assert.Contains("AndroidCustomAPI.OnRewardCallback(), adtype is com.talrinix.free.ragwars.souls3", printed);
+        Assert.Contains("AndroidCustomAPI.OnRewardCallback(), adtype is com.talrinix.free.ragwars.starter", printed);
         Assert.NotNull(GameObject.Find("Canvas/Offers/Starter/Panel/Button"));
         Assert.Equal("0", Text("Canvas/Souls/Amount"));
         Assert.Equal("500", Text("Canvas/Coins/Amount"));

@@ -1,5 +1,6 @@
-// Stand-in for Unity Purchasing (billing) and the game's IAPButton: no purchase ever completes; an
-// attempt prints that it was not paid, and nothing is granted.
+// Stand-in for Unity Purchasing (billing) and the game's IAPButton: no purchase ever completes. This
+// build's IAPButton pays through the game's Android shell (AndroidHuaweiPay.PayStart), whose pay
+// stand-in answers unpaid, so nothing is granted.
 using UnityEngine;
 
 namespace UnityEngine.Purchasing
@@ -40,11 +41,11 @@ namespace UnityEngine.Purchasing
 
         public string productId;
 
-        // What a click on the button does: the store is asked for the product and answers unpaid.
+        // What a click on the button does: the game's pay call asks the shell for the product.
         public void PurchaseProduct()
         {
             mIapButton = this;
-            Debug.Log("Purchasing: purchase of " + productId + " failed: not paid (no billing on this machine)");
+            AndroidHuaweiPay.PayStart(productId);
         }
 
         // Would show the store's title and price of the product; the store answers none.
