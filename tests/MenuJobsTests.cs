@@ -82,20 +82,33 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void BillingAnswersUnpaidSoTheShopAndTheStarterOfferGrantNothing()
+    public void BillingAnswersUnpaidThroughTheGamesPayCallSoNothingIsGrantedUnlessTheStarterIsPaid()
     {
-        Boot(Done);
-        Tap("Canvas/OpenShop");
-        Tap("Canvas/Shop/Panel/Souls3");
-        UnityEngine.Object.FindObjectOfType<PackTransition>().ShowStarterBanner(true);
-        Tap("Canvas/Offers/Starter/Banner/Buy");
-        EngineLoop.RunFor(1.5f);
+        string data = Boot(Done);
+        string printed = RewardJobsTests.Printed(() =>
+        {
+            Tap("Canvas/OpenShop");
+            Tap("Canvas/Shop/Panel/Souls3");
+            UnityEngine.Object.FindObjectOfType<PackTransition>().ShowStarterBanner(true);
+            Tap("Canvas/Offers/Starter/Banner/Buy");
+            EngineLoop.RunFor(1.5f);
+        });
 
+        // the game's failure callback answered each (its line names the reward callback)
+        Assert.Contains("AndroidCustomAPI.OnRewardCallback(), adtype is com.talrinix.free.ragwars.souls3", printed);
+        Assert.Contains("AndroidCustomAPI.OnRewardCallback(), adtype is com.talrinix.free.ragwars.starter", printed);
         Assert.NotNull(GameObject.Find("Canvas/Offers/Starter/Panel/Button"));
         Assert.Equal("0", Text("Canvas/Souls/Amount"));
         Assert.Equal("500", Text("Canvas/Coins/Amount"));
         Assert.False(PlayerGlobalSettings.Instance.NoAds);
         Assert.False(PlayerGlobalSettings.Instance.IsStarterPurchased);
+
+        // the shell's answer to a paid starter (test only): its coins, souls and hero
+        GameObject.Find("AndroidCustomAPI").SendMessage("OnRewardCall", "com.talrinix.free.ragwars.starter");
+        EngineLoop.RunFor(1.5f);
+        Assert.Equal(1500, PlayerGlobalSettings.Instance.Points);
+        Assert.Equal(100, PlayerGlobalSettings.Instance.Souls);
+        Assert.True((bool)Saved(data, "Save/Characters/Ninja.json")["isUnlocked"]);
     }
 
     [Fact]
