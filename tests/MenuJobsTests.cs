@@ -85,18 +85,20 @@ public class MenuJobsTests
     public void BillingAnswersUnpaidThroughTheGamesPayCallSoNothingIsGrantedUnlessTheStarterIsPaid()
     {
         string data = Boot(Done);
+        Tap("Canvas/OpenShop");
+        UnityEngine.Object.FindObjectOfType<PackTransition>().ShowStarterBanner(true);
+        string souls = GameObject.Find("Canvas/Shop/Panel/Souls3").GetComponent<UnityEngine.Purchasing.IAPButton>().productId;
+        string starter = GameObject.Find("Canvas/Offers/Starter/Banner/Buy").GetComponent<UnityEngine.Purchasing.IAPButton>().productId;
         string printed = RewardJobsTests.Printed(() =>
         {
-            Tap("Canvas/OpenShop");
             Tap("Canvas/Shop/Panel/Souls3");
-            UnityEngine.Object.FindObjectOfType<PackTransition>().ShowStarterBanner(true);
             Tap("Canvas/Offers/Starter/Banner/Buy");
             EngineLoop.RunFor(1.5f);
         });
 
         // the game's failure callback answered each (its line names the reward callback)
-        Assert.Contains("AndroidCustomAPI.OnRewardCallback(), adtype is com.talrinix.free.ragwars.souls3", printed);
-        Assert.Contains("AndroidCustomAPI.OnRewardCallback(), adtype is com.talrinix.free.ragwars.starter", printed);
+        Assert.Contains("AndroidCustomAPI.OnRewardCallback(), adtype is " + souls, printed);
+        Assert.Contains("AndroidCustomAPI.OnRewardCallback(), adtype is " + starter, printed);
         Assert.NotNull(GameObject.Find("Canvas/Offers/Starter/Panel/Button"));
         Assert.Equal("0", Text("Canvas/Souls/Amount"));
         Assert.Equal("500", Text("Canvas/Coins/Amount"));
@@ -104,7 +106,7 @@ public class MenuJobsTests
         Assert.False(PlayerGlobalSettings.Instance.IsStarterPurchased);
 
         // the shell's answer to a paid starter (test only): its coins, souls and hero
-        GameObject.Find("AndroidCustomAPI").SendMessage("OnRewardCall", "com.talrinix.free.ragwars.starter");
+        GameObject.Find("AndroidCustomAPI").SendMessage("OnRewardCall", starter);
         EngineLoop.RunFor(1.5f);
         Assert.Equal(1500, PlayerGlobalSettings.Instance.Points);
         Assert.Equal(100, PlayerGlobalSettings.Instance.Souls);
