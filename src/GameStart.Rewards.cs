@@ -148,6 +148,9 @@ public static partial class GameStart
         list.achievementRows = Add("AchievementRows", listObject.transform).transform;
         list.questRow = questRow;
         list.questRows = Add("QuestRows", canvas).transform;
+        // кнопки меню открывают экраны с нынешними строками
+        canvas.Find("OpenQuests").GetComponent<Button>().onClick.AddListener(list.CreateQuestRows);
+        canvas.Find("OpenAchievements").GetComponent<Button>().onClick.AddListener(list.CreateAchievementRows);
 
         // панель новых достижений: значки уровней и заданий в своих рядах
         GameObject panel = Add("NewAchievements", canvas, typeof(Image), typeof(SLayout), typeof(VerticalLayoutGroup));

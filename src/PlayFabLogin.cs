@@ -1,7 +1,8 @@
 /*
  * Signs the player in to the game data service with an id kept on this device (made on the first
- * start), then has AchievementList load the achievement and quest definitions with the player's
- * statistics. SetMpButton makes the multiplayer button usable or not.
+ * start), then has EnergyHandler catch the energy and the daily quests up with the server time and
+ * AchievementList load the achievement and quest definitions with the player's statistics.
+ * SetMpButton makes the multiplayer button usable or not.
  */
 using System;
 using PlayFab;
@@ -14,6 +15,7 @@ public class PlayFabLogin : MonoBehaviour
     public static PlayFabLogin instance;
 
     public Button mpButton;
+    public EnergyHandler energyHandler;
 
     private const string customIdKey = "PlayFabCustomId";
     private bool isLoggingIn;
@@ -51,6 +53,7 @@ public class PlayFabLogin : MonoBehaviour
     {
         isLoggingIn = false;
         MonoDebug.Log("Signed in as " + result.PlayFabId);
+        energyHandler.UpdateEnergyTillNow(true);
         AchievementList achievements = FindObjectOfType<AchievementList>();
         if (achievements != null)
         {

@@ -32,19 +32,19 @@ public class MenuJobsTests
     [Fact]
     public void EnergyGrowsByTheServerClockAndTheEnergyShopSellsItForCoins()
     {
-        Boot(Done + ", \"energy\": 1, \"timeEnergy\": \"" + DateTime.Now.AddMinutes(-6).ToString("o") + "\"");
-        Assert.Equal("2", Text("Canvas/Energy/Amount"));
+        Boot(Done + ", \"energy\": 1, \"timeEnergy\": \"" + DateTime.Now.AddMinutes(-12).ToString("o") + "\"");
+        Assert.Equal("3", Text("Canvas/Energy/Amount"));
         Assert.StartsWith("0", Text("Canvas/Energy/Time"));
         Assert.NotEqual("00:00", Text("Canvas/Energy/Time"));
 
         Tap("Canvas/Energy/Add");
         Tap("Canvas/EnergyShop/Panel/coins");
-        Assert.Equal("3", Text("Canvas/Energy/Amount"));
+        Assert.Equal("4", Text("Canvas/Energy/Amount"));
         Assert.Equal("400", Text("Canvas/Coins/Amount"));
 
         Tap("Canvas/EnergyShop/Panel/souls");
         Assert.NotNull(GameObject.Find("Canvas/MiniBank/Banner"));
-        Assert.Equal(3, PlayerGlobalSettings.Instance.Energy);
+        Assert.Equal(4, PlayerGlobalSettings.Instance.Energy);
     }
 
     [Fact]

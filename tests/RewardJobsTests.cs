@@ -26,6 +26,9 @@ public class RewardJobsTests
         string data = NewPlayer();
         // the daily gift was claimed just now, so the roulette is what is ready
         Save(DailyReward.Paths.DailyGift() + "LastDailyRewardGiftAsset.json", new JObject { ["nextGiftID"] = 1, ["lastGiftTime"] = DateTime.UtcNow.Ticks });
+        // one spin more reaches today's quest "spin the roulette" and Lucky's first tier (3 spins)
+        Save(data + "/DailyQuests/dailyQuestData.json", new JObject { ["todaysQuests"] = new JArray(5, 2, 0), ["lastResetTime"] = DateTime.Now.AddHours(-1) });
+        Save(data + "/PlayFab.json", new JObject { ["PlayFabId"] = "A1B2C3D4E5F60718", ["Statistics"] = new JObject { ["roulette"] = 2 } });
         OpenMenu(data);
         PlayerGlobalSettings player = PlayerGlobalSettings.Instance;
         Func<int> wallet = () => player.Points + player.Souls + player.Energy + player.OpenedPacks.Count;
@@ -48,6 +51,17 @@ public class RewardJobsTests
         JObject saved = Saved("/Save/RouletteTimeAsset/LastRoulleteGiftAsset.json");
         Assert.InRange((long)saved["lastGiftTime"], spun, DateTime.UtcNow.Ticks);
         Assert.Equal(1, (int)saved["currentUsedTimeID"]);
+
+        // both screens opened again show the reached rows, which are claimed
+        Tap(Find<Button>("OpenQuests"));
+        Tap(Find<Button>("OpenAchievements"));
+        EngineLoop.Frame();
+        AchievementList list = Object.FindObjectOfType<AchievementList>();
+        int coins = player.Points;
+        Tap(list.questRows.GetComponentsInChildren<QuestConstruct>().Single(r => r.description.text == "Spin the roulette").claimButton);
+        Tap(list.achievementRows.GetComponentsInChildren<AchievementConstruct>().Single(r => r.achName.text == "Lucky").tier1.claimButton);
+        EngineLoop.RunFor(2f);
+        Assert.Equal(coins + 400, player.Points);
     }
 
     [Fact]
@@ -111,7 +125,14 @@ public class RewardJobsTests
     [Fact]
     public void LeavingSchedulesTheStoredNotificationsAndComingBackCancelsThem()
     {
-        OpenMenu(NewPlayer());
+        string data = NewPlayer();
+        // today's quests were picked 23 hours ago, one reached: the sign-in renews them and stores when the next are due
+        Save(data + "/DailyQuests/dailyQuestData.json", new JObject
+        {
+            ["todaysQuests"] = new JArray(5, 2, 0), ["lastResetTime"] = DateTime.Now.AddHours(-23),
+            ["statisticList"] = new JArray(new JObject { ["statName"] = "useTaunt", ["intValue"] = 3 })
+        });
+        OpenMenu(data);
         // the daily gift claimed and the roulette spun: both store when they are ready next
         Tap(GameObject.Find("DailyReward").transform.Find("Claim").GetComponent<Button>());
         EngineLoop.RunFor(1f);
@@ -126,8 +147,12 @@ public class RewardJobsTests
 
         Assert.Contains("Your daily gift is waiting", printed);
         Assert.Contains("The roulette is ready: spin it!", printed);
-        Assert.Contains("Notifications: 2 scheduled cancelled", printed);
-        Assert.Equal(2, Saved("/settings.json")["notifications"].Count());
+        Assert.Contains("New daily quests are here", printed);
+        Assert.Contains("Notifications: 3 scheduled cancelled", printed);
+        Assert.Equal(3, Saved("/settings.json")["notifications"].Count());
+        JObject quests = Saved("/DailyQuests/dailyQuestData.json");
+        Assert.InRange((DateTime)quests["lastResetTime"], DateTime.Now.AddHours(-1), DateTime.Now);
+        Assert.Equal(0, (int)quests["statisticList"].First(s => (int)s["statName"] == (int)DailyStatName.useTaunt)["intValue"]);
     }
 
     [Fact]
