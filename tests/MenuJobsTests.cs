@@ -68,7 +68,7 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void ALevelPackBoughtForCoinsStaysOpened()
+    public void ALevelPackBoughtForCoinsStaysOpenedAndThePanelReopens()
     {
         string data = Boot(Done + ", \"points\": 2000");
         Tap("Canvas/OpenPacks");
@@ -79,6 +79,11 @@ public class MenuJobsTests
 
         Assert.Equal("500", Text("Canvas/Coins/Amount"));
         Assert.Equal(new[] { (int)LevelPackType.Asia }, Saved(data, "settings.json")["openedPacks"].ToObject<int[]>());
+        Tap("Canvas/OpenPacks");
+        Boot(Done, data);
+        Tap("Canvas/OpenPacks");
+        Assert.Null(GameObject.Find("Canvas/Packs/Panel/Asia/BuyCoins"));
+        Assert.Equal("1500", Text("Canvas/Packs/Panel/City/BuyCoins/Price"));
     }
 
     [Fact]

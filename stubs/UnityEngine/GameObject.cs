@@ -205,9 +205,10 @@ namespace UnityEngine
             return GetComponentInChildren(type, false);
         }
 
+        // As in Unity, the object called on is always searched, active or not; includeInactive decides
+        // which children are: without it, a child that is itself inactive is skipped with all below it.
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy && !InPrefab) return null;
             Component c = GetComponent(type);
             if (c != null) return c;
             foreach (Transform child in m_Transform.m_Children)
@@ -298,7 +299,6 @@ namespace UnityEngine
 
         private void CollectInChildren<T>(Type type, bool includeInactive, List<T> list)
         {
-            if (!includeInactive && !activeInHierarchy && !InPrefab) return;
             CollectBelow(type, includeInactive, list);
         }
 
