@@ -295,6 +295,25 @@ public static partial class GameStart
 
         upgrades.rightPanel = Add("Upgrade", panel, typeof(Image), typeof(SLayout)).GetComponent<SLayout>();
         Transform right = upgrades.rightPanel.transform;
+        // правая панель: законченное улучшение (имя, иконка со свечением, итоговые поля) и часть с
+        // покупкой, которую прячет последний уровень; кнопка закрытия остаётся на самой панели
+        Transform finished = Add("Finished", right).transform;
+        upgrades.finished = finished.gameObject;
+        upgrades.finished.SetActive(false);
+        upgrades.finishedRPName = Label("Name", finished);
+        upgrades.finishedIconS = Add("Icon", finished, typeof(Image), typeof(SLayout)).GetComponent<SLayout>();
+        upgrades.finishedIcon = upgrades.finishedIconS.GetComponent<Image>();
+        upgrades.finishedIconEffect = Add("Glow", finished, typeof(Image), typeof(SetGlowShaderTexture));
+        upgrades.finishedUpgradeFields = new Image[3];
+        for (int i = 0; i < upgrades.finishedUpgradeFields.Length; i++)
+        {
+            upgrades.finishedUpgradeFields[i] = Add("Field" + (i + 1), finished, typeof(Image)).GetComponent<Image>();
+            Add("Icon", upgrades.finishedUpgradeFields[i].transform, typeof(Image));
+            Label("Amount", upgrades.finishedUpgradeFields[i].transform);
+        }
+
+        upgrades.notFinished = Add("Upgrading", right);
+        right = upgrades.notFinished.transform;
         upgrades.upgradeName = Label("Name", right);
         upgrades.icon = Add("Icon", right, typeof(Image)).GetComponent<Image>();
         upgrades.iconEffect = Add("Glow", right, typeof(Image), typeof(SetGlowShaderTexture));
@@ -305,7 +324,7 @@ public static partial class GameStart
             Transform row = Add("Field" + (i + 1), right, typeof(Image)).transform;
             upgrades.upgradeFields[i] = new MenuUpgradeField
             {
-                image = row.GetComponent<Image>(),
+                image = Add("Icon", row, typeof(Image)).GetComponent<Image>(),
                 amount = Label("Amount", row),
                 progressBar = Add("Progress", row, typeof(Image)).GetComponent<Image>(),
                 desc = Label("Description", row)
@@ -317,7 +336,7 @@ public static partial class GameStart
         upgrades.coinsText = Label("Price", upgrades.buyButton.transform);
         upgrades.buySoulsButton = Tap("BuySouls", right);
         upgrades.soulsText = Label("Price", upgrades.buySoulsButton.transform);
-        upgrades.close = Add("Close", right, typeof(Image), typeof(EventTrigger)).GetComponent<EventTrigger>();
+        upgrades.close = Add("Close", upgrades.rightPanel.transform, typeof(Image), typeof(EventTrigger)).GetComponent<EventTrigger>();
         upgrades.upgradesButton = Tap("OpenUpgrades", canvas, upgrades.OpenUpgrades);
     }
 

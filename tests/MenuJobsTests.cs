@@ -116,7 +116,7 @@ public class MenuJobsTests
         Tap("Canvas/Store/BuySouls");
         Tap("Canvas/OpenUpgrades");
         Tap("Canvas/Upgrades/Panel/Weapons/Icons/UpgradeIcon(Clone)");
-        Tap("Canvas/Upgrades/Panel/Upgrade/BuyCoins");
+        Tap("Canvas/Upgrades/Panel/Upgrade/Upgrading/BuyCoins");
         EngineLoop.RunFor(1.5f);
 
         Boot(Done, data);
@@ -127,7 +127,7 @@ public class MenuJobsTests
         Assert.Equal("Ninja", PlayerGlobalSettings.Instance.GetCurrentType().ToString());
         Assert.Equal("20", Text("Canvas/Souls/Amount"));
         Assert.Equal("400", Text("Canvas/Coins/Amount"));
-        Assert.Equal("1/2", Text("Canvas/Upgrades/Panel/Upgrade/Level"));
+        Assert.Equal("1/2", Text("Canvas/Upgrades/Panel/Upgrade/Upgrading/Level"));
     }
 
     [Fact]

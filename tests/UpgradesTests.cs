@@ -1,6 +1,7 @@
 // Job 6, upgrades: in the upgrades menu the player taps a weapon's icon and its coin buy button; the menu
 // takes the price shown and UpgradesData raises the weapon within its tier and saves it; the tier's last
-// level sets the tier's end values and starts the next tier. The game boots into its own menu.
+// level sets the tier's end values and starts the next tier; the last tier's last level shows the weapon
+// finished. The game boots into its own menu.
 using System;
 using System.IO;
 using System.Linq;
@@ -53,6 +54,15 @@ public class UpgradesTests
 
         Assert.Equal(1, (int)Saved(weapon.type)["level"]);
         Assert.Equal("1/" + weapon.tier2.levelsToEndTier, menu.levelText.text);
+
+        // the last tier's last level finishes the weapon: its buy button is gone; a one-field bonus shows one row
+        ClickFirstWeaponAndBuy(menu, weapon.tier2.levelsToEndTier - 1 + weapon.tier3.levelsToEndTier);
+        int coins = PlayerGlobalSettings.Instance.Points;
+        menu.buyButton.OnPointerClick(null);
+        Assert.True(menu.finished.activeInHierarchy);
+        Assert.Equal(coins, PlayerGlobalSettings.Instance.Points);
+        menu.bonuses.groupRect.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        Assert.Null(GameObject.Find("Canvas/Upgrades/Panel/Upgrade/Upgrading/Field2"));
     }
 
     [Fact]
@@ -93,10 +103,10 @@ public class UpgradesTests
         return saved["weaponUpgrades"].Cast<JObject>().Single(w => (int)w["type"] == (int)type);
     }
 
-    // the game boots into its menu (a save whose tutorials are done) and the player opens the upgrades
+    // the game boots into its menu (a save whose tutorials are done, 5000 coins) and the player opens the upgrades
     static UpgradesMenu OpenMenu()
     {
-        Match.Boot();
+        Match.Boot(Match.Done + ", \"points\": 5000");
         UpgradesMenu menu = UnityEngine.Object.FindObjectOfType<UpgradesMenu>();
         menu.OpenUpgrades();
         return menu;
