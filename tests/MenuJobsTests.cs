@@ -68,7 +68,7 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void ALevelPackBoughtForCoinsStaysOpened()
+    public void ALevelPackBoughtForCoinsStaysOpenedAndThePanelReopens()
     {
         string data = Boot(Done + ", \"points\": 2000");
         Tap("Canvas/OpenPacks");
@@ -79,6 +79,11 @@ public class MenuJobsTests
 
         Assert.Equal("500", Text("Canvas/Coins/Amount"));
         Assert.Equal(new[] { (int)LevelPackType.Asia }, Saved(data, "settings.json")["openedPacks"].ToObject<int[]>());
+        Tap("Canvas/OpenPacks");
+        Boot(Done, data);
+        Tap("Canvas/OpenPacks");
+        Assert.Null(GameObject.Find("Canvas/Packs/Panel/Asia/BuyCoins"));
+        Assert.Equal("1500", Text("Canvas/Packs/Panel/City/BuyCoins/Price"));
     }
 
     [Fact]
@@ -126,7 +131,7 @@ public class MenuJobsTests
         Tap("Canvas/Store/BuySouls");
         Tap("Canvas/OpenUpgrades");
         Tap("Canvas/Upgrades/Panel/Weapons/Icons/UpgradeIcon(Clone)");
-        Tap("Canvas/Upgrades/Panel/Upgrade/BuyCoins");
+        Tap("Canvas/Upgrades/Panel/Upgrade/Upgrading/BuyCoins");
         EngineLoop.RunFor(1.5f);
 
         Boot(Done, data);
@@ -137,7 +142,7 @@ public class MenuJobsTests
         Assert.Equal("Ninja", PlayerGlobalSettings.Instance.GetCurrentType().ToString());
         Assert.Equal("20", Text("Canvas/Souls/Amount"));
         Assert.Equal("400", Text("Canvas/Coins/Amount"));
-        Assert.Equal("1/2", Text("Canvas/Upgrades/Panel/Upgrade/Level"));
+        Assert.Equal("1/2", Text("Canvas/Upgrades/Panel/Upgrade/Upgrading/Level"));
     }
 
     [Fact]
