@@ -44,7 +44,7 @@ namespace Ragdoll.Roulette
         [SerializeField] private List<HeroType> charsToReward = new List<HeroType>();
 
         /// <summary>
-        /// Locked regular hero chosen by TableRun; ExchangeCharacter reads it when an epic skin
+        /// Locked regular hero chosen by TableRun; ExchangeCharacter reads it when a common skin
         /// cannot be given.
         /// </summary>
         private CharacterObject pickedCharacter;
@@ -310,12 +310,12 @@ namespace Ragdoll.Roulette
                 return result;
             }
 
-            // A skin is swapped only when no regular hero is still locked: an epic skin uses
+            // A skin is swapped only when no regular hero is still locked: a common skin uses
             // pickedCharacter and a rare one uses pickedSpecialCharacter. Any other skin is
             // returned as rolled.
             if (result.groupType == GroupType.皮肤)
             {
-                if (result.itemType == ItemType.epic && !IsHasClosedSkin())
+                if (result.itemType == ItemType.common && !IsHasClosedSkin())
                 {
                     return ExchangeCharacter(pickedCharacter, result);
                 }
@@ -336,7 +336,7 @@ namespace Ragdoll.Roulette
         /// </summary>
         internal Item ExchangeCharacter(CharacterObject charToExchange, Item itemForExchange)
         {
-            if (charToExchange.isSpecial)
+            if (charToExchange != null && charToExchange.isSpecial)
             {
                 Group group = groups.Find(a => a.groupType == GroupType.灵力);
                 itemForExchange.groupType = GroupType.灵力;
