@@ -259,7 +259,8 @@ public static partial class GameStart
         arrows.buyArrows = Add("Buy", upgrades.rightPanel.transform);
         arrows.exitArrow = Add("Exit", upgrades.close.transform);
         upgrades.close.GetComponent<Image>().enabled = false;
-        Trigger(upgrades.close, UnityEngine.EventSystems.EventTriggerType.PointerClick, upgrades.CloseUpgrades);
+        // UpgradesMenu.Start sets the close's trigger entries anew; its button closes the upgrades
+        upgrades.close.gameObject.AddComponent<Button>().onClick.AddListener(upgrades.CloseUpgrades);
     }
 
     #endregion

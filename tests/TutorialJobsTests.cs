@@ -1,5 +1,6 @@
 // Job 2 as a player runs it: a fresh install accepts the consent, learns the controls in the first
-// tutorial (move, jump up to the gun, shoot the bot, walk into the saw), then skips the second one.
+// tutorial (move, jump up to the gun, shoot the bot, walk into the saw), then skips the second one;
+// in the last one the upgrade its arrows show is bought and the arrowed close button turns Next on.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -41,6 +42,22 @@ public class TutorialJobsTests
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.Equal(1, PlayerGlobalSettings.Instance.TutorialsFinished);
         Assert.Equal("1020", GameObject.Find("Canvas/Coins/Amount").GetComponent<Text>().text);
+
+        // the guided menu's bot mode leads to Tutorial_3.1, whose skip button loads the last one
+        SceneManager.LoadScene("Tutorial_3.2");
+        EngineLoop.RunFor(2);
+        Match.Tap("Tutorial/Controls/Panel/Fixed");
+        Hold("Input/LeftJoystick", 3f, new Vector2(40f, 0f));
+        Hold("Input/RightJoystick", 6f, new Vector2(40f, 0f));
+        EngineLoop.RunFor(8);
+        Match.Tap("GameOver/OpenUpgrades");
+        Match.Tap("GameOver/Upgrades/Panel/Weapons/Icons/UpgradeIcon(Clone)");
+        Match.Tap("GameOver/Upgrades/Panel/Upgrade/BuyCoins");
+        EngineLoop.RunFor(2);
+        Match.Tap("GameOver/Upgrades/Panel/Upgrade/Close");
+        EngineLoop.RunFor(1);
+        Assert.Null(GameObject.Find("GameOver/Upgrades/Panel"));
+        Assert.True(GameObject.Find("GameOver/Next").GetComponent<Button>().interactable);
     }
 
     // a finger on the object for that long (0: a tap), at that offset from its centre
