@@ -52,7 +52,7 @@ public class TutorialJobsTests
         EngineLoop.RunFor(8);
         Match.Tap("GameOver/OpenUpgrades");
         Match.Tap("GameOver/Upgrades/Panel/Weapons/Icons/UpgradeIcon(Clone)");
-        Match.Tap("GameOver/Upgrades/Panel/Upgrade/BuyCoins");
+        Match.Tap("GameOver/Upgrades/Panel/Upgrade/Upgrading/BuyCoins");
         EngineLoop.RunFor(2);
         Match.Tap("GameOver/Upgrades/Panel/Upgrade/Close");
         EngineLoop.RunFor(1);
