@@ -548,6 +548,8 @@ public static partial class GameStart
         {
             Register(trap);
         }
+        Register(SuddenDeath("SpikedCeiling", new Vector2(0f, 21f), new Vector2(40f, 1f)));
+        Register(SuddenDeath("SpikedWall", new Vector2(-21f, 10f), new Vector2(1f, 20f)));
 
         foreach (HeroType hero in Enum.GetValues(typeof(HeroType)))
         {
@@ -1168,6 +1170,20 @@ public static partial class GameStart
             acid.AddComponent<LifeTime>();
         }
         return acid;
+    }
+
+    /// <summary>
+    /// A sudden death (ResultsHandler.suddenDeath, when the round's time is out): spikes across the
+    /// arena that sweep it there and back (Assets/Mover/&lt;name&gt;.json), hurting the bodies they
+    /// cross (Assets/NonBulletCon/Spikes.json).
+    /// </summary>
+    private static GameObject SuddenDeath(string name, Vector2 at, Vector2 size)
+    {
+        GameObject spikes = TrapPart(name, null, at, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(PhotonView));
+        spikes.GetComponent<BoxCollider2D>().size = size;
+        Values(spikes.AddComponent<Mover>(), name);
+        Values(spikes.AddComponent<NonBulletCon>(), "Spikes");
+        return spikes;
     }
 
     #endregion

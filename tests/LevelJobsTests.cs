@@ -192,6 +192,20 @@ public class LevelJobsTests : IDisposable
     }
 
     [Fact]
+    public void WhenTheRoundsTimeRunsOutASuddenDeathEndsItAndTheNextRoundStarts()
+    {
+        // the hero waits far from a bot that stands still
+        Play("Asia 1");
+        StillBot(new Vector2(15f, 1f));
+        EngineLoop.RunFor(64f);
+        Assert.Equal("0", Text("HUD/Timer"));
+        Assert.Contains(Object.FindObjectsOfType<Mover>(), death => death.name.StartsWith("Spiked"));
+        EngineLoop.RunFor(11f);
+        Assert.Single(PlayerGlobalSettings.Instance.matchData);
+        Assert.NotEqual("0", Text("HUD/Timer"));
+    }
+
+    [Fact]
     public void InMatchSettingsChooseTheControlsAndSoundsAndFleeingCostsEnergyAndLeaves()
     {
         string data = Boot();
