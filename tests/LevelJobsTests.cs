@@ -166,11 +166,15 @@ public class LevelJobsTests : IDisposable
         Play("Asia 1");
         Hero.TakeDamage(1000f, null, 0f);
         EngineLoop.RunFor(9.5f);
-        // the bot won a round, so this one is the last chance: its punch would kill the hero
+        // the bot won a round, so this one is the last chance: its shotgun volley would kill the hero
         Assert.Equal(1, PlayerGlobalSettings.Instance.matchData[2]);
-        Hero.health = 5f;
+        Hero.health = 2f;
+        Bot shooter = Object.FindObjectOfType<Bot>();
+        shooter.transform.position = Hero.transform.position + Vector3.right * 6f;
+        Put("ShotGun", shooter.transform.position + Vector3.down * 0.8f);
         EngineLoop.RunFor(2f);
         Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(2f, Hero.health);
         Tap("Offers/OneMoreChance/Yes");
         Assert.Equal(100f, Hero.health);
 

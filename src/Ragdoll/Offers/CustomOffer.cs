@@ -15,6 +15,7 @@ using Ragdoll.HealthSystem;
 using Ragdoll.Settings;
 using Ragdoll.Targets;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI.Extensions.CharacterStore;
 
 namespace Ragdoll.Offers
@@ -70,6 +71,7 @@ namespace Ragdoll.Offers
                 DontDestroyOnLoad(gameObject);
                 LoadAsset();
                 ResultsHandler.onLastRoundEvent += OnLastRound;
+                SceneManager.sceneLoaded += OnSceneLoaded;
             }
             else if (instance != this)
             {
@@ -82,7 +84,22 @@ namespace Ragdoll.Offers
             if (instance == this)
             {
                 ResultsHandler.onLastRoundEvent -= OnLastRound;
+                SceneManager.sceneLoaded -= OnSceneLoaded;
             }
+        }
+
+        /// <summary>
+        /// A banner belongs to its match: a scene that loads (the next round, the menu) closes
+        /// what is still open.
+        /// </summary>
+        private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+        {
+            if (isOneMoreChance)
+            {
+                CloseOneMoreChance();
+            }
+            characterRentProperty.banner.SetActive(false);
+            rateGameProperty.banner.SetActive(false);
         }
         #endregion
 

@@ -24,6 +24,12 @@ namespace Ragdoll.Offers
                 && damageTaker.type == TargetType.Player
                 )
             {
+                // While the offer is open, the hero's further hits (the rest of a volley, a blast
+                // after the hit) are held back as well.
+                if (CustomOffer.instance.IsOneMoreChance())
+                {
+                    return true;
+                }
                 bool isUsedOneMore = CustomOffer.instance.IsUsedOneMoreChance();
                 bool isLastRound = CustomOffer.instance.isLastRound;
                 // The test is health minus damage <= 0, so 30 health against 30 damage counts as
