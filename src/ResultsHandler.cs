@@ -806,11 +806,13 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		}
 		if (playerWonMatch)
 		{
+			GlobalController.instance.screenshot.TakeScreenshot();
 			YouWinReal(left: false);
 			isLastRound = true;
 		}
 		else if (opponentWonMatch)
 		{
+			GlobalController.instance.screenshot.TakeScreenshot();
 			YouLoseReal(left: false);
 			isLastRound = true;
 		}

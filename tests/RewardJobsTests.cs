@@ -131,22 +131,28 @@ public class RewardJobsTests
     }
 
     [Fact]
-    public void TheScreenshotAndBothSharesReachTheSharingStandIns()
+    public void AWonMatchsScreenshotAndBothSharesReachTheSharingStandIns()
     {
         string data = NewPlayer();
         OpenMenu(data);
-        Screenshot screenshot = GlobalController.instance.screenshot;
-        screenshot.TakeScreenshot();
-        EngineLoop.RunFor(0.5f);
-        Assert.Equal(Screen.width, screenshot.GetScreenshot().width);
+        // the match's end takes the screenshot: the result shows it and its share carries it
+        Match.Play("Asia 1", booted: true);
+        Object.FindObjectOfType<ArtificialIntelligence.Bot>().TakeDamage(1000f, null, 0f);
+        EngineLoop.RunFor(9.5f);
+        Object.FindObjectOfType<ArtificialIntelligence.Bot>().TakeDamage(1000f, null, 0f);
+        EngineLoop.RunFor(9f);
+        Assert.Equal(Screen.width, GameObject.Find("GameOver/Screenshot").GetComponent<Image>().sprite.texture.width);
 
         SocialShare share = AnalyticsModuleManager.instance.facebook.share;
         string printed = Printed(() =>
         {
+            Match.Tap("GameOver/SideButtons/Share");  // the storage permission, then the share
+            Match.Tap("GameOver/SideButtons/Share");
             share.PostToFacebook();
             share.PostOnInstagram();
         });
 
+        Assert.Contains("\" with a 1920x1080 image", printed);
         Assert.Contains("Facebook: feed share of https://play.google.com/store/apps/details?id=" + Application.identifier + " \"Come and fight me!\"", printed);
         Assert.Contains("Share sheet: \"Ragdoll fights with friends\" with the image " + data + "/Promo/Promo.jpg", printed);
         Assert.True(File.Exists(data + "/Promo/Promo.jpg"));
