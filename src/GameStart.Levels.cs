@@ -19,9 +19,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using ArtificialIntelligence;
 using ArtificialIntelligence.Commands;
 using ButtonCon;
+using Cinemachine;
 using Managers;
 using Person;
 using Person.Helpers;
@@ -175,6 +177,13 @@ public static partial class GameStart
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0f, layout.size.y / 2f, -10f);
         cam.GetComponent<Camera>().orthographicSize = layout.size.y / 2f;
+        // the virtual camera over the arena: its lens and its framing's size limits by the screen's
+        // shape (Assets/CameraSizeChanger.json, Assets/CameraSize.json)
+        GameObject follow = Add("Follow Camera", null, typeof(CinemachineVirtualCamera), typeof(CinemachineFramingTransposer), typeof(CameraSizeChanger), typeof(CameraSize));
+        Values(follow.GetComponent<CameraSizeChanger>());
+        CameraSize size = Values(follow.GetComponent<CameraSize>());
+        size.cam = follow.GetComponent<CinemachineVirtualCamera>();
+        size.levelWidth = layout.size.x;
 
         float w = layout.size.x;
         float h = layout.size.y;
@@ -251,6 +260,13 @@ public static partial class GameStart
         selector.sideFire = HoldButton("SideFire", side);
         selector.sideButImages = new[] { selector.sideJump.GetComponent<Image>(), selector.sideFire.GetComponent<Image>() };
         selector.images = new InputImages { fireImage = selector.sideFire.GetComponent<Image>() };
+
+        // the joysticks' size by the screen's width: the scaler runs in the editor (ExecuteInEditMode),
+        // so the scene holds the sizes its Scale gives for the screen (Assets/JoystickScaler.json)
+        JoystickScaler scaler = Values(canvas.gameObject.AddComponent<JoystickScaler>());
+        scaler.bigRects = new[] { (RectTransform)leftJoystick.transform, (RectTransform)rightJoystick.transform };
+        scaler.handles = new[] { leftJoystick.joystickKnobImage.rectTransform, rightJoystick.joystickKnobImage.rectTransform };
+        scaler.Scale();
         return selector;
     }
 
@@ -303,6 +319,14 @@ public static partial class GameStart
         right = new List<HealthUI> { HealthBar("RightHealth1", canvas), HealthBar("RightHealth2", canvas), HealthBar("RightHealth3", canvas) };
         Tap("Settings", canvas, () => settingsMenu.blocker.SetActive(true), () => settingsMenu.settingsBanner.SetActive(true),
             settingsMenu.settingsBanner.GetComponent<GameSettings>().DrawMenu);
+
+        // the anchors of the HUD's parts on tablet, wide and ultrawide screens
+        // (Assets/UIElementsReseter.json; an element's Description names its object on the HUD)
+        UIElementsReseter reseter = Values(canvas.gameObject.AddComponent<UIElementsReseter>());
+        foreach (UIElement element in (List<UIElement>)typeof(UIElementsReseter).GetField("elements", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reseter))
+        {
+            element.UI = (RectTransform)canvas.Find(element.Description);
+        }
     }
 
     /// <summary>

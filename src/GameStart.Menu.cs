@@ -324,11 +324,14 @@ public static partial class GameStart
     private static UpgradeMenuItem Tab(string name, Transform panel)
     {
         Transform tab = Add(name, panel, typeof(Image), typeof(EventTrigger)).transform;
+        // сетка иконок вкладки: на планшете ячейки выше (Assets/UpgradesScale.json)
+        UpgradesScale scale = Values(Add("Icons", tab, typeof(RectTransform), typeof(GridLayoutGroup), typeof(UpgradesScale)).GetComponent<UpgradesScale>());
+        scale.grid = scale.GetComponent<GridLayoutGroup>();
         return new UpgradeMenuItem
         {
             titleImage = tab.GetComponent<Image>(),
             titleButton = tab.GetComponent<EventTrigger>(),
-            groupRect = Add("Icons", tab, typeof(RectTransform)).GetComponent<RectTransform>()
+            groupRect = scale.GetComponent<RectTransform>()
         };
     }
 

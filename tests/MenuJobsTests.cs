@@ -148,7 +148,7 @@ public class MenuJobsTests
     }
 
     [Fact]
-    public void ATabletScreenTurnsOnTheTabletLayoutAndSprite()
+    public void ATabletScreenTurnsOnTheTabletLayoutsSpriteUpgradeCellsCameraAndJoysticks()
     {
         EngineLoop.Reset();
         Screen.SetResolution(1024, 768, true);
@@ -157,6 +157,16 @@ public class MenuJobsTests
         Assert.NotNull(GameObject.Find("Canvas/Background/Tablet"));
         Assert.Null(GameObject.Find("Canvas/Background/Wide"));
         Assert.Equal("tab", GameObject.Find("Canvas/Background").GetComponent<Image>().sprite.name);
+        Tap("Canvas/OpenUpgrades");
+        EngineLoop.RunFor(1);
+        Assert.Equal(130f, GameObject.Find("Canvas/Upgrades/Panel/Weapons/Icons").GetComponent<GridLayoutGroup>().cellSize.y);
+
+        // in a level: the camera's tablet size and framing, the joysticks by the screen's width, the HUD's tablet anchors
+        Play("Asia 1", booted: true);
+        Assert.Equal(12f, GameObject.Find("Follow Camera").GetComponent<Cinemachine.CinemachineVirtualCamera>().m_Lens.OrthographicSize);
+        Assert.Equal(30f, GameObject.Find("Follow Camera").GetComponent<Cinemachine.CinemachineFramingTransposer>().m_MaximumOrthoSize);
+        Assert.Equal(new Vector2(1024f / 19.2f, 1024f / 19.2f), ((RectTransform)GameObject.Find("Input/LeftJoystick").transform).sizeDelta);
+        Assert.Equal(new Vector2(0.92f, 0.9f), ((RectTransform)GameObject.Find("HUD/Settings").transform).anchorMin);
     }
 
     #region Player
