@@ -228,20 +228,20 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> list = new List<T>();
-            CollectInChildren(typeof(T), includeInactive, list);
+            CollectBelow(typeof(T), includeInactive, list);
             return list.ToArray();
         }
 
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
         {
             results.Clear();
-            CollectInChildren(typeof(T), includeInactive, results);
+            CollectBelow(typeof(T), includeInactive, results);
         }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
             List<Component> list = new List<Component>();
-            CollectInChildren(type, includeInactive, list);
+            CollectBelow(type, includeInactive, list);
             return list.ToArray();
         }
 
@@ -295,11 +295,6 @@ namespace UnityEngine
             {
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) list.Add((T)(object)c);
             }
-        }
-
-        private void CollectInChildren<T>(Type type, bool includeInactive, List<T> list)
-        {
-            CollectBelow(type, includeInactive, list);
         }
 
         private void CollectBelow<T>(Type type, bool includeInactive, List<T> list)
