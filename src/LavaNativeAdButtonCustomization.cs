@@ -27,9 +27,13 @@ public class LavaNativeAdButtonCustomization : MonoBehaviour
    [HideInInspector]
    public bool download = true;
 
-   // the host the image and the link are downloaded from (a scene value)
+   // the host the image and the link are downloaded from, and its account (scene values)
    [SerializeField]
    string ftpIP = "ftp://203.0.113.10/";
+   [SerializeField]
+   string ftpUser;
+   [SerializeField]
+   string ftpPassword;
 
    #endregion
 
@@ -69,9 +73,7 @@ public class LavaNativeAdButtonCustomization : MonoBehaviour
 
       if (download)
       {
-         string user = "FTP_USER";
-         string pass = "FTP_PASSWORD";
-         FTP ftp = new FTP(ftpIP, user, pass);
+         FTP ftp = new FTP(ftpIP, ftpUser, ftpPassword);
          yield return null;
          long lenght;
          if (File.Exists(buttonImagePath))
