@@ -156,7 +156,9 @@ public class AdsModel : ScriptableObject {
             }
             counter = 0;
             AndroidModel.AdShowFailed();
-            callback.Invoke();
+            if (!AndroidModel.isRewardLoaded("xxz")) {
+                callback.Invoke();
+            }
         }
         else {
             AndroidModel.AdShowVideoAd();
