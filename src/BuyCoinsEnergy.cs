@@ -217,6 +217,7 @@ public class EnergyHandler : MonoBehaviour
                 error =>
                 {
                     AndroidModel.AdInjectLog("xxz   EnergyHandler::'<UpdateEnergyWithPlayfab>b__20_1'");
+                    updatingEnergy = false;
                     noInternet.SetActive(true);
                 });
         }
@@ -274,12 +275,14 @@ public class EnergyHandler : MonoBehaviour
                 {
                     AndroidModel.AdInjectLog("xxz   EnergyHandler::'<SetTimeEnergy>b__23_0'");
                     PlayerGlobalSettings.Instance.TimeEnergy = result.Time.ToLocalTime();
+                    PlayerGlobalSettings.Instance.SaveToDefaultPath();
                     noInternet.SetActive(false);
                 },
                 error =>
                 {
                     AndroidModel.AdInjectLog("xxz   EnergyHandler::'<SetTimeEnergy>b__23_1'");
                     PlayerGlobalSettings.Instance.TimeEnergy = DateTime.Now;
+                    PlayerGlobalSettings.Instance.SaveToDefaultPath();
                     noInternet.SetActive(true);
                 });
         }

@@ -227,9 +227,20 @@ public class LevelJobsTests : IDisposable
         Assert.Contains("\"vibro\": false", saved);
 
         Tap("Settings/Panels/Settings/Flee");
+        EngineLoop.RunFor(0.1f);
+        // the refill's start (the server's time) is saved as soon as it comes, before the menu saves
+        Assert.DoesNotContain("\"timeEnergy\": \"9999", File.ReadAllText(Path.Combine(data, "settings.json")));
         EngineLoop.RunFor(2f);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.Equal("4", Text("Canvas/Energy/Amount"));
+
+        // the second flee of the session costs one energy as well
+        Play("Asia 1", booted: true);
+        Tap("HUD/Settings");
+        EngineLoop.Frame();
+        Tap("Settings/Panels/Settings/Flee");
+        EngineLoop.RunFor(2f);
+        Assert.Equal("3", Text("Canvas/Energy/Amount"));
     }
 
     #region Player
