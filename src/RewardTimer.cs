@@ -31,6 +31,9 @@ public class RewardTimer
 
         long nowTime = serverTime;
 
+        if (intDiff <= 0)
+            OnEnd?.Invoke();
+
         for (int i = 0; i <= intDiff - 1; i++)
         {
             nowTime += TimeSpan.TicksPerSecond;

@@ -123,6 +123,25 @@ public class RewardJobsTests
     }
 
     [Fact]
+    public void ComingBackAQuarterSecondBeforeTheRouletteIsReadyStillBringsItsButton()
+    {
+        string data = NewPlayer();
+        // the daily gift was claimed just now; the roulette, spun before, is ready in six seconds
+        Save(DailyReward.Paths.DailyGift() + "LastDailyRewardGiftAsset.json", new JObject { ["nextGiftID"] = 1, ["lastGiftTime"] = DateTime.UtcNow.Ticks });
+        DateTime ready = DateTime.UtcNow.AddSeconds(6);
+        Save(data + "/Save/RouletteTimeAsset/LastRoulleteGiftAsset.json", new JObject { ["lastGiftTime"] = ready.AddMinutes(-30).Ticks });
+        OpenMenu(data);
+        Assert.Null(GameObject.Find("RouletteButton"));
+
+        // the player leaves and comes back when a quarter of a second is left: the wait ends at once
+        EngineLoop.SendApplicationFocus(false);
+        System.Threading.Thread.Sleep(ready.AddSeconds(-0.25) - DateTime.UtcNow);
+        EngineLoop.SendApplicationFocus(true);
+        EngineLoop.RunFor(1f);
+        Assert.NotNull(GameObject.Find("RouletteButton"));
+    }
+
+    [Fact]
     public void LeavingSchedulesTheStoredNotificationsAndComingBackCancelsThem()
     {
         string data = NewPlayer();
