@@ -42,9 +42,9 @@ namespace SOLID.Managers
             {
                 currentTime += 10000000L;
                 
-                secondsLeft--;
-                
                 timeVisualization.SetText(secondsLeft);
+                
+                secondsLeft--;
                 yield return new WaitForSeconds(1f);
             }
         }
