@@ -28,7 +28,7 @@ namespace Server.Time
                         MonoDebug.LogError("No PlayFabLogin, check connection or wait until PlayFabLogin finished!"); 
                     } 
                 }, null);
-                return serverConnectionResult;
+                return true;
             }
             PlayFabLogin.instance?.Login(); 
             MonoDebug.LogError("No PlayFabLogin, check connection or wait until PlayFabLogin finished!"); 
