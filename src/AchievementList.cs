@@ -161,7 +161,7 @@ public class AchievementList : MonoBehaviour
                 SetUserData(result.InfoResultPayload.UserData);
                 SetLoginTime(result.InfoResultPayload.PlayerProfile);
                 // An empty list here means no AchievementList key was found, and the whole request
-                // is sent again from the start.
+                // is sent again from the start five seconds later.
                 if (dataAsset.achievements.Count > 0)
                 {
                     PlayFabLogin login =  FindObjectOfType<PlayFabLogin>();
@@ -188,7 +188,7 @@ public class AchievementList : MonoBehaviour
                 else
                 {
                     MonoDebug.Log("no achievements loaded, loading again");
-                    GetPlayerCombinedInfo();
+                    Invoke("GetPlayerCombinedInfo", 5f);
                 }
             },
             errorCallback: error =>
