@@ -52,7 +52,7 @@ public class FTP
                     bytesRead = ftpStream.Read(byteBuffer, 0, bufferSize);
                 }
             }
-            catch (Exception e) { UnityEngine.Debug.Log(e); }
+            catch (Exception e) { UnityEngine.Debug.Log(e); localFileStream.Close(); File.Delete(localFile); }
 
             localFileStream.Close();
             ftpStream.Close();
