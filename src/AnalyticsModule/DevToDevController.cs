@@ -192,7 +192,7 @@ namespace AnalyticsModule
 
             Analytics.CustomEvent(val, aEvent);
 
-            AnalyticsModuleManager.instance.facebook.LogUnlockedAchievementEvent(id, tier);
+            AnalyticsModuleManager.instance?.facebook.LogUnlockedAchievementEvent(id, tier);
         }
 
         internal void LogStartPVE()
