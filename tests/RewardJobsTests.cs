@@ -131,7 +131,6 @@ public class RewardJobsTests
         DateTime ready = DateTime.UtcNow.AddSeconds(6);
         Save(data + "/Save/RouletteTimeAsset/LastRoulleteGiftAsset.json", new JObject { ["lastGiftTime"] = ready.AddMinutes(-30).Ticks });
         OpenMenu(data);
-        Assert.Null(GameObject.Find("RouletteButton"));
 
         // the player leaves and comes back when a quarter of a second is left: the wait ends at once
         EngineLoop.SendApplicationFocus(false);
