@@ -243,7 +243,7 @@ public class DailyQuestData : ScriptableObject
 
             todaysQuests[questIdx] = newQuest.index;
         }
-        else
+        else if (GlobalController.instance.dailyQuest.questList.Exists(x => !todaysQuests.Contains(x.index) && x.type == GlobalController.instance.dailyQuest.questList[i].type))
         {
             CycleQuest(i);
         }

@@ -92,6 +92,12 @@ public class RewardJobsTests
         Assert.True((bool)saved["changed1"]);
         JToken taunts = saved["statusList"].First(s => (int)s["questIndex"] == 5);
         Assert.True((bool)taunts["claimed"] && (bool)taunts["claimedMore"]);
+
+        // a list from the sign-in with one retention quest, today's: it has nothing to be swapped for
+        GlobalController.instance.dailyQuest.SetList(GlobalController.instance.dailyQuest.questList.FindAll(q => q.index != 1));
+        Tap(rows[2].nextQuestBut);
+        Assert.Equal("Win 3 matches", rows[2].description.text);
+        Assert.Equal(new[] { 5, 3, 0 }, Saved("/DailyQuests/dailyQuestData.json")["todaysQuests"].ToObject<int[]>());
     }
 
     [Fact]
