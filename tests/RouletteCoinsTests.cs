@@ -36,6 +36,7 @@ public class RouletteCoinsTests
         Assert.Equal("获得 " + paid + " 金币 !", banner.Find("Prize").GetComponent<Text>().text);
         Assert.Equal(card, banner.parent.Find("Wheel/Card 5").GetComponent<Image>().sprite.name);
         RewardJobsTests.Tap(banner.Find("Claim").GetComponent<Button>());
+        RewardJobsTests.Tap(banner.Find("Claim").GetComponent<Button>());  // again while the banner closes
         EngineLoop.RunFor(3f);
 
         Assert.Equal(coins + paid, PlayerGlobalSettings.Instance.Points);

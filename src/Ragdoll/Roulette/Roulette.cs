@@ -95,6 +95,8 @@ namespace Ragdoll.Roulette
         //Спрятать баннер приза, перезапустить анимацию лепестка рулетки
         private void CloseBanner(SLayout banner)
         {
+            claimButton.onClick.RemoveAllListeners();
+            claimXTwoButton.onClick.RemoveAllListeners();
             if (banner.isAnimating)
                 banner.CancelAnimations();
             prizeBanner.Animate(scaleAnimTime, () => banner.scale = 0, () =>
