@@ -25,4 +25,17 @@ public class MenuTests
         Assert.True(bonus > 0);
         Assert.Equal(before + bonus, rare.rangeTo - rare.rangeFrom, 4);
     }
+
+    [Fact]
+    public void TheGuidedGiftsEnergyPrizeIsOneAboveTheLargestOnEveryPick()
+    {
+        RewardJobsTests.OpenMenu(RewardJobsTests.NewPlayer());
+        Roulette roulette = Object.FindObjectOfType<Roulette>();
+        PlayerGlobalSettings.Instance.CustomMenu = 3;  // the guided menu's gift step
+
+        roulette.table.AwakeTable(roulette);
+        roulette.table.AwakeTable(roulette);
+        Assert.Equal(4, roulette.table.pickedItem.count);
+        Assert.Equal(3, roulette.table.groups.Single(g => g.groupType == GroupType.能量).itemsInGroup.Max(i => i.count));
+    }
 }

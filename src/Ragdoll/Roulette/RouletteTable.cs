@@ -265,7 +265,7 @@ namespace Ragdoll.Roulette
             {
                 Group group = groups.Find(a => a.groupType == GroupType.能量);
                 float max = group.itemsInGroup.Max(a => a.count);
-                Item energyItem = group.itemsInGroup.Find(a => a.count >= max);
+                Item energyItem = new Item(group.itemsInGroup.Find(a => a.count >= max));
                 // The forced energy reward is raised to one above the largest configured count.
                 energyItem.count += 1;
                 return energyItem;
