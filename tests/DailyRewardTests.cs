@@ -66,6 +66,15 @@ public class DailyRewardTests
         Assert.Equal(0, (int)SavedGift()["nextGiftID"]);
     }
 
+    [Fact]
+    public void TheFifthDaysHeroHasNoDoubleClaim()
+    {
+        DailyRewardComponent daily = OpenMenu(RewardJobsTests.NewPlayer(), DateTime.UtcNow.AddHours(-30), 4);
+
+        Assert.True(daily.button.gameObject.activeSelf);
+        Assert.False(daily.doubleButton.gameObject.activeSelf);
+    }
+
     // The game opened again on the player's data, the daily save (if a last time is given) written first.
     private static DailyRewardComponent OpenMenu(string data, DateTime? lastGiftTime, int nextGiftID = 0)
     {

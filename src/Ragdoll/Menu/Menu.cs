@@ -217,7 +217,7 @@ namespace Ragdoll.Menu
             {
                 transitions.rewardComponent.doubleButton.gameObject.SetActive(false);
             }
-            else
+            else if (transitions.rewardComponent.gifts[transitions.rewardComponent.data.nextGiftID].GetDailyRewardType() != DailyReward.DailyRewardType.Skin)
             {
                 transitions.rewardComponent.doubleButton.gameObject.SetActive(true);
             }
