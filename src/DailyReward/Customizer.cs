@@ -189,7 +189,7 @@ namespace DailyReward
             if (mainComponent.data.nextGiftID > 0)
             {
                 var length = mainComponent.data.nextGiftID;
-                if (length > 1 && length < mainComponent.gifts.Count - 1)
+                if (length > 1 && length < mainComponent.gifts.Count)
                 {
                     length--;
                 }

@@ -38,7 +38,7 @@ namespace SOLID.Daily.Banner.Skin
 
             if(nextGiftIndex > 0)
             {
-                if (currentIndex > 1 && currentIndex < giftsCount - 1)
+                if (currentIndex > 1 && currentIndex < giftsCount)
                 {
                     currentIndex--;
                 }
