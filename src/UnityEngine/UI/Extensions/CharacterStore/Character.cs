@@ -86,11 +86,11 @@ namespace UnityEngine.UI.Extensions.CharacterStore
 
         private void Initialization()
         {
-            if (!File.Exists(GetCharacterPath() + data.GetName() + ".json") && data!=null)
+            if (data != null && !File.Exists(GetCharacterPath() + data.GetName() + ".json"))
             {
                 data = LoadManager.SaveCharacterData(data);
             }
-            else
+            else if (data != null)
             {
                 data = LoadManager.LoadCharacterData(data);
             }
