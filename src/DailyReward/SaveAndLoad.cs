@@ -8,6 +8,7 @@ namespace DailyReward{
             var name = data.name;
             var id = data.nextGiftID;
             var time = data.lastGiftTime;
+            Object.Destroy(data);
             data = ScriptableObject.CreateInstance<DailyGiftSave>();
             data.name = name;
             data.nextGiftID = id;
@@ -20,6 +21,7 @@ namespace DailyReward{
         {
             var path = Paths.DailyGift();
             var name = data.name;
+            Object.Destroy(data);
             data = ScriptableObject.CreateInstance<DailyGiftSave>();
             data.name = name;
             data = LoadManager.Load(data, name, path);
