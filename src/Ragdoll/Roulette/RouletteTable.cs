@@ -310,16 +310,16 @@ namespace Ragdoll.Roulette
                 return result;
             }
 
-            // A skin is swapped only when no regular hero is still locked: a common skin uses
-            // pickedCharacter and a rare one uses pickedSpecialCharacter. Any other skin is
-            // returned as rolled.
+            // A skin is swapped only when no regular hero is still locked (a rare one also when no
+            // special hero is): a common skin uses pickedCharacter and a rare one uses
+            // pickedSpecialCharacter. Any other skin is returned as rolled.
             if (result.groupType == GroupType.皮肤)
             {
                 if (result.itemType == ItemType.common && !IsHasClosedSkin())
                 {
                     return ExchangeCharacter(pickedCharacter, result);
                 }
-                else if(result.itemType == ItemType.rare && !IsHasClosedSkin())
+                else if(result.itemType == ItemType.rare && (!IsHasClosedSkin() || !IsHasClosedSpecialSkin()))
                 {
                     return ExchangeCharacter(pickedSpecialCharacter, result);
                 }
