@@ -325,7 +325,8 @@ public static partial class GameStart
     }
 
     /// <summary>
-    /// A bot that stands and takes the hero's shots (its commander runs no loop).
+    /// A bot that takes the hero's shots: its commander's custom setup goes for a gun that lands and,
+    /// armed, comes at the hero, but never shoots or punches (FireCommand, MeleeCommand).
     /// </summary>
     private static GameObject Dummy(Vector2 at)
     {

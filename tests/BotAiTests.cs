@@ -5,6 +5,7 @@ using System;
 using System.Reflection;
 using ArtificialIntelligence;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static Match;
 using Object = UnityEngine.Object;
@@ -71,5 +72,19 @@ public class BotAiTests : IDisposable
         EngineLoop.RunFor(1.5f);
         Assert.False(puncher.IsBotHasGun());
         Assert.Equal(90f, Hero.health);
+    }
+
+    [Fact]
+    public void TheTutorialsArmedBotOfTheCustomSetupComesAtTheHeroWithoutShooting()
+    {
+        // the punch tutorial's bot holds a gun; its commander has the first custom setup only
+        Boot();
+        SceneManager.LoadScene("Tutorial_3.1");
+        EngineLoop.RunFor(4f);
+        Bot bot = Object.FindObjectOfType<Bot>();
+        Assert.True(bot.IsBotHasGun());
+        Assert.Equal("TargetSearch", bot.commander.commandType.ToString());
+        Assert.Same(Hero.transform, bot.commander.targetForMovement);
+        Assert.Equal(100f, Hero.health);
     }
 }

@@ -110,7 +110,7 @@ namespace ArtificialIntelligence.Commands
 
 			if (!useCustomSetup && !useCustomSecondSetup)
 				StartCoroutine(UpdateCommand());
-			else if (useCustomSetup && useCustomSecondSetup)
+			else
 				StartCoroutine(UpdateCustomCommand());
 
 			// Subscribed only after the waits; if the object is destroyed earlier, the removal in
@@ -451,6 +451,8 @@ namespace ArtificialIntelligence.Commands
 			}
 			else if (db.IsGunExistInDB() && bot.IsBotHasGun() && MoreThenTenGames())
 				BetterWeaponSearch();
+			else if (bot.IsBotHasGun())
+				TargetSearchingForGun();
 			else
 				TargetSearchingMelee();
 		}
