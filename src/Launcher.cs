@@ -209,6 +209,7 @@ public class Launcher : MonoBehaviourPunCallbacks
     {
         AndroidModel.AdInjectLog("xxz   " + "Launcher" + "::" + "OnLeftRoom");
 
+        upgradesReceived = 0;
         Connect();
     }
 
@@ -376,7 +377,7 @@ public class Launcher : MonoBehaviourPunCallbacks
     {
         AndroidModel.AdInjectLog("xxz   " + "Launcher" + "::" + "Update");
 
-        if (PhotonNetwork.IsConnected && PhotonNetwork.CountOfPlayersInRooms < MaxPlayersPerRoom)
+        if (PhotonNetwork.IsConnected && PhotonNetwork.PlayerList.Length < MaxPlayersPerRoom)
             timeToLoadSingle += Time.deltaTime;
 
         if (timeToLoadSingle >= GlobalController.instance.gameSettings.timeToLoadSingle && !afterTimeOutSingle && PhotonNetwork.IsConnected)

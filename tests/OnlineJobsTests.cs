@@ -1,5 +1,5 @@
 // Jobs 17 and 20 as a player runs them: online play from the store connects to the game's server
-// (in process), where nobody else ever comes, so the game's own fallback starts a match against a bot;
+// (in process), where no opponent stays, so the game's own fallback starts a match against a bot;
 // in that match the emote buttons show the chosen emote above the hero.
 using Person;
 using Photon.Pun;
@@ -24,6 +24,12 @@ public class OnlineJobsTests
         Assert.Single(PhotonNetwork.PlayerList);
         Assert.Equal("Man", GameObject.Find("Canvas/Avatars/Player").GetComponent<Image>().sprite.name);
         Assert.True(PlayerGlobalSettings.Instance.isFromPvp);
+
+        // an opponent who came leaves (the server's call): the client waits in a new room of its own
+        Object.FindObjectOfType<Launcher>().OnPlayerLeftRoom(new Photon.Realtime.Player());
+        EngineLoop.RunFor(2);
+        Assert.Equal("Load", SceneManager.GetActiveScene().name);
+        Assert.Single(PhotonNetwork.PlayerList);
 
         EngineLoop.RunFor(12);
         Assert.False(PhotonNetwork.IsConnected);
