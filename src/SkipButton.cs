@@ -62,8 +62,8 @@ public class SkipButton : MonoBehaviour
         {
             PlayerGlobalSettings.Instance.TutorialsFinished++;
             PlayerGlobalSettings.Instance.SaveToDefaultPath();
+            FindObjectOfType<CoinsHandler>().AddCoins(520, true, true);
         }
-        FindObjectOfType<CoinsHandler>().AddCoins(520, true, true);
 
         Time.timeScale = 1f;
         Time.fixedDeltaTime = 0.02f;

@@ -12,12 +12,12 @@ public class ThornsTutor : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D other)
     {
-        if (!collided && other.gameObject.layer == LayerMask.NameToLayer("body") ||
-      other.gameObject.layer == LayerMask.NameToLayer("enemyBody"))
+        if (!collided && (other.gameObject.layer == LayerMask.NameToLayer("body") ||
+      other.gameObject.layer == LayerMask.NameToLayer("enemyBody")))
         {
             collided = true;
-            var player = other.transform.GetComponentInParent<Player>();
-            player.iBalance.chestRb.velocity = forceDir.normalized * velocity;
+            var player = other.transform.GetComponentInParent<Itrampoline>();
+            player.ChestRB().velocity = forceDir.normalized * velocity;
             GetEffect(blood, other, true);
         }
     }

@@ -14,8 +14,8 @@ public class TrampTutor : MonoBehaviour
 
 	private void OnCollisionEnter2D(Collision2D other)
 	{
-		if(!collided && other.gameObject.layer == LayerMask.NameToLayer("body")
-			|| other.gameObject.layer == LayerMask.NameToLayer("enemyBody"))
+		if(!collided && (other.gameObject.layer == LayerMask.NameToLayer("body")
+			|| other.gameObject.layer == LayerMask.NameToLayer("enemyBody")))
 		{
 			//Если активен объект, скалер, до выключаем его
 			if (toDisable != null)
@@ -26,8 +26,8 @@ public class TrampTutor : MonoBehaviour
 
 			if (!multipleCollision)
 				collided = true;
-			var player = other.gameObject.GetComponentInParent<Player>();
-			player.iBalance.chestRb.velocity = forceDir.normalized * velocity;
+			var player = other.gameObject.GetComponentInParent<Itrampoline>();
+			player.ChestRB().velocity = forceDir.normalized * velocity;
 			StartCoroutine(ChangeTimeScale());
 		}
 	}

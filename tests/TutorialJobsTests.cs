@@ -1,5 +1,6 @@
 // Job 2 as a player runs it: a fresh install accepts the consent, learns the controls in the first
-// tutorial (move, jump up to the gun, shoot the bot, walk into the saw), then skips the second one;
+// tutorial (move, jump up to the gun, shoot the bot, walk into the saw), then skips the second one,
+// where the bot is thrown by the trampoline and the thorns;
 // in the last one the upgrade its arrows show is bought and the arrowed close button turns Next on.
 using System;
 using System.Linq;
@@ -36,11 +37,31 @@ public class TutorialJobsTests
             Assert.Contains("tutorial step " + step + Environment.NewLine, log);
         }
 
+        // the second one's trampoline and thorns throw the bot that lands on them, once each
+        ArtificialIntelligence.Bot bot = UnityEngine.Object.FindObjectOfType<ArtificialIntelligence.Bot>();
+        foreach (string trap in new[] { "Trampoline", "Thorns" })
+        {
+            for (int hit = 0; hit < 2; hit++)
+            {
+                bot.ChestRB().velocity = Vector2.zero;
+                bot.transform.position = GameObject.Find(trap).transform.position;
+                EngineLoop.RunFor(0.1f);
+                Assert.Equal(hit == 0, bot.ChestRB().velocity != Vector2.zero);
+            }
+        }
+
         EngineLoop.RunFor(5);
         Match.Tap("Tutorial/Skip/Button");
         EngineLoop.RunFor(3);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.Equal(1, PlayerGlobalSettings.Instance.TutorialsFinished);
+        Assert.Equal("1020", GameObject.Find("Canvas/Coins/Amount").GetComponent<Text>().text);
+
+        // skipped once more, the second tutorial pays nothing again
+        SceneManager.LoadScene("Tutorial 2");
+        EngineLoop.RunFor(6);
+        Match.Tap("Tutorial/Skip/Button");
+        EngineLoop.RunFor(3);
         Assert.Equal("1020", GameObject.Find("Canvas/Coins/Amount").GetComponent<Text>().text);
 
         // the guided menu's bot mode leads to Tutorial_3.1, whose skip button loads the last one
