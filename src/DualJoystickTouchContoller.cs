@@ -44,7 +44,7 @@ public class DualJoystickTouchContoller : MonoBehaviour
         blocker = FindObjectOfType<MultiplayerManager>().inputBlocker;
     }
 
-    void FixedUpdate()
+    void Update()
     {
         // While the blocker is active, no touch is processed and visibility is left as it was.
         if (blocker.activeInHierarchy) return;

@@ -2,9 +2,9 @@
  * Shows a joystick on touches that begin in the left half of the screen below a set height, and
  * hides it again when that finger lifts or no touch remains. Start caches the main camera, the
  * input blocker from MultiplayerManager, the LeftJoystick component and its child image.
- * FixedUpdate depends on these, so it fails if it runs before Start has filled them in.
- * FixedUpdate polls touches directly and stops while the blocker is active. Visibility always
- * falls back to leftJoyStickAlwaysVisible.
+ * Update depends on these, so it fails if it runs before Start has filled them in.
+ * Update polls touches directly, once a frame as their phases last, and stops while the blocker
+ * is active. Visibility always falls back to leftJoyStickAlwaysVisible.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -81,14 +81,14 @@ public class LeftJoystickTouchContoller : MonoBehaviour
         }
     }
 
-	private void Update()
+	private void LateUpdate()
 	{
-		AndroidModel.AdInjectLog("xxz   LeftJoystickTouchContoller::Update");
+		AndroidModel.AdInjectLog("xxz   LeftJoystickTouchContoller::LateUpdate");
 	}
 
-	void FixedUpdate()
+	void Update()
     {
-	    AndroidModel.AdInjectLog("xxz   LeftJoystickTouchContoller::FixedUpdate");
+	    AndroidModel.AdInjectLog("xxz   LeftJoystickTouchContoller::Update");
 	    // While the blocker is active, no touch is processed and visibility is left as it was.
 	    if(blocker.activeInHierarchy)return;
 	    if (Input.touchCount > 0)
@@ -120,20 +120,12 @@ public class LeftJoystickTouchContoller : MonoBehaviour
                         }
                         else
                         {
-                            // In fixed mode, the rect position is treated as the bottom-right
-                            // corner. With position (300,200) and size (200,200), a touch shows
-                            // the joystick only when x is between 100 and 300 and y is between 200
-                            // and 400.
-                            if (touches[i].position.x <= leftJoystickBackgroundImage.rectTransform.position.x &&
-                                touches[i].position.x >= (leftJoystickBackgroundImage.rectTransform.position.x - leftJoystickBackgroundImage.rectTransform.sizeDelta.x))
-
+                            // In fixed mode, a touch shows the joystick only when it lands on the joystick's
+                            // rect, the touch taken through the camera as above.
+                            if (RectTransformUtility.RectangleContainsScreenPoint(leftJoystickBackgroundImage.rectTransform, touches[i].position, cam))
                             {
-                                if (touches[i].position.y >= leftJoystickBackgroundImage.rectTransform.position.y &&
-                                    touches[i].position.y <= leftJoystickBackgroundImage.rectTransform.position.y + leftJoystickBackgroundImage.rectTransform.sizeDelta.y)
-                                {
-                                    leftJoystickBackgroundImage.enabled = true;
-                                    bgImage.enabled = true;
-                                }
+                                leftJoystickBackgroundImage.enabled = true;
+                                bgImage.enabled = true;
                             }
                         }
                     }

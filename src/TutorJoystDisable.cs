@@ -69,7 +69,7 @@ public class TutorJoystDisable : MonoBehaviour, IPointerDownHandler
 			var tc = Input.GetTouch(0);
 			if (tc.phase == TouchPhase.Began)
 			{
-				if (EventSystem.current.IsPointerOverGameObject())
+				if (EventSystem.current.IsPointerOverGameObject() && RectTransformUtility.RectangleContainsScreenPoint((RectTransform)transform, tc.position, GetComponentInParent<Canvas>().worldCamera))
 				{
 					PointerDown();
 				}
