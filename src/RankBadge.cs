@@ -64,16 +64,16 @@ public class RankBadge : MonoBehaviour
                 StartCoroutine(DisAppearStar(allImages[selectImageArray].images[lastStarI]));
             }
         }
-        else if(newRank > rank)
+        else if(newRank < rank)
         {
             if (DailyQuestData.Instance != null)
                 DailyQuestData.Instance.AddStatistic(DailyStatName.getRankLevel, 1);
-            StartCoroutine(ChangeRank(false, newRank, newStars));
+            StartCoroutine(ChangeRank(true, newRank, newStars));
         }
         else
         {
             //down
-            StartCoroutine(ChangeRank(true, newRank, newStars));
+            StartCoroutine(ChangeRank(false, newRank, newStars));
         }
     }
     public void ShowRank()

@@ -537,7 +537,10 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 			{
 				DailyQuestData.Instance.AddStatistic(DailyStatName.flawless, 1);
 			}
-			PlayFabStats.instance.IncrementLocalStat(StatName.winStreak, 1);
+			if (!lose)
+			{
+				PlayFabStats.instance.IncrementLocalStat(StatName.winStreak, 1);
+			}
 			if (!PlayFabStats.instance.dataAsset.customAchievementData.levelsPlayed.Contains(SceneManager.GetActiveScene().buildIndex))
 			{
 				PlayFabStats.instance.dataAsset.customAchievementData.levelsPlayed.Add(SceneManager.GetActiveScene().buildIndex);

@@ -123,6 +123,26 @@ public class RewardJobsTests
     }
 
     [Fact]
+    public void APvpWinAtTheTopOfARankRaisesTheRankAndCountsTheRise()
+    {
+        string data = NewPlayer();
+        // the game server's record of this player: 4 stars, the most rank 25 holds (rank 1 is the top)
+        Save(data + "/PlayFab.json", new JObject { ["PlayFabId"] = "A1B2C3D4E5F60718", ["Statistics"] = new JObject { ["level"] = 4 } });
+        OpenMenu(data);
+        // online play where no opponent comes: the fallback's match against a bot counts as PvP; won
+        Match.Tap("Canvas/Online");
+        Match.Tap("Canvas/Store/Play");
+        EngineLoop.RunFor(16f);
+        Object.FindObjectOfType<ArtificialIntelligence.Bot>().TakeDamage(1000f, null, 0f);
+        EngineLoop.RunFor(9.5f);
+        Object.FindObjectOfType<ArtificialIntelligence.Bot>().TakeDamage(1000f, null, 0f);
+        EngineLoop.RunFor(9f);
+
+        Assert.Equal(24, GlobalController.instance.achievements.GetRank());
+        Assert.Equal(1, DailyQuestData.Instance.statisticList.Single(s => s.statName == DailyStatName.getRankLevel).Value);
+    }
+
+    [Fact]
     public void LeavingSchedulesTheStoredNotificationsAndComingBackCancelsThem()
     {
         string data = NewPlayer();
