@@ -66,8 +66,8 @@ public class CrabController : MonoBehaviour
         Vector2 rightDownOrigin = transform.position + movementRay.originOffsetY * transform.up + movementRay.distanceFromCenter * transform.right;
         Vector2 leftDownOrigin = transform.position + movementRay.originOffsetY * transform.up - movementRay.distanceFromCenter * transform.right;
 
-        leftHit = Physics2D.Raycast(rightDownOrigin, -transform.up, movementRay.rayLength, defaultTerrainLayerMask);
-        rightHit = Physics2D.Raycast(leftDownOrigin, -transform.up, movementRay.rayLength, defaultTerrainLayerMask);
+        leftHit = Physics2D.Raycast(leftDownOrigin, -transform.up, movementRay.rayLength, defaultTerrainLayerMask);
+        rightHit = Physics2D.Raycast(rightDownOrigin, -transform.up, movementRay.rayLength, defaultTerrainLayerMask);
 
         if (rb.velocity.sqrMagnitude > 0)
         {

@@ -1,5 +1,6 @@
 /*
- * Once at start, sets the rigidbody's centre of mass from the massPoint transform's position.
+ * Once at start, sets the rigidbody's centre of mass (local to the rigidbody) at the massPoint
+ * transform's position.
  */
 using UnityEngine;
 
@@ -10,6 +11,6 @@ public class PointOfMass : MonoBehaviour
 
 	void Start()
     {
-        rb.centerOfMass = massPoint.position;
+        rb.centerOfMass = rb.transform.InverseTransformPoint(massPoint.position);
     }
 }

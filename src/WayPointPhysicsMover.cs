@@ -160,8 +160,9 @@ public class WayPointPhysicsMover : MonoBehaviour {
 				}
                 if (mode != MoveMode.pingPong)
                 {
-					// thereAndBack and thereAndTeleport return the index to 0 and stop _moving,
-					// while resetAtEnd keeps going on to waypoint 0.
+					// thereAndBack and thereAndTeleport return the index to 0 and stop _moving
+					// (thereAndTeleport puts the platform back on waypoint 0 at once), while
+					// resetAtEnd keeps going on to waypoint 0.
 					if (_myWaypointIndex >= myWaypoints.Count)
 					{
 						//Resets on the first waypoint if end is reached
@@ -178,6 +179,7 @@ public class WayPointPhysicsMover : MonoBehaviour {
 						else if (mode == MoveMode.thereAndTeleport)
 						{
 							_myWaypointIndex = 0;
+							platform.position = myWaypoints[_myWaypointIndex].position;
 							_moving = false;
 						}
 
