@@ -32,7 +32,7 @@ public class CameraGroupSetup : MonoBehaviour
         {
             group = GetComponent<CinemachineTargetGroup>();
         }
-        if (startTargets != null)
+        if (startTargets == null)
         {
             startTargets = group.m_Targets;
         }
@@ -140,11 +140,19 @@ public class CameraGroupSetup : MonoBehaviour
     {
         AndroidModel.AdInjectLog("xxz   CameraGroupSetup::AddTargetWeight");
         float timer = 0;
+        // Update may rebuild the array from newTargets meanwhile: the target is found by its
+        // transform each frame, and its weight is kept in newTargets too.
+        Transform target = group.m_Targets[index].target;
         
         while (timer < 1)
         {
             timer += Time.deltaTime / 0.5f;
-            group.m_Targets[index].weight = Mathf.Lerp(0, weight, timer);
+            index = Array.FindIndex(group.m_Targets, t => t.target == target);
+            if (index >= 0)
+                group.m_Targets[index].weight = Mathf.Lerp(0, weight, timer);
+            int kept = newTargets.FindIndex(t => t.target == target);
+            if (kept >= 0)
+                newTargets[kept] = new CinemachineTargetGroup.Target { target = target, weight = Mathf.Lerp(0, weight, timer), radius = newTargets[kept].radius };
             yield return null;
         }
     }

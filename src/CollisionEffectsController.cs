@@ -88,6 +88,10 @@ public class CollisionEffectsController : MonoBehaviour
         targetTransform = null;
         col.enabled = false;
         StopAllCoroutines();
+        // a delayed thorns sound cut short here is over, so the next hit plays it again
+        if (isPlaying)
+            AudioManager.instance.isThornsPlaying = false;
+        isPlaying = false;
     }
 
     internal void BodyEffectAudio(Collision2D other)

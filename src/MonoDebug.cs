@@ -313,46 +313,46 @@ static class MonoDebug
     /// Draws a ray starting at start
     /// </summary>
     /// <param name="start">Start of the ray</param>
-    /// <param name="dir">End of the ray</param>
+    /// <param name="dir">Direction and length of the ray</param>
     internal static void DrawRay(Vector3 start, Vector3 dir, bool ShowDebug = true)
     {
         if (ShowDebug == true && IsMonoDebugOn() == true)
             if (isEditor())
-                Debug.DrawLine(start, dir);
+                Debug.DrawRay(start, dir);
     }
 
     /// <summary>
     /// Draws a ray starting at start
     /// </summary>
     /// <param name="start">Start of the ray</param>
-    /// <param name="dir">End of the ray</param>
+    /// <param name="dir">Direction and length of the ray</param>
     /// <param name="color">The color of the line</param>
     internal static void DrawRay(Vector3 start, Vector3 dir, Color color, bool ShowDebug = true)
     {
         if (ShowDebug == true && IsMonoDebugOn() == true)
             if (isEditor())
-                Debug.DrawLine(start, dir, color);
+                Debug.DrawRay(start, dir, color);
     }
 
     /// <summary>
     /// Draws a ray starting at start
     /// </summary>
     /// <param name="start">Start of the ray</param>
-    /// <param name="dir">End of the ray</param>
+    /// <param name="dir">Direction and length of the ray</param>
     /// <param name="color">The color of the line</param>
     /// <param name="duration">The duration of the length</param>
     internal static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool ShowDebug = true)
     {
         if (ShowDebug == true && IsMonoDebugOn() == true)
             if (isEditor())
-                Debug.DrawLine(start, dir, color, duration);
+                Debug.DrawRay(start, dir, color, duration);
     }
 
     /// <summary>
     /// Draws a ray starting at start
     /// </summary>
     /// <param name="start">Start of the ray</param>
-    /// <param name="dir">End of the ray</param>
+    /// <param name="dir">Direction and length of the ray</param>
     /// <param name="color">The color of the line</param>
     /// <param name="duration">The duration of the length</param>
     /// <param name="deapthTest">Is the line should be occluded by other gameObject</param>
@@ -361,6 +361,6 @@ static class MonoDebug
     {
         if (ShowDebug == true && IsMonoDebugOn() == true)
             if (isEditor())
-                Debug.DrawLine(start, dir, color, duration, deapthTest);
+                Debug.DrawRay(start, dir, color, duration, deapthTest);
     }
 }

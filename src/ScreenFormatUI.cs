@@ -10,7 +10,7 @@ public class ScreenFormatUI : MonoBehaviour
 		AndroidModel.AdInjectLog("xxz   ScreenFormatUI::Awake");
 		float ratio = (float)Screen.width / (float)Screen.height;
 
-		if(ratio >= 1.3333334f && ratio < 1.7777778f)
+		if(ratio < 1.7777778f)
 		{
 			SetTablet();
 		}

@@ -18,13 +18,19 @@ public class SetGlowShaderTexture : MonoBehaviour
 	private void Start()
 	{
 		AndroidModel.AdInjectLog("xxz   SetGlowShaderTexture::Start");
-		// im is assigned only in SetTexture, so SetTexture must run before Start.
-		prevTex = im.material.GetTexture("Texture2D_6C807599");
+		// Whichever of Start and the first SetTexture runs first saves the material's own texture.
+		if (im == null)
+		{
+			im = GetComponent<Image>();
+			prevTex = im.material.GetTexture("Texture2D_6C807599");
+		}
 	}
 
 	public void SetTexture(Sprite tex)
 	{
 		AndroidModel.AdInjectLog("xxz   SetGlowShaderTexture::SetTexture");
+		if (im == null)
+			prevTex = GetComponent<Image>().material.GetTexture("Texture2D_6C807599");
 		im = GetComponent<Image>();
 		im.sprite = tex;
 		im.material.SetTexture("Texture2D_6C807599", tex.texture);
@@ -33,7 +39,7 @@ public class SetGlowShaderTexture : MonoBehaviour
 	private void OnDestroy()
 	{
 		AndroidModel.AdInjectLog("xxz   SetGlowShaderTexture::OnDestroy");
-		// Puts back the texture saved in Start.
+		// Puts back the texture saved before the first SetTexture.
 		im.material.SetTexture("Texture2D_6C807599", prevTex);
 	}
 

@@ -28,7 +28,7 @@ public class TestConnection : MonoBehaviour
             }
             if (www.isDone && www.downloadedBytes == 0)
             {
-                isConnected = true;
+                isConnected = false;
             }
 
             yield return new WaitForSeconds(checkPeriod);
