@@ -220,6 +220,10 @@ public class GunController : MonoBehaviour
                 photonView.RPC("GetGun", RpcTarget.All, pView.ViewID);
             }
         }
+        else
+        {
+            gp = null;
+        }
     }
 
     void CollisionControl(Collider2D other)
@@ -257,6 +261,10 @@ public class GunController : MonoBehaviour
             {
                 EventManager.OnTargetGetGun(this, gp.player.current);
             }
+        }
+        else
+        {
+            gp = null;
         }
     }
 

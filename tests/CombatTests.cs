@@ -31,6 +31,27 @@ public class CombatTests : IDisposable
     }
 
     [Fact]
+    public void AGunTouchedWhileTheHerosHandsAreOffIsTakenLater()
+    {
+        // the first tutorial's pistol waits to be taken; the hero first reaches it with his gun
+        // holder (GunPosition) off, then steps away and back with it on
+        Boot(null);
+        Tap("GDPR/Panel/Accept");
+        EngineLoop.RunFor(2);
+        Vector3 at = GameObject.Find("Pistol(Clone)").transform.position;
+        Hero.gunPos.enabled = false;
+        Hero.transform.position = at;
+        EngineLoop.RunFor(0.1f);
+        Hero.gunPos.enabled = true;
+        Hero.transform.position = at + Vector3.left * 12f;
+        EngineLoop.RunFor(0.1f);
+        Hero.transform.position = at;
+        EngineLoop.RunFor(0.1f);
+
+        Assert.True(Hero.gunPos.hasGun);
+    }
+
+    [Fact]
     public void PunchThrowsTheVictim()
     {
         Play("Asia 1");
