@@ -37,10 +37,10 @@ namespace Ragdoll.HealthSystem {
         private IEnumerator Work(float workTime, Health health) {
             float bonus = new WitcherBonusMultiplicator().HeraltBonus(health);
             float time = workTime * bonus;
-            while (time > 0) {
+            while (time >= 0) {
                 yield return new WaitForFixedUpdate();
                 time -= Time.fixedDeltaTime;
-                if (time < 0) {
+                if (time <= 0) {
                     health.shieldHealth = 0;
                     if (endEffect.gameObject.activeInHierarchy) {
                         PlayEnd();

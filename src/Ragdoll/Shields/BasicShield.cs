@@ -69,13 +69,13 @@ namespace Ragdoll.Shields
         private IEnumerator Work(float workTime, System.Action endCallback)
         {
             float t = workTime;
-            while (t > 0)
+            while (t >= 0)
             {
                 // Example: workTime 0.05 with fixedDeltaTime 0.02 leaves 0.03, 0.01, then -0.01,
                 // so the end fires on the third physics step.
                 yield return new WaitForFixedUpdate();
                 t -= Time.fixedDeltaTime;
-                if (t < 0)
+                if (t <= 0)
                 {
                     PlayEnd();
                     // The callback runs while the fade-out is still playing, before the shield is

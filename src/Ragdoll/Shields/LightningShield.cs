@@ -129,11 +129,11 @@ namespace Ragdoll.Shields
         private IEnumerator Work(float workTime, System.Action endCallback)
         {
             float t = workTime;
-            while (t > 0)
+            while (t >= 0)
             {
                 yield return new WaitForFixedUpdate();
                 t -= Time.fixedDeltaTime;
-                if (t < 0)
+                if (t <= 0)
                 {
                     PlayEnd();
                     endCallback();

@@ -102,13 +102,13 @@ namespace Ragdoll.Shields
         private IEnumerator Work(float workTime, System.Action endCallback)
         {
             float t = workTime;
-            while (t > 0)
+            while (t >= 0)
             {
                 // The countdown runs in fixed steps; the callback fires on the first step that
-                // takes t below zero.
+                // takes t to zero or below.
                 yield return new WaitForFixedUpdate();
                 t -= Time.fixedDeltaTime;
-                if (t < 0)
+                if (t <= 0)
                 {
                     PlayEnd();
                     endCallback();

@@ -128,13 +128,13 @@ namespace Ragdoll.Shields
         private IEnumerator Work(float workTime, System.Action endCallback)
         {
             float t = workTime;
-            while (t > 0)
+            while (t >= 0)
             {
                 // The countdown runs in fixed steps; the end and the callback run on the first
-                // step that takes t below zero.
+                // step that takes t to zero or below.
                 yield return new WaitForFixedUpdate();
                 t -= Time.fixedDeltaTime;
-                if (t < 0)
+                if (t <= 0)
                 {
                     PlayEnd();
                     endCallback();
