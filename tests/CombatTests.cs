@@ -3,6 +3,7 @@
 // jetpack and a shield. The bot's AI is off, so it only does what each test makes it do.
 using System;
 using ArtificialIntelligence;
+using Ragdoll.Upgrades;
 using UnityEngine;
 using Xunit;
 using static Match;
@@ -83,6 +84,24 @@ public class CombatTests : IDisposable
         float late = chest.velocity.y;
         EngineLoop.RunFor(0.3f);
         Assert.True(chest.velocity.y < late);
+    }
+
+    [Fact]
+    public void PickupsKeepTheirWearersTimeAndReach()
+    {
+        // the player has bought a thorns reach 1 longer
+        Boot();
+        UpgradesData.Instance.GetUpgradeData(ShieldType.thorns, true).Distance = 1f;
+        Play("Asia 1", booted: true);
+        StillBot(new Vector2(8f, 1f));
+
+        // the thorns taken three times (the first effect comes back from the pool) reach 2 + 1 by 3 + 1
+        for (int i = 0; i < 3; i++)
+        {
+            Put("SpinesShield", Hero.transform.position);
+            EngineLoop.RunFor(0.2f);
+        }
+        Assert.Equal(new Vector2(3f, 4f), GameObject.Find("SpinesShieldEffect(Clone)").GetComponent<CapsuleCollider2D>().size);
     }
 
     [Fact]

@@ -81,6 +81,7 @@ namespace Ragdoll.HealthSystem
         internal override void ActivateShield(BoostData data, Upgrades.ShieldUpgradeData upgradeData, Health health, float workTime)
         {
             damage = data.SpinesShield.damage + upgradeData.Damage;
+            capsule.size -= new Vector2(distance, distance);
             distance = data.SpinesShield.distance + upgradeData.Distance;
 
             capsule.size = new Vector2(capsule.size.x + distance, capsule.size.y + distance);
