@@ -68,7 +68,7 @@ public class ObjectPooler : MonoBehaviour
             {
                 if (b.pooledBullet != null)
                 {
-                    if (b.hasPhotonView && PhotonNetwork.IsConnected) return;
+                    if (b.hasPhotonView && PhotonNetwork.IsConnected) break;
 
                     CollisionEffectsController bullet = Instantiate(b.pooledBullet, BulletParent);
                     bullet.gameObject.SetActive(false);
@@ -176,7 +176,7 @@ public class ObjectPooler : MonoBehaviour
             {
                 if (o.pooledObject != null)
                 {
-                    if (o.hasPhotonView && PhotonNetwork.IsConnected) return;
+                    if (o.hasPhotonView && PhotonNetwork.IsConnected) break;
 
                     GameObject go = Instantiate(o.pooledObject, pooledObjectParent);
                     go.SetActive(false);
