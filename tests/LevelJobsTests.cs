@@ -196,6 +196,25 @@ public class LevelJobsTests : IDisposable
     }
 
     [Fact]
+    public void ABarrelFinishingTheBotTheHeroShotCountsAsHisTrapKill()
+    {
+        // the hero's first pistol bullet (10) leaves the bot 5; he stops firing, and a barrel
+        // beside the bot goes off
+        Play("Asia 1");
+        Bot bot = StillBot(new Vector2(5f, 1f));
+        Put("Pistol", Hero.transform.position);
+        EngineLoop.RunFor(0.1f);
+        bot.health = 15f;
+        Push("Input/RightJoystick", new Vector2(40f, 0f));
+        EngineLoop.RunFor(0.45f);
+        GameObject.Find("Input/RightJoystick").GetComponent<LeftJoystick>().OnPointerUp(null);
+        Assert.Equal(5f, bot.health);
+        Assert.True(Shot(Put("Barrel", bot.transform.position + Vector3.right * 1.5f)) && !bot.alive);
+
+        Assert.Equal(1, DailyQuestData.Instance.statisticList.Find(s => s.statName == DailyStatName.killWithTrap).Value);
+    }
+
+    [Fact]
     public void WhenTheRoundsTimeRunsOutASuddenDeathEndsItAndTheNextRoundStarts()
     {
         // the hero waits far from a bot that stands still

@@ -387,8 +387,14 @@ namespace Managers
                     {
                         KillWithLowHp(damageDealer, damageTaker);
                         
-                        CheckLocalPlayerKillWeapon();
-                        CheckOtherPlayerKillWeapon();
+                        if (damageDealer == currentPlayerTarg)
+                        {
+                            CheckLocalPlayerKillWeapon();
+                        }
+                        if (damageTaker == currentPlayerTarg)
+                        {
+                            CheckOtherPlayerKillWeapon();
+                        }
                         CheckIfDeathByTrap(damageDealer, damageTaker);
 
                         dmg = healthDict[damageTaker].heathClass.health;
@@ -451,7 +457,7 @@ namespace Managers
                     damageStruct.damageDealt += damage;
                     damageAmount[shooter] = damageStruct;
 
-                    if (healthDict[taker].heathClass.health - damage < 0f)
+                    if (healthDict[taker].heathClass.health - damage <= 0f)
                     {
                         KillWithTrap(taker);
                     }
