@@ -102,6 +102,15 @@ public class CombatTests : IDisposable
             EngineLoop.RunFor(0.2f);
         }
         Assert.Equal(new Vector2(3f, 4f), GameObject.Find("SpinesShieldEffect(Clone)").GetComponent<CapsuleCollider2D>().size);
+
+        // at Unity's own fixed step, 0.02 s (as the game sets it after a tutorial), the
+        // anti-gravity holds the hero its 8 s
+        Time.fixedDeltaTime = 0.02f;
+        Put("AntiGravity", Hero.transform.position);
+        EngineLoop.RunFor(7.5f);
+        Assert.Equal(50f, Hero.ChestRB().mass);
+        EngineLoop.RunFor(1f);
+        Assert.NotEqual(50f, Hero.ChestRB().mass);
     }
 
     [Fact]

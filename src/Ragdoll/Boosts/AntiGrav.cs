@@ -116,7 +116,7 @@ namespace Ragdoll.Boosts
             float workTime = data.antigravityWorkTime * multiplicator + upgradeData.Time;
             
             isWorking = true;
-            for (float i = workTime; i > 0; i -= Time.fixedDeltaTime)
+            for (float i = workTime; i > 0; i -= Time.deltaTime)
             {
                 rb.velocity = Vector2.zero;
                 rb.bodyType = RigidbodyType2D.Kinematic;
