@@ -89,11 +89,17 @@ public class CombatTests : IDisposable
     [Fact]
     public void PickupsKeepTheirWearersTimeAndReach()
     {
-        // the player has bought a thorns reach 1 longer
+        // the player has bought 5 more seconds of jetpack and a thorns reach 1 longer
         Boot();
+        UpgradesData.Instance.GetUpgradeData(BonusType.jetPack, true).Time = 5f;
         UpgradesData.Instance.GetUpgradeData(ShieldType.thorns, true).Distance = 1f;
         Play("Asia 1", booted: true);
-        StillBot(new Vector2(8f, 1f));
+        Bot bot = StillBot(new Vector2(8f, 1f));
+
+        // a bot's jetpack keeps the bot's 5 s
+        Put("JetPack", bot.transform.position);
+        EngineLoop.RunFor(5.5f);
+        Assert.False(bot.boostCounter.IsBoosted());
 
         // the thorns taken three times (the first effect comes back from the pool) reach 2 + 1 by 3 + 1
         for (int i = 0; i < 3; i++)

@@ -159,7 +159,7 @@ namespace Ragdoll.Boosts
 
             var wbm = new WitcherBonusMultiplicator();
             var hb = wbm.HeraltBonus(b);
-            BonusUpgradeData data = UpgradesData.Instance.GetUpgradeData(BonusType.jetPack, true);
+            BonusUpgradeData data = UpgradesData.Instance.GetUpgradeData(BonusType.jetPack, false);
 
             b.boostCounter.CountBoost(() => { b.DjetPack(); }, upgradableData.jetWorkTime * hb + data.Time,
                new Action(b.DjetPackEnd), hashedRectTransform.gameObject);
