@@ -87,7 +87,7 @@ public class CombatTests : IDisposable
     }
 
     [Fact]
-    public void PickupsKeepTheirWearersTimeAndReach()
+    public void PickupsKeepTheirWearersTimeAndReachAndALaserPassesTheirZone()
     {
         // the player has bought 5 more seconds of jetpack and a thorns reach 1 longer
         Boot();
@@ -108,6 +108,12 @@ public class CombatTests : IDisposable
             EngineLoop.RunFor(0.2f);
         }
         Assert.Equal(new Vector2(3f, 4f), GameObject.Find("SpinesShieldEffect(Clone)").GetComponent<CapsuleCollider2D>().size);
+
+        // the beam of a laser turret 4 to the hero's left goes through that zone (a trigger) to his body
+        GameObject turret = Put("LaserTurret", Hero.transform.position + Vector3.left * 4f);
+        EngineLoop.RunFor(3.5f);
+        Assert.True(UnityEngine.Object.FindObjectOfType<Ragdoll.Guns.Laser.LaserLine>().col.points[1].x > 2.5f);
+        UnityEngine.Object.Destroy(turret);
 
         // at Unity's own fixed step, 0.02 s (as the game sets it after a tutorial), the
         // anti-gravity holds the hero its 8 s

@@ -162,7 +162,9 @@ namespace Ragdoll.Guns.Laser
             {
                 // Casts again so the drawn beam and its collider end at the new nearest blocker;
                 // exit contacts do the same so the beam can grow back.
+                Physics2D.queriesHitTriggers = false;
                 var hit = Physics2D.Raycast(transform.position, transform.right, rayLenght, newLayers);
+                Physics2D.queriesHitTriggers = true;
                 SetLineSegments(hit);
             }
         }
@@ -170,7 +172,9 @@ namespace Ragdoll.Guns.Laser
         {
             if (other.gameObject != null)
             {
+                Physics2D.queriesHitTriggers = false;
                 var hit = Physics2D.Raycast(transform.position, transform.right, rayLenght, newLayers);
+                Physics2D.queriesHitTriggers = true;
                 SetLineSegments(hit);
             }
         }
