@@ -31,6 +31,7 @@ namespace Ragdoll.Boosts
                 }
                 boostEndCallbackHashed?.Invoke();
                 isBoostExist = false;
+                current = null;
             }
         }   
 
