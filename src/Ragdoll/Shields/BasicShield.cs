@@ -60,6 +60,8 @@ namespace Ragdoll.Shields
         {
             StopAllCoroutines();
             end = null;
+            mainEffect.gameObject.SetActive(true);
+            hitEffect.gameObject.SetActive(true);
             callback();
         }
         internal void ActivateShield(float workTime, System.Action endCallback)
@@ -90,6 +92,7 @@ namespace Ragdoll.Shields
             hitEffect.gameObject.SetActive(false);
             mainEffect.gameObject.SetActive(false);
 
+            endEffect.gameObject.SetActive(true);
             endEffect.Play();
             yield return new WaitForSeconds(endEffect.main.duration);
             // The children are shown again before deactivation so the next activation starts

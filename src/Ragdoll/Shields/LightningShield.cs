@@ -106,6 +106,7 @@ namespace Ragdoll.Shields
         {
             StopAllCoroutines();
             end = null;
+            mainShield.SetActive(true);
             callback();
         }
         internal void PlayHit()

@@ -117,6 +117,7 @@ namespace Ragdoll.Shields
         {
             StopAllCoroutines();
             end = null;
+            mainShield.gameObject.SetActive(true);
             callback();
         }
         internal void ActivateShield(float workTime, System.Action endCallback, float _damage)
