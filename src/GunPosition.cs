@@ -644,13 +644,13 @@ public class GunPosition : MonoBehaviour, IPunObservable
       AndroidModel.AdInjectLog("xxz   GunPosition::OneHandGunControl");
       if((joystick.x < 0 || flip) && gunRB.transform.localScale.x != -1)
       {
-         Vector2 gunRBScale = gunRB.transform.localScale;
+         Vector3 gunRBScale = gunRB.transform.localScale;
          gunRBScale.x = -1;
          gunRB.transform.localScale = gunRBScale;
       }
       else if ((joystick.x > 0 || !flip) && gunRB.transform.localScale.x != 1)
       {
-         Vector2 gunRBScale = gunRB.transform.localScale;
+         Vector3 gunRBScale = gunRB.transform.localScale;
          gunRBScale.x = 1;
          gunRB.transform.localScale = gunRBScale;
       }

@@ -138,10 +138,10 @@ public class SpecialsCon : MonoBehaviour {
             levelBounds = GameObject.FindGameObjectWithTag("levelBounds").GetComponent<PolygonCollider2D>();
         }
 
-        float minX = 0;
-        float minY = 0;
-        float maxX = 0;
-        float maxY = 0;
+        float minX = float.MaxValue;
+        float minY = float.MaxValue;
+        float maxX = float.MinValue;
+        float maxY = float.MinValue;
         foreach (var p in levelBounds.points) {
             var v = (Vector2)levelBounds.transform.TransformPoint(p);
             if (v.x < minX)

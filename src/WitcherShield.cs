@@ -11,6 +11,7 @@ public class WitcherShield : MonoBehaviour {
     }
 
     private void OnEnable() {
+        CancelInvoke("DisableShield");
         ps.Play();
         col.enabled = true;
         Invoke("DisableShield", GlobalController.instance.gameSettings.specials.witcherShieldTime);

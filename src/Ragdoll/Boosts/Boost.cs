@@ -77,11 +77,7 @@ namespace Ragdoll.Boosts
                 PlayerJetActivation(p);
                 PlayerAmeobaActivation(p);
 
-                if (Photon.Pun.PhotonNetwork.IsConnected && p.photonView.IsMine)
-                {
-                    PlayFabStats.instance?.IncrementLocalStat(StatName.takeBonus, 1, false);
-                }
-                else
+                if (!Photon.Pun.PhotonNetwork.IsConnected || p.photonView.IsMine)
                 {
                     PlayFabStats.instance?.IncrementLocalStat(StatName.takeBonus, 1, false);
                 }
