@@ -3,6 +3,7 @@
 // jetpack and a shield. The bot's AI is off, so it only does what each test makes it do.
 using System;
 using ArtificialIntelligence;
+using Ragdoll.Upgrades;
 using UnityEngine;
 using Xunit;
 using static Match;
@@ -28,6 +29,27 @@ public class CombatTests : IDisposable
         EngineLoop.RunFor(0.6f);
 
         Assert.Equal(90f, bot.health);
+    }
+
+    [Fact]
+    public void AGunTouchedWhileTheHerosHandsAreOffIsTakenLater()
+    {
+        // the first tutorial's pistol waits to be taken; the hero first reaches it with his gun
+        // holder (GunPosition) off, then steps away and back with it on
+        Boot(null);
+        Tap("GDPR/Panel/Accept");
+        EngineLoop.RunFor(2);
+        Vector3 at = GameObject.Find("Pistol(Clone)").transform.position;
+        Hero.gunPos.enabled = false;
+        Hero.transform.position = at;
+        EngineLoop.RunFor(0.1f);
+        Hero.gunPos.enabled = true;
+        Hero.transform.position = at + Vector3.left * 12f;
+        EngineLoop.RunFor(0.1f);
+        Hero.transform.position = at;
+        EngineLoop.RunFor(0.1f);
+
+        Assert.True(Hero.gunPos.hasGun);
     }
 
     [Fact]
@@ -62,6 +84,45 @@ public class CombatTests : IDisposable
         float late = chest.velocity.y;
         EngineLoop.RunFor(0.3f);
         Assert.True(chest.velocity.y < late);
+    }
+
+    [Fact]
+    public void PickupsKeepTheirWearersTimeAndReachAndALaserPassesTheirZone()
+    {
+        // the player has bought 5 more seconds of jetpack and a thorns reach 1 longer
+        Boot();
+        UpgradesData.Instance.GetUpgradeData(BonusType.jetPack, true).Time = 5f;
+        UpgradesData.Instance.GetUpgradeData(ShieldType.thorns, true).Distance = 1f;
+        Play("Asia 1", booted: true);
+        Bot bot = StillBot(new Vector2(8f, 1f));
+
+        // a bot's jetpack keeps the bot's 5 s
+        Put("JetPack", bot.transform.position);
+        EngineLoop.RunFor(5.5f);
+        Assert.False(bot.boostCounter.IsBoosted());
+
+        // the thorns taken three times (the first effect comes back from the pool) reach 2 + 1 by 3 + 1
+        for (int i = 0; i < 3; i++)
+        {
+            Put("SpinesShield", Hero.transform.position);
+            EngineLoop.RunFor(0.2f);
+        }
+        Assert.Equal(new Vector2(3f, 4f), GameObject.Find("SpinesShieldEffect(Clone)").GetComponent<CapsuleCollider2D>().size);
+
+        // the beam of a laser turret 4 to the hero's left goes through that zone (a trigger) to his body
+        GameObject turret = Put("LaserTurret", Hero.transform.position + Vector3.left * 4f);
+        EngineLoop.RunFor(3.5f);
+        Assert.True(UnityEngine.Object.FindObjectOfType<Ragdoll.Guns.Laser.LaserLine>().col.points[1].x > 2.5f);
+        UnityEngine.Object.Destroy(turret);
+
+        // at Unity's own fixed step, 0.02 s (as the game sets it after a tutorial), the
+        // anti-gravity holds the hero its 8 s
+        Time.fixedDeltaTime = 0.02f;
+        Put("AntiGravity", Hero.transform.position);
+        EngineLoop.RunFor(7.5f);
+        Assert.Equal(50f, Hero.ChestRB().mass);
+        EngineLoop.RunFor(1f);
+        Assert.NotEqual(50f, Hero.ChestRB().mass);
     }
 
     [Fact]

@@ -77,11 +77,7 @@ namespace Ragdoll.Boosts
                 PlayerJetActivation(p);
                 PlayerAmeobaActivation(p);
 
-                if (Photon.Pun.PhotonNetwork.IsConnected && p.photonView.IsMine)
-                {
-                    PlayFabStats.instance?.IncrementLocalStat(StatName.takeBonus, 1, false);
-                }
-                else
+                if (!Photon.Pun.PhotonNetwork.IsConnected || p.photonView.IsMine)
                 {
                     PlayFabStats.instance?.IncrementLocalStat(StatName.takeBonus, 1, false);
                 }
@@ -159,7 +155,7 @@ namespace Ragdoll.Boosts
 
             var wbm = new WitcherBonusMultiplicator();
             var hb = wbm.HeraltBonus(b);
-            BonusUpgradeData data = UpgradesData.Instance.GetUpgradeData(BonusType.jetPack, true);
+            BonusUpgradeData data = UpgradesData.Instance.GetUpgradeData(BonusType.jetPack, false);
 
             b.boostCounter.CountBoost(() => { b.DjetPack(); }, upgradableData.jetWorkTime * hb + data.Time,
                new Action(b.DjetPackEnd), hashedRectTransform.gameObject);

@@ -60,6 +60,8 @@ namespace Ragdoll.Shields
         {
             StopAllCoroutines();
             end = null;
+            mainEffect.gameObject.SetActive(true);
+            hitEffect.gameObject.SetActive(true);
             callback();
         }
         internal void ActivateShield(float workTime, System.Action endCallback)
@@ -69,13 +71,13 @@ namespace Ragdoll.Shields
         private IEnumerator Work(float workTime, System.Action endCallback)
         {
             float t = workTime;
-            while (t > 0)
+            while (t >= 0)
             {
                 // Example: workTime 0.05 with fixedDeltaTime 0.02 leaves 0.03, 0.01, then -0.01,
                 // so the end fires on the third physics step.
                 yield return new WaitForFixedUpdate();
                 t -= Time.fixedDeltaTime;
-                if (t < 0)
+                if (t <= 0)
                 {
                     PlayEnd();
                     // The callback runs while the fade-out is still playing, before the shield is
@@ -90,6 +92,7 @@ namespace Ragdoll.Shields
             hitEffect.gameObject.SetActive(false);
             mainEffect.gameObject.SetActive(false);
 
+            endEffect.gameObject.SetActive(true);
             endEffect.Play();
             yield return new WaitForSeconds(endEffect.main.duration);
             // The children are shown again before deactivation so the next activation starts

@@ -106,6 +106,7 @@ namespace Ragdoll.Shields
         {
             StopAllCoroutines();
             end = null;
+            mainShield.SetActive(true);
             callback();
         }
         internal void PlayHit()
@@ -129,11 +130,11 @@ namespace Ragdoll.Shields
         private IEnumerator Work(float workTime, System.Action endCallback)
         {
             float t = workTime;
-            while (t > 0)
+            while (t >= 0)
             {
                 yield return new WaitForFixedUpdate();
                 t -= Time.fixedDeltaTime;
-                if (t < 0)
+                if (t <= 0)
                 {
                     PlayEnd();
                     endCallback();
