@@ -91,6 +91,8 @@ public static partial class GameStart
     {
         GameObject global = Add("GlobalController", null, typeof(AchievementListData), typeof(DailyQuestList), typeof(GlobalController), typeof(AudioManager),
             typeof(NotificationWrapper), typeof(Screenshot));
+        // статистики, которые считают разные строки (оружие, уровень, герой), а не число
+        Values(global.GetComponent<DailyQuestList>());
         // два источника фоновой музыки, между которыми AudioManager переходит
         global.GetComponent<AudioManager>().bgSource = new[] { global.AddComponent<AudioSource>(), global.AddComponent<AudioSource>() };
         // шансы рулетки, которые двигают реклама, покупки и поражения (живёт между сценами)

@@ -215,6 +215,31 @@ public class LevelJobsTests : IDisposable
     }
 
     [Fact]
+    public void AGunKillCountsForItsShooterAloneAndATrapThatKillsTheArmedHeroIsNoGunKill()
+    {
+        // the armed hero is finished by a barrel
+        Play("Asia 1");
+        Put("Pistol", Hero.transform.position);
+        EngineLoop.RunFor(0.1f);
+        Hero.health = 5f;
+        Assert.True(Shot(Put("Barrel", Hero.transform.position + Vector3.right * 1.5f)) && !Hero.alive);
+        EngineLoop.RunFor(8f);
+
+        // next round: the hero's shotgun finishes the bot, who holds a pistol
+        Bot bot = StillBot(new Vector2(5f, 1f));
+        Put("Pistol", bot.transform.position);
+        Put("ShotGun", Hero.transform.position);
+        EngineLoop.RunFor(0.1f);
+        bot.health = 5f;
+        Push("Input/RightJoystick", new Vector2(40f, 0f));
+        EngineLoop.RunFor(1f);
+        Assert.False(bot.alive);
+
+        Assert.Equal(1, DailyQuestData.Instance.statisticList.Find(s => s.statName == DailyStatName.killWithGun).Value);
+        Assert.Equal(0, DailyQuestData.Instance.statisticList.Find(s => s.statName == DailyStatName.killedByGun).Value);
+    }
+
+    [Fact]
     public void WhenTheRoundsTimeRunsOutASuddenDeathEndsItAndTheNextRoundStarts()
     {
         // the hero waits far from a bot that stands still
