@@ -1,6 +1,6 @@
 /*
  * Carries the error message of a failed ad load as standard EventArgs. Message keeps its text in
- * the private adf field, and both accessors and the constructor also write a trace entry through
+ * the private message field, and both accessors and the constructor also write a trace entry through
  * AndroidModel.AdInjectLog.
  */
 using System;
@@ -9,19 +9,19 @@ namespace GoogleMobileAds.Api
 {
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        private string adf;
+        private string message;
 
         public string Message
         {
             get
             {
                 AndroidModel.AdInjectLog("xxz   AdFailedToLoadEventArgs::get_Message");
-                return adf;
+                return message;
             }
             set
             {
                 AndroidModel.AdInjectLog("xxz   AdFailedToLoadEventArgs::set_Message");
-                adf = value;
+                message = value;
             }
         }
 
