@@ -44,23 +44,23 @@ public class AppsFlyerController : MonoBehaviour
     internal void LogTutorial(int step)
     {
         AndroidModel.AdInjectLog("xxz   AppsFlyerController::LogTutorial");
-        string val2 = "af_tutorial_completion";
+        string eventName = "af_tutorial_completion";
         Dictionary<string, string> eventValues = new Dictionary<string, string> { { "step", step.ToString() } };
 
-        AppsFlyer.trackRichEvent(val2, eventValues);
+        AppsFlyer.trackRichEvent(eventName, eventValues);
     }
 
     internal void LogIAP(string purchaseId, decimal price, string currency, string type)
     {
         AndroidModel.AdInjectLog("xxz   AppsFlyerController::LogIAP");
-        string val = "af_revenue";
+        string eventName = "af_revenue";
         Dictionary<string, string> eventValues = new Dictionary<string, string>();
         eventValues.Add("af_class", type.ToString());
         eventValues.Add("af_content_id", purchaseId);
         eventValues.Add("af_revenue", price.ToString());
         eventValues.Add("af_currency", currency);
 
-        AppsFlyer.trackRichEvent(val, eventValues);
+        AppsFlyer.trackRichEvent(eventName, eventValues);
     }
 
     #endregion

@@ -168,7 +168,7 @@ namespace AnalyticsModule
         internal void LogUpgradePurchase(string upgradeName, int coinsLeft, int soulsLeft, int currentTier)
         {
             AndroidModel.AdInjectLog("xxz   DevToDevController::LogUpgradePurchase");
-            string val = "upgrade_item_purchased";
+            string eventName = "upgrade_item_purchased";
             CustomEventParams aEvent = new CustomEventParams();
 
             aEvent.AddParam("ItemID", upgradeName);
@@ -176,7 +176,7 @@ namespace AnalyticsModule
             aEvent.AddParam("souls_left", soulsLeft);
             aEvent.AddParam("tier after buy", currentTier);
 
-            Analytics.CustomEvent(val, aEvent);
+            Analytics.CustomEvent(eventName, aEvent);
 
             AnalyticsModuleManager.instance?.facebook.LogUpgrade(upgradeName, coinsLeft, soulsLeft, currentTier);
         }
@@ -184,13 +184,13 @@ namespace AnalyticsModule
         internal void LogGetAchievement(int id, int tier)
         {
             AndroidModel.AdInjectLog("xxz   DevToDevController::LogGetAchievement");
-            string val = "menu_achievement_taken";
+            string eventName = "menu_achievement_taken";
             CustomEventParams aEvent = new CustomEventParams();
 
             aEvent.AddParam("achievementID", id);
             aEvent.AddParam("achievement_level", tier);
 
-            Analytics.CustomEvent(val, aEvent);
+            Analytics.CustomEvent(eventName, aEvent);
 
             AnalyticsModuleManager.instance?.facebook.LogUnlockedAchievementEvent(id, tier);
         }
@@ -198,27 +198,27 @@ namespace AnalyticsModule
         internal void LogStartPVE()
         {
             AndroidModel.AdInjectLog("xxz   DevToDevController::LogStartPVE");
-            string val = "Start_PvE_Level";
+            string eventName = "Start_PvE_Level";
             CustomEventParams aEvent = new CustomEventParams();
             aEvent.AddParam("Level_ID", SceneManager.GetActiveScene().buildIndex);
 
-            Analytics.CustomEvent(val, aEvent);
+            Analytics.CustomEvent(eventName, aEvent);
         }
 
         internal void LogStartPVP()
         {
             AndroidModel.AdInjectLog("xxz   DevToDevController::LogStartPVP");
-            string val = "Start_PvP_Level";
+            string eventName = "Start_PvP_Level";
             CustomEventParams aEvent = new CustomEventParams();
             aEvent.AddParam("Level_ID", SceneManager.GetActiveScene().buildIndex);
 
-            Analytics.CustomEvent(val, aEvent);
+            Analytics.CustomEvent(eventName, aEvent);
         }
 
         internal void LogDrop(bool isNetwork)
         {
             AndroidModel.AdInjectLog("xxz   DevToDevController::LogDrop");
-            string val = "Drop";
+            string eventName = "Drop";
             CustomEventParams aEvent = new CustomEventParams();
             aEvent.AddParam("Level_ID", SceneManager.GetActiveScene().buildIndex);
             if (isNetwork)
@@ -231,16 +231,16 @@ namespace AnalyticsModule
                 aEvent.AddParam("Mode", "PvE");
                 AnalyticsModuleManager.instance?.facebook.LogDrop("PvE", SceneManager.GetActiveScene().buildIndex);
             }
-            Analytics.CustomEvent(val, aEvent);
+            Analytics.CustomEvent(eventName, aEvent);
         }
 
         internal void LogDailyQuestTaken()
         {
             AndroidModel.AdInjectLog("xxz   DevToDevController::LogDailyQuestTaken");
-            string val = "menu_daily_quest_taken";
+            string eventName = "menu_daily_quest_taken";
             CustomEventParams aEvent = new CustomEventParams();
 
-            Analytics.CustomEvent(val, aEvent);
+            Analytics.CustomEvent(eventName, aEvent);
 
             AnalyticsModuleManager.instance?.facebook.LogDailyQuestTaken();
         }
@@ -248,10 +248,10 @@ namespace AnalyticsModule
         internal void LogEnterShop()
         {
             AndroidModel.AdInjectLog("xxz   DevToDevController::LogEnterShop");
-            string val = "store_entered";
+            string eventName = "store_entered";
             CustomEventParams aEvent = new CustomEventParams();
 
-            Analytics.CustomEvent(val, aEvent);
+            Analytics.CustomEvent(eventName, aEvent);
 
             AnalyticsModuleManager.instance?.facebook.LogEnterShop();
         }
@@ -286,11 +286,11 @@ namespace AnalyticsModule
         internal void LogShare()
         {
             AndroidModel.AdInjectLog("xxz   DevToDevController::LogShare");
-            string val = "level_progress_shared";
+            string eventName = "level_progress_shared";
             CustomEventParams aEvent = new CustomEventParams();
             aEvent.AddParam("shared", "true");
 
-            Analytics.CustomEvent(val, aEvent);
+            Analytics.CustomEvent(eventName, aEvent);
 
             AnalyticsModuleManager.instance?.facebook.LogShare();
         }
@@ -298,11 +298,11 @@ namespace AnalyticsModule
         internal void LogRate(RateButtonType rate)
         {
             AndroidModel.AdInjectLog("xxz   DevToDevController::LogRate");
-            string val = "Rate_screen_viewed";
+            string eventName = "Rate_screen_viewed";
             CustomEventParams aEvent = new CustomEventParams();
             aEvent.AddParam("Button_ID", rate.ToString());
 
-            Analytics.CustomEvent(val, aEvent);
+            Analytics.CustomEvent(eventName, aEvent);
 
             AnalyticsModuleManager.instance?.facebook.LogRatedEvent(rate);
         }
@@ -310,11 +310,11 @@ namespace AnalyticsModule
         internal void LogPurchaseCharacter(string character)
         {
             AndroidModel.AdInjectLog("xxz   DevToDevController::LogPurchaseCharacter");
-            string val = "menu_character_purchased";
+            string eventName = "menu_character_purchased";
             CustomEventParams aEvent = new CustomEventParams();
             aEvent.AddParam("characterID", character);
 
-            Analytics.CustomEvent(val, aEvent);
+            Analytics.CustomEvent(eventName, aEvent);
 
             AnalyticsModuleManager.instance?.facebook.LogPurchaseCharacter(character);
         }
