@@ -122,20 +122,18 @@ namespace AnalyticsModule
             AnalyticsModuleManager.instance?.facebook.LogDailyReward();
         }
 
-        internal void IncrementCoins(int i)
+        internal void IncrementCoins(int amount)
         {
             AndroidModel.AdInjectLog("xxz   DevToDevController::IncrementCoins");
-            int increment = i;
-            Analytics.ActiveUser.Increment("Coins", increment);
-            AnalyticsModuleManager.instance?.facebook.LogSpentCreditsEvent("Coins", i);
+            Analytics.ActiveUser.Increment("Coins", amount);
+            AnalyticsModuleManager.instance?.facebook.LogSpentCreditsEvent("Coins", amount);
         }
 
-        internal void IncrementSouls(int i)
+        internal void IncrementSouls(int amount)
         {
             AndroidModel.AdInjectLog("xxz   DevToDevController::IncrementSouls");
-            int increment = i;
-            Analytics.ActiveUser.Increment("Souls", increment);
-            AnalyticsModuleManager.instance?.facebook.LogSpentCreditsEvent("Souls", i);
+            Analytics.ActiveUser.Increment("Souls", amount);
+            AnalyticsModuleManager.instance?.facebook.LogSpentCreditsEvent("Souls", amount);
         }
 
         internal void IncrementUpgrades()
