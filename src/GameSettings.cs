@@ -61,7 +61,7 @@ public class GameSettings : MonoBehaviour
     }
    
     
-    void ShowRestoreButton(bool b)
+    void ShowRestoreButton(bool show)
 	{
         AndroidModel.AdInjectLog("xxz   GameSettings::ShowRestoreButton");
         restoreButton.SetActive(false);
@@ -136,10 +136,10 @@ public class GameSettings : MonoBehaviour
     {
         AndroidModel.AdInjectLog("xxz   GameSettings::SetButton");
         but.SetSprite();
-        UnityEngine.Events.UnityAction unity = null;
+        UnityEngine.Events.UnityAction listener = null;
         if (but.IsOn == true)
         {
-            unity = () =>
+            listener = () =>
             {
                 AndroidModel.AdInjectLog("xxz   '<>c__DisplayClass19_0'::'<SetButton>b__0'");
                 SetSetting(but, false);
@@ -148,27 +148,27 @@ public class GameSettings : MonoBehaviour
         }
         else
         {
-            unity = () =>
+            listener = () =>
             {
                 AndroidModel.AdInjectLog("xxz   '<>c__DisplayClass19_0'::'<SetButton>b__1'");
                 SetSetting(but, true);
             };
         }
 
-        but.AddListener(unity);
+        but.AddListener(listener);
         
         
 
     }
 
-    void SetSetting(SettingButton but, bool b)
+    void SetSetting(SettingButton but, bool isOn)
     {
         AndroidModel.AdInjectLog("xxz   GameSettings::SetSetting");
-        but.IsOn = b;
+        but.IsOn = isOn;
         SetButton(but);
         if (but.type == SettingType.music)
         {
-            if (b)
+            if (isOn)
             {
                 AudioManager.instance.TurnOffMusic();
 
@@ -185,7 +185,7 @@ public class GameSettings : MonoBehaviour
         }
         else if (but.type == SettingType.sound)
         {
-            if (!b)
+            if (!isOn)
             {
                 AudioManager.instance.TurnSoundOn();
                 
@@ -268,12 +268,12 @@ public class GameSettings : MonoBehaviour
         SetButtonsColor((InputType)PlayerGlobalSettings.Instance.ControlsType);
     }
 
-    internal void EnableInputAnim(bool b)
+    internal void EnableInputAnim(bool enable)
 	{
         AndroidModel.AdInjectLog("xxz   GameSettings::EnableInputAnim");
         foreach (InputSelectButton but in inputButtons)
         {
-            but.anim.enabled = b;
+            but.anim.enabled = enable;
         }
     }
 }
