@@ -103,11 +103,11 @@ public class GlobalController : MonoBehaviour
 
     public void ClearPersistentData()
     {
-        System.IO.DirectoryInfo downloadedMessageInfo = new DirectoryInfo(Application.persistentDataPath);
+        System.IO.DirectoryInfo persistentData = new DirectoryInfo(Application.persistentDataPath);
 
-        foreach (FileInfo file in downloadedMessageInfo.GetFiles())
+        foreach (FileInfo file in persistentData.GetFiles())
             file.Delete();
-        foreach (DirectoryInfo subDirectory in downloadedMessageInfo.GetDirectories())
+        foreach (DirectoryInfo subDirectory in persistentData.GetDirectories())
             subDirectory.Delete(true);
     }
 
