@@ -173,9 +173,9 @@ internal static class LoadManager
         }
     }
 
-    internal static string Decrypt(string md5String)
+    internal static string Decrypt(string encrypted)
     {
-        byte[] bytes = Convert.FromBase64String(md5String);
+        byte[] bytes = Convert.FromBase64String(encrypted);
         using (MD5CryptoServiceProvider md5CSP = new MD5CryptoServiceProvider())
         {
             byte[] keyMD5 = md5CSP.ComputeHash(Encoding.UTF8.GetBytes(hash));
