@@ -54,8 +54,7 @@ public class PlayFabStats : MonoBehaviour {
         
         dict.Add("level", dataAsset.rankStars);
 
-        string statString = JsonConvert.SerializeObject(dict);
-        return statString;
+        return JsonConvert.SerializeObject(dict);
     }
 
     public void UpdateLocalStat(StatName statistic, int value, bool updateNow) {
@@ -160,8 +159,7 @@ public class PlayFabStats : MonoBehaviour {
             }
         }
         
-        string statString = JsonConvert.SerializeObject(dict);
-        return statString;
+        return JsonConvert.SerializeObject(dict);
     }
 
     public void SetUserAchievementData() {
