@@ -280,8 +280,8 @@ public class PlayFabStats : MonoBehaviour {
         }
     }
 
-    internal void AddRank(int i) {
-        dataAsset.rankStars += i;
+    internal void AddRank(int stars) {
+        dataAsset.rankStars += stars;
         if (dataAsset.rankStars < 0) {
             dataAsset.rankStars = 0;
         }
