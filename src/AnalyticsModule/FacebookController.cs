@@ -31,139 +31,139 @@ namespace AnalyticsModule
 
         public void LogAchivedLevel(string level)
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            tutorialParameters["fb_level"] = level;
+            var parameters = new Dictionary<string, object>();
+            parameters["fb_level"] = level;
 
-            FB.LogAppEvent("fb_mobile_level_achieved", null, tutorialParameters);
+            FB.LogAppEvent("fb_mobile_level_achieved", null, parameters);
         }
 
         public void LogCustomEvent(int value, String name)
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            tutorialParameters["value"] = value;
-            tutorialParameters["name"] = name;
+            var parameters = new Dictionary<string, object>();
+            parameters["value"] = value;
+            parameters["name"] = name;
 
-            FB.LogAppEvent("LogCustomEvent", null, tutorialParameters);
+            FB.LogAppEvent("LogCustomEvent", null, parameters);
         }
 
         public void LogPurchaseCharacter(String character)
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            tutorialParameters["Character"] = character;
+            var parameters = new Dictionary<string, object>();
+            parameters["Character"] = character;
 
-            FB.LogAppEvent("menu_character_purchased", null, tutorialParameters);
+            FB.LogAppEvent("menu_character_purchased", null, parameters);
         }
 
         internal void LogIAP(string purchaseId, decimal price, string currency, string type)
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            tutorialParameters.Add("type", type);
-            tutorialParameters.Add("purchaseID", purchaseId);
-            FB.LogPurchase((float) price, currency, tutorialParameters);
+            var parameters = new Dictionary<string, object>();
+            parameters.Add("type", type);
+            parameters.Add("purchaseID", purchaseId);
+            FB.LogPurchase((float) price, currency, parameters);
         }
 
         internal void LogCompletedTutorialEvent(int step)
         {
             Debug.Log("Facebook INDEX is " + step);
 
-            var tutorialParameters = new Dictionary<string, object>();
-            tutorialParameters["fb_content_id"] = step;
-            tutorialParameters["fb_success"] = 1;
-            FB.LogAppEvent("fb_mobile_tutorial_completion", null, tutorialParameters);
+            var parameters = new Dictionary<string, object>();
+            parameters["fb_content_id"] = step;
+            parameters["fb_success"] = 1;
+            FB.LogAppEvent("fb_mobile_tutorial_completion", null, parameters);
         }
 
         public void LogSpentCreditsEvent(String type, int totalValue)
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            tutorialParameters["fb_content_type"] = type;
+            var parameters = new Dictionary<string, object>();
+            parameters["fb_content_type"] = type;
 
-            FB.LogAppEvent("fb_mobile_spent_credits", totalValue, tutorialParameters);
+            FB.LogAppEvent("fb_mobile_spent_credits", totalValue, parameters);
         }
 
         public void LogUnlockedAchievementEvent(int id, int tier)
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            tutorialParameters["fb_description"] = id;
-            tutorialParameters["fb_level"] = tier;
+            var parameters = new Dictionary<string, object>();
+            parameters["fb_description"] = id;
+            parameters["fb_level"] = tier;
 
-            FB.LogAppEvent("fb_mobile_achievement_unlocked", null, tutorialParameters);
+            FB.LogAppEvent("fb_mobile_achievement_unlocked", null, parameters);
         }
 
         public void LogRatedEvent(DevToDevController.RateButtonType rate)
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            tutorialParameters["fb_max_rating_value"] = rate.ToString();
+            var parameters = new Dictionary<string, object>();
+            parameters["fb_max_rating_value"] = rate.ToString();
 
-            FB.LogAppEvent("fb_mobile_rate", (int) rate, tutorialParameters);
+            FB.LogAppEvent("fb_mobile_rate", (int) rate, parameters);
         }
 
         internal void LogShare()
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            tutorialParameters["Shared"] = "true";
-            FB.LogAppEvent("level_progress_shared", null, tutorialParameters);
+            var parameters = new Dictionary<string, object>();
+            parameters["Shared"] = "true";
+            FB.LogAppEvent("level_progress_shared", null, parameters);
         }
 
         internal void LogEnterShop()
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            FB.LogAppEvent("store_entered", null, tutorialParameters);
+            var parameters = new Dictionary<string, object>();
+            FB.LogAppEvent("store_entered", null, parameters);
         }
 
         internal void LogDailyQuestTaken()
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            FB.LogAppEvent("menu_daily_quest_taken", null, tutorialParameters);
+            var parameters = new Dictionary<string, object>();
+            FB.LogAppEvent("menu_daily_quest_taken", null, parameters);
         }
 
         internal void LogDrop(string type, int level)
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            tutorialParameters["Mode"] = type;
-            tutorialParameters["Level_ID"] = level;
+            var parameters = new Dictionary<string, object>();
+            parameters["Mode"] = type;
+            parameters["Level_ID"] = level;
 
-            FB.LogAppEvent("Drop", null, tutorialParameters);
+            FB.LogAppEvent("Drop", null, parameters);
         }
 
         internal void LogUpgrade(string upgradeName, int coinsLeft, int soulsLeft, int currentTier)
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            tutorialParameters["ItemID"] = upgradeName;
-            tutorialParameters["coin_left"] = coinsLeft;
-            tutorialParameters["souls_left"] = soulsLeft;
-            tutorialParameters["tier after buy"] = currentTier;
-            FB.LogAppEvent("upgrade_item_purchased", null, tutorialParameters);
+            var parameters = new Dictionary<string, object>();
+            parameters["ItemID"] = upgradeName;
+            parameters["coin_left"] = coinsLeft;
+            parameters["souls_left"] = soulsLeft;
+            parameters["tier after buy"] = currentTier;
+            FB.LogAppEvent("upgrade_item_purchased", null, parameters);
         }
 
         internal void LogDailyReward()
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            FB.LogAppEvent("NextDay_DailyReward", null, tutorialParameters);
+            var parameters = new Dictionary<string, object>();
+            FB.LogAppEvent("NextDay_DailyReward", null, parameters);
         }
 
         internal void LogDoublePoints(DoublePointsType type)
         {
-            var tutorialParameters = new Dictionary<string, object>();
-            tutorialParameters["Type"] = type.ToString();
-            FB.LogAppEvent("Double_points", null, tutorialParameters);
+            var parameters = new Dictionary<string, object>();
+            parameters["Type"] = type.ToString();
+            FB.LogAppEvent("Double_points", null, parameters);
         }
 
         internal void LogPvP(bool isLose)
         {
-            var tutorialParameters = new Dictionary<string, object>();
+            var parameters = new Dictionary<string, object>();
             if (isLose)
-                tutorialParameters["Result"] = "Lose";
-            else tutorialParameters["Result"] = "Win";
-            FB.LogAppEvent("PvP_Finish_battle", null, tutorialParameters);
+                parameters["Result"] = "Lose";
+            else parameters["Result"] = "Win";
+            FB.LogAppEvent("PvP_Finish_battle", null, parameters);
         }
 
         internal void LogPvE(bool isLose)
         {
-            var tutorialParameters = new Dictionary<string, object>();
+            var parameters = new Dictionary<string, object>();
             if (isLose)
-                tutorialParameters["Result"] = "Lose";
-            else tutorialParameters["Result"] = "Win";
-            FB.LogAppEvent("PvE_Finish_battle", null, tutorialParameters);
+                parameters["Result"] = "Lose";
+            else parameters["Result"] = "Win";
+            FB.LogAppEvent("PvE_Finish_battle", null, parameters);
         }
     }
 }
