@@ -54,8 +54,7 @@ public class PlayFabStats : MonoBehaviour {
         
         dict.Add("level", dataAsset.rankStars);
 
-        string statString = JsonConvert.SerializeObject(dict);
-        return statString;
+        return JsonConvert.SerializeObject(dict);
     }
 
     public void UpdateLocalStat(StatName statistic, int value, bool updateNow) {
@@ -160,8 +159,7 @@ public class PlayFabStats : MonoBehaviour {
             }
         }
         
-        string statString = JsonConvert.SerializeObject(dict);
-        return statString;
+        return JsonConvert.SerializeObject(dict);
     }
 
     public void SetUserAchievementData() {
@@ -282,8 +280,8 @@ public class PlayFabStats : MonoBehaviour {
         }
     }
 
-    internal void AddRank(int i) {
-        dataAsset.rankStars += i;
+    internal void AddRank(int stars) {
+        dataAsset.rankStars += stars;
         if (dataAsset.rankStars < 0) {
             dataAsset.rankStars = 0;
         }
