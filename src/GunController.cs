@@ -314,11 +314,11 @@ public class GunController : MonoBehaviour
                         int seed = UnityEngine.Random.Range(0, 1000);
                         if (PhotonNetwork.IsConnected)
                         {
-                            pView.RPC("Fire", RpcTarget.All, (Vector2)gp.joystick, seed);
+                            pView.RPC("Fire", RpcTarget.All, gp.joystick, seed);
                         }
                         else
                         {
-                            Fire((Vector2)gp.joystick, seed);
+                            Fire(gp.joystick, seed);
                         }
                         time = 0;
                     }
@@ -335,7 +335,7 @@ public class GunController : MonoBehaviour
                     if (shootDelay <= asset.shootDelayTime) return;
 
                     int seed = UnityEngine.Random.Range(0, 1000);
-                    Fire((Vector2)gp.joystick, seed);
+                    Fire(gp.joystick, seed);
                     time = 0;
                 }
             }
