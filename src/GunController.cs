@@ -514,10 +514,10 @@ public class GunController : MonoBehaviour
         {
             Quaternion rotation = Quaternion.FromToRotation(Vector3.right, joystick.normalized);
 
-            (CollisionEffectsController bullet, bool spawnedByObjectPooler) = ObjectPooler.instance.GetPooledBullet(asset.bullet, shootPoint.position, rotation);
+            (CollisionEffectsController bullet, bool isFromNetwork) = ObjectPooler.instance.GetPooledBullet(asset.bullet, shootPoint.position, rotation);
             if (bullet == null) return;
 
-            if (spawnedByObjectPooler)
+            if (isFromNetwork)
             {
                 pView.RPC("SetBulletPropsNet", RpcTarget.All, bullet.GetComponent<PhotonView>().ViewID, joystick);
             }
