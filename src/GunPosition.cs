@@ -333,7 +333,7 @@ public class GunPosition : MonoBehaviour, IPunObservable
       if( (PhotonNetwork.IsConnected && photonView.IsMine) || 
          !PhotonNetwork.IsConnected )
       {
-         if((int)type == (int)CharacterType.Player)
+         if(type == CharacterType.Player)
          {
             joystick = inputManager.GunJoystick();
             rawJoystick = joystick;
@@ -390,7 +390,7 @@ public class GunPosition : MonoBehaviour, IPunObservable
       }
       if(gunRB != null)
       {
-         if(otherTarget != null && (int)type == (int)CharacterType.Player 
+         if(otherTarget != null && type == CharacterType.Player 
          && Vector2.Distance(transform.position, otherTarget.position) 
          < GlobalController.instance.gameSettings.distanceToCheck 
          && Vector2.Angle(joystick, otherTarget.position - gunRB.transform.position) 
