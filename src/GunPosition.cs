@@ -711,7 +711,7 @@ public class GunPosition : MonoBehaviour, IPunObservable
       }
       else
       {
-         if((int)type == 0)
+         if(type == CharacterType.Player)
          {
             otherTarget = FindObjectOfType<Managers.HealthDamageManager>().FindOtherTarget();
          }

@@ -141,7 +141,7 @@ namespace Managers
         internal bool FirePressed()
         {
             if (disableControls) return false;
-            return PlayerGlobalSettings.Instance.ControlsType == 3 && selector.sideFire.GetButton();
+            return PlayerGlobalSettings.Instance.ControlsType == (int)InputType.joyAndButs && selector.sideFire.GetButton();
         }
 
         bool IsEditor()
