@@ -84,7 +84,7 @@ namespace ArtificialIntelligence.Commands
 
 		private void Awake()
 		{
-			// Must run first, because SaveGame and MoreThenTenGames both read assetManager.asset.
+			// Must run first, because SaveGame and TwentyGamesPlayed both read assetManager.asset.
 			assetManager.InitializeAsset();
 
 			if (!useCustomSecondSetup && !useCustomSetup)
@@ -92,7 +92,7 @@ namespace ArtificialIntelligence.Commands
 
 			// The result is ignored; the call is made only to switch to normal settings once
 			// enough games have been played.
-			MoreThenTenGames();
+			TwentyGamesPlayed();
 		}
 
 		private IEnumerator Start()
@@ -254,7 +254,7 @@ namespace ArtificialIntelligence.Commands
 		/// Returns true once gameWithBotPlayed reaches 20, and applies SetNormalSettings on every
 		/// such call, not only the first.
 		/// </summary>
-		internal bool MoreThenTenGames()
+		internal bool TwentyGamesPlayed()
 		{
 			var res = (assetManager.asset.gameWithBotPlayed >= 20);
 
@@ -449,7 +449,7 @@ namespace ArtificialIntelligence.Commands
 				commandType = Command.WeaponSearch;
 				bot.FindPathToPoint(hashedGun.transform.position);
 			}
-			else if (db.IsGunExistInDB() && bot.IsBotHasGun() && MoreThenTenGames())
+			else if (db.IsGunExistInDB() && bot.IsBotHasGun() && TwentyGamesPlayed())
 				BetterWeaponSearch();
 			else if (bot.IsBotHasGun())
 				TargetSearchingForGun();
