@@ -10,10 +10,10 @@ namespace ArtificialIntelligence.Commands
         private Bot bot;
         private Vector3 target;
 
-        internal PathFindCommand(Bot b, Vector3 t, Action<Vector3[], bool> trueCallback, Action falseCallback)
+        internal PathFindCommand(Bot _bot, Vector3 _target, Action<Vector3[], bool> trueCallback, Action falseCallback)
         {
-            bot = b;
-            target = t;
+            bot = _bot;
+            target = _target;
 
             if(CanExecute(falseCallback))
             {
