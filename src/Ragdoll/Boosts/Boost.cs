@@ -43,10 +43,10 @@ namespace Ragdoll.Boosts
 
         private void OnTriggerEnter2D(Collider2D other)
         {
-            bool b = GlobalController.instance.gameSettings.layerMask.walkableLayer.value == (GlobalController.instance.gameSettings.layerMask.walkableLayer | (1 << other.gameObject.layer));
-            bool a = gameObject.layer == other.gameObject.layer;
+            bool isWalkableSurface = GlobalController.instance.gameSettings.layerMask.walkableLayer.value == (GlobalController.instance.gameSettings.layerMask.walkableLayer | (1 << other.gameObject.layer));
+            bool isSameGroup = gameObject.layer == other.gameObject.layer;
 
-            if (b || a)
+            if (isWalkableSurface || isSameGroup)
             {
                 EventManager.OnSpawnBoost(this);
             }
