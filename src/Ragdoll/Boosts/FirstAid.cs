@@ -41,9 +41,7 @@ namespace Ragdoll.Boosts
                 EventManager.OnSpawnFirstAid(this);
             }
 
-            var condition = dontTakeByBot ? other.gameObject.layer == GlobalController.instance.gameSettings.layerMask.bodyLayer : GlobalController.instance.gameSettings.layerMask.bodyLayerMask.value == (GlobalController.instance.gameSettings.layerMask.bodyLayerMask | (1 << other.gameObject.layer)) ;
-
-            if (condition)
+            if (dontTakeByBot ? other.gameObject.layer == GlobalController.instance.gameSettings.layerMask.bodyLayer : GlobalController.instance.gameSettings.layerMask.bodyLayerMask.value == (GlobalController.instance.gameSettings.layerMask.bodyLayerMask | (1 << other.gameObject.layer)))
             {
                 Health health = other.GetComponentInParent<Health>();
 
