@@ -85,8 +85,8 @@ namespace Ragdoll.Boosts
         {
             AndroidModel.AdInjectLog("xxz   FirstAid::SetHealthNetwork");
             Health health = PhotonView.Find(id).GetComponent<Health>();
-            var composite = UpgradesData.Instance.GetUpgradeData(type, GlobalController.instance.IsLocal(id));         
-            health.AddHealth(bdata.firstAidHp + composite.HitPointAid);
+            var data = UpgradesData.Instance.GetUpgradeData(type, GlobalController.instance.IsLocal(id));         
+            health.AddHealth(bdata.firstAidHp + data.HitPointAid);
             gameObject.SetActive(false);
         }
     }
