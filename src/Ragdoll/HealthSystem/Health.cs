@@ -174,9 +174,8 @@ namespace Ragdoll.HealthSystem
             AudioManager.instance.PlayOneShotEffectsMixer(AudioManager.instance.audioFiles.firstAidPickUp);
             // The number shown is the full amount before clamping: at 90 of 100, healing 25 shows
             // 25 but health ends at 100.
-            float h = amount;
-            health += h;
-            HealEffect(Mathf.RoundToInt(h));
+            health += amount;
+            HealEffect(Mathf.RoundToInt(amount));
 
             // Re-arms the low-health teleport once health is back above 20.
             if (specials != null && health > 20 && specials.rickTeleported) specials.rickTeleported = false;
