@@ -132,9 +132,9 @@ namespace Ragdoll.Obstacle
 			}
 			if (deathEffect != null)
 			{
-				GameObject val = ObjectPooler.instance.GetPooledObject(deathEffect.gameObject, Vector3.zero, default(Quaternion));
-				val.transform.position = transform.position;
-				val.SetActive(true);
+				GameObject effect = ObjectPooler.instance.GetPooledObject(deathEffect.gameObject, Vector3.zero, default(Quaternion));
+				effect.transform.position = transform.position;
+				effect.SetActive(true);
 			}
 			gameObject.SetActive(false);
 		}
