@@ -73,11 +73,11 @@ namespace Ragdoll.Obstacle
         private void ApplyDamage(IDamageable damageScript)
         {
             var monobehaviour = damageScript as MonoBehaviour;
-            var collider = monobehaviour.gameObject;
+            var targetObject = monobehaviour.gameObject;
 
             if (!PhotonNetwork.IsConnected || (!PhotonNetwork.IsConnected && !damageScript.Alive()))
             {
-                bool body = GlobalController.instance.gameSettings.layerMask.bodyLayerMask == (GlobalController.instance.gameSettings.layerMask.bodyLayerMask | (1 << collider.gameObject.layer));
+                bool body = GlobalController.instance.gameSettings.layerMask.bodyLayerMask == (GlobalController.instance.gameSettings.layerMask.bodyLayerMask | (1 << targetObject.gameObject.layer));
                 var oneMoreChance = new Offers.OneMoreChance();
                 if(oneMoreChance.GetOneMoreChanse(null, damageScript.CurrentHealthUser(), damage, null, 0.0f, hdm, damageScript))
                     return;
@@ -94,7 +94,7 @@ namespace Ragdoll.Obstacle
                 {
                     var targetPhotonView = damageScript.ThisPhotonView();
                     
-                    var body = GlobalController.instance.gameSettings.layerMask.bodyLayerMask == (GlobalController.instance.gameSettings.layerMask.bodyLayerMask | (1 << collider.gameObject.layer));
+                    var body = GlobalController.instance.gameSettings.layerMask.bodyLayerMask == (GlobalController.instance.gameSettings.layerMask.bodyLayerMask | (1 << targetObject.gameObject.layer));
                     
                     if (body && hdm != null)
                     {
