@@ -98,8 +98,8 @@ namespace Ragdoll.Obstacle
                     
                     if (body && hdm != null)
                     {
-                        var disableGO = -2;
-                        hdm.photonView.RPC("UpdateDamageAmountNetwork", RpcTarget.All, disableGO, targetPhotonView.ViewID, damage);
+                        var noDealerID = -2;
+                        hdm.photonView.RPC("UpdateDamageAmountNetwork", RpcTarget.All, noDealerID, targetPhotonView.ViewID, damage);
                     }
                     
                     targetPhotonView.RPC("TakeDamageNetwork", RpcTarget.All, damage, null, null, 0.0f, -1);
