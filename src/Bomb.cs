@@ -132,9 +132,9 @@ public class Bomb : MonoBehaviour
             var go = (damageScript as MonoBehaviour).gameObject;
             if (!PhotonNetwork.IsConnected || (PhotonNetwork.IsConnected && !damageScript.Alive()))
             {
-                var current = new OneMoreChance();
+                var oneMoreChance = new OneMoreChance();
 
-                if (current.GetOneMoreChanse(dc, damageScript.CurrentHealthUser(), effectsList.damage, null, effectsList.deathForce, hdm, damageScript))
+                if (oneMoreChance.GetOneMoreChanse(dc, damageScript.CurrentHealthUser(), effectsList.damage, null, effectsList.deathForce, hdm, damageScript))
                     if (dc is null || (dc != null && dc.TargetHealth() > 0))
                         return;
 
