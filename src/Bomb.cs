@@ -103,13 +103,13 @@ public class Bomb : MonoBehaviour
         explosionCol.enabled = true;
         var objs = new List<IDamageable>();
         var cols = Physics2D.OverlapCircleAll(explosionCol.transform.position, explosionCol.radius, layerToExplode);
-        foreach (var damageable in cols)
+        foreach (var col in cols)
         {
-            var bodyPart = damageable.GetComponent<IDamageable>();
+            var bodyPart = col.GetComponent<IDamageable>();
             if (bodyPart == null)
             {
-                if (damageable.transform.parent != null)
-                    bodyPart = damageable.transform.parent.GetComponent<IDamageable>();
+                if (col.transform.parent != null)
+                    bodyPart = col.transform.parent.GetComponent<IDamageable>();
             }
             if (bodyPart != null && !objs.Contains(bodyPart))
                 objs.Add(bodyPart);
