@@ -19,11 +19,11 @@ public class DissectOnDeath : MonoBehaviour
 		{
 			end = true;
 
-			Joint2D[] j = GetComponentsInChildren<Joint2D>();
+			Joint2D[] joints = GetComponentsInChildren<Joint2D>();
 
-			foreach(Joint2D j2 in j)
+			foreach(Joint2D joint in joints)
 			{
-				j2.enabled = false;
+				joint.enabled = false;
 			}
 		}
 	}
