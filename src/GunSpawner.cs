@@ -110,9 +110,9 @@ public class GunSpawner : MonoBehaviour
         int chances = 0;
         for (int i = 0; i < items.Length; i++)// go through all the items
         {
-            int X = chances + items[i].dropChance;
-            if (i == items.Length - 1) X++;
-            if (rand >= chances && rand < X) // if rand is in this item range
+            int rangeEnd = chances + items[i].dropChance;
+            if (i == items.Length - 1) rangeEnd++;
+            if (rand >= chances && rand < rangeEnd) // if rand is in this item range
             {
                 Vector2 pos = SpawnPoint();
                 if (spawnEffect != null)
@@ -124,7 +124,7 @@ public class GunSpawner : MonoBehaviour
                 StartCoroutine(SpawnGun(items[i].gun, pos));
                 break;//dont go any further
             }
-            chances = X; //if not, lets see if the gun is in the next object item
+            chances = rangeEnd; //if not, lets see if the gun is in the next object item
         }
     }
 
