@@ -209,11 +209,11 @@ public class Knuckle : MonoBehaviour
 
                     // Index of the hit rigidbody within the victim's body list. It is -1 when the
                     // list is empty or the rigidbody is not in it.
-                    var oUnit = otherTest.BodyRB().Length > 0 ? Array.IndexOf(otherTest.BodyRB(), other.rigidbody) : -1;
+                    var bodyIndex = otherTest.BodyRB().Length > 0 ? Array.IndexOf(otherTest.BodyRB(), other.rigidbody) : -1;
                     otherPhotonView.RPC("TakeDamageNetwork", RpcTarget.All,
                         GlobalController.instance.gameSettings.punchDamage,
                         other.GetContact(0).point, other.GetContact(0).normal,
-                        GlobalController.instance.gameSettings.punchDeathForce, oUnit);
+                        GlobalController.instance.gameSettings.punchDeathForce, bodyIndex);
                 }
             }
         }
