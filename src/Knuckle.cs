@@ -321,8 +321,8 @@ public class Knuckle : MonoBehaviour
         AndroidModel.AdInjectLog("xxz   Knuckle::CheckBody");
         // Bitmask membership test: a layer of 8 gives 1 << 8 = 256, and OR-ing it into the mask
         // leaves the mask unchanged only if that bit is already set.
-        LayerMask l = GlobalController.instance.gameSettings.layerMask.bodyLayerMask;
-        return l == (l | (1 << go.layer));
+        LayerMask bodyMask = GlobalController.instance.gameSettings.layerMask.bodyLayerMask;
+        return bodyMask == (bodyMask | (1 << go.layer));
     }
 
     public Knuckle()
