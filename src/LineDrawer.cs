@@ -52,9 +52,9 @@ public class LineDrawer : MonoBehaviour
             newLayers = layersToHit & ~(1 << 30);
         }
         Physics2D.queriesHitTriggers = false;
-        RaycastHit2D hits = Physics2D.Raycast(transform.position, transform.right, rayLenght, newLayers);
+        RaycastHit2D hit = Physics2D.Raycast(transform.position, transform.right, rayLenght, newLayers);
         Physics2D.queriesHitTriggers = true;
-        SetLineSegments(hits);
+        SetLineSegments(hit);
         StartCoroutine(FadeLine());
     }
 
