@@ -195,9 +195,7 @@ public class ObjectPooler : MonoBehaviour
     {
         if (PhotonNetwork.IsConnected && CheckHasPhoton(go))
         {
-            var netGO = FromNetworkPool(go, pos, rot);
-
-            return netGO;
+            return FromNetworkPool(go, pos, rot);
         }
 
         GameObject localGO = GetPooledObject(go.name);
