@@ -250,17 +250,17 @@ public class ObjectPooler : MonoBehaviour
         return ExpandPool(go.name);
     }
 
-    GameObject ExpandPool(string go)
+    GameObject ExpandPool(string goName)
     {
         for (int i = 0; i < itemsToPool.Count; i++)
         {
             if (itemsToPool[i].pooledObject != null &&
-                itemsToPool[i].pooledObject.name == go &&
+                itemsToPool[i].pooledObject.name == goName &&
                 itemsToPool[i].willGrow)
             {
                 CreateNewObjectToExpand(i);
 
-                return ObjectFromPool(go);
+                return ObjectFromPool(goName);
             }
         }
 
@@ -284,11 +284,11 @@ public class ObjectPooler : MonoBehaviour
         return ObjectFromPool(go.name);
     }
 
-    GameObject ObjectFromPool(string go)
+    GameObject ObjectFromPool(string goName)
     {
         for (int i = 0; i < pooledObjects.Count; i++)
         {
-            if (!pooledObjects[i].activeInHierarchy && pooledObjects[i].name == BuildString(go))
+            if (!pooledObjects[i].activeInHierarchy && pooledObjects[i].name == BuildString(goName))
             {
                 if (pooledObjects[i].transform.parent != null)
                 {
@@ -315,10 +315,10 @@ public class ObjectPooler : MonoBehaviour
         return sb.ToString();
     }
 
-    string BuildString(string go)
+    string BuildString(string goName)
     {
         sb.Length = 0;
-        sb.Append(go);
+        sb.Append(goName);
         sb.Append("(Clone)");
 
         return sb.ToString();
