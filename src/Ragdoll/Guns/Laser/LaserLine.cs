@@ -78,28 +78,28 @@ namespace Ragdoll.Guns.Laser
         }
         private void SetLineSegments(RaycastHit2D hit)
         {
-            float multiLine;
+            float beamLength;
             if (hit)
             {
-                multiLine = Vector2.Distance(transform.position, hit.point);
+                beamLength = Vector2.Distance(transform.position, hit.point);
             }
             else
             {
-                multiLine = rayLenght;
+                beamLength = rayLenght;
             }
             // Example: a 7 unit beam with maxSegmentLenght 3 rounds 2.33 to 2 segments, step 3.5,
             // points at x 0, 3.5 and 7; a very short beam still gets one segment.
-            int segments = Mathf.RoundToInt(multiLine / maxSegmentLenght);
+            int segments = Mathf.RoundToInt(beamLength / maxSegmentLenght);
             if (segments < 1)
                 segments = 1;
-            float step = multiLine / segments;
+            float step = beamLength / segments;
             Vector3[] positions = new Vector3[segments + 1];
 
 
             var shape = system.shape;
             // The particle shape spans the beam: its radius is half the length, and its local x
             // moves to that radius, which centres it over the beam.
-            shape.radius = multiLine / 2;
+            shape.radius = beamLength / 2;
             Vector3 q = system.gameObject.transform.localPosition;
             system.gameObject.transform.localPosition = new Vector3(shape.radius, q.y, q.z);
             for (int i = 0; i < segments + 1; i++)
