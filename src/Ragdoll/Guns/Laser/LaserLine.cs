@@ -100,8 +100,8 @@ namespace Ragdoll.Guns.Laser
             // The particle shape spans the beam: its radius is half the length, and its local x
             // moves to that radius, which centres it over the beam.
             shape.radius = beamLength / 2;
-            Vector3 q = system.gameObject.transform.localPosition;
-            system.gameObject.transform.localPosition = new Vector3(shape.radius, q.y, q.z);
+            Vector3 localPos = system.gameObject.transform.localPosition;
+            system.gameObject.transform.localPosition = new Vector3(shape.radius, localPos.y, localPos.z);
             for (int i = 0; i < segments + 1; i++)
             {
                 positions[i] = new Vector3(step * i, 0, 0);
