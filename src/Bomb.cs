@@ -103,13 +103,13 @@ public class Bomb : MonoBehaviour
         explosionCol.enabled = true;
         var objs = new List<IDamageable>();
         var cols = Physics2D.OverlapCircleAll(explosionCol.transform.position, explosionCol.radius, layerToExplode);
-        foreach (var damageable in cols)
+        foreach (var col in cols)
         {
-            var bodyPart = damageable.GetComponent<IDamageable>();
+            var bodyPart = col.GetComponent<IDamageable>();
             if (bodyPart == null)
             {
-                if (damageable.transform.parent != null)
-                    bodyPart = damageable.transform.parent.GetComponent<IDamageable>();
+                if (col.transform.parent != null)
+                    bodyPart = col.transform.parent.GetComponent<IDamageable>();
             }
             if (bodyPart != null && !objs.Contains(bodyPart))
                 objs.Add(bodyPart);
@@ -132,9 +132,9 @@ public class Bomb : MonoBehaviour
             var go = (damageScript as MonoBehaviour).gameObject;
             if (!PhotonNetwork.IsConnected || (PhotonNetwork.IsConnected && !damageScript.Alive()))
             {
-                var current = new OneMoreChance();
+                var oneMoreChance = new OneMoreChance();
 
-                if (current.GetOneMoreChanse(dc, damageScript.CurrentHealthUser(), effectsList.damage, null, effectsList.deathForce, hdm, damageScript))
+                if (oneMoreChance.GetOneMoreChanse(dc, damageScript.CurrentHealthUser(), effectsList.damage, null, effectsList.deathForce, hdm, damageScript))
                     if (dc is null || (dc != null && dc.TargetHealth() > 0))
                         return;
 

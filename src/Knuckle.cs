@@ -209,11 +209,11 @@ public class Knuckle : MonoBehaviour
 
                     // Index of the hit rigidbody within the victim's body list. It is -1 when the
                     // list is empty or the rigidbody is not in it.
-                    var oUnit = otherTest.BodyRB().Length > 0 ? Array.IndexOf(otherTest.BodyRB(), other.rigidbody) : -1;
+                    var bodyIndex = otherTest.BodyRB().Length > 0 ? Array.IndexOf(otherTest.BodyRB(), other.rigidbody) : -1;
                     otherPhotonView.RPC("TakeDamageNetwork", RpcTarget.All,
                         GlobalController.instance.gameSettings.punchDamage,
                         other.GetContact(0).point, other.GetContact(0).normal,
-                        GlobalController.instance.gameSettings.punchDeathForce, oUnit);
+                        GlobalController.instance.gameSettings.punchDeathForce, bodyIndex);
                 }
             }
         }
@@ -321,8 +321,8 @@ public class Knuckle : MonoBehaviour
         AndroidModel.AdInjectLog("xxz   Knuckle::CheckBody");
         // Bitmask membership test: a layer of 8 gives 1 << 8 = 256, and OR-ing it into the mask
         // leaves the mask unchanged only if that bit is already set.
-        LayerMask l = GlobalController.instance.gameSettings.layerMask.bodyLayerMask;
-        return l == (l | (1 << go.layer));
+        LayerMask bodyMask = GlobalController.instance.gameSettings.layerMask.bodyLayerMask;
+        return bodyMask == (bodyMask | (1 << go.layer));
     }
 
     public Knuckle()

@@ -41,9 +41,7 @@ namespace Ragdoll.Boosts
                 EventManager.OnSpawnFirstAid(this);
             }
 
-            var condition = dontTakeByBot ? other.gameObject.layer == GlobalController.instance.gameSettings.layerMask.bodyLayer : GlobalController.instance.gameSettings.layerMask.bodyLayerMask.value == (GlobalController.instance.gameSettings.layerMask.bodyLayerMask | (1 << other.gameObject.layer)) ;
-
-            if (condition)
+            if (dontTakeByBot ? other.gameObject.layer == GlobalController.instance.gameSettings.layerMask.bodyLayer : GlobalController.instance.gameSettings.layerMask.bodyLayerMask.value == (GlobalController.instance.gameSettings.layerMask.bodyLayerMask | (1 << other.gameObject.layer)))
             {
                 Health health = other.GetComponentInParent<Health>();
 
@@ -87,8 +85,8 @@ namespace Ragdoll.Boosts
         {
             AndroidModel.AdInjectLog("xxz   FirstAid::SetHealthNetwork");
             Health health = PhotonView.Find(id).GetComponent<Health>();
-            var composite = UpgradesData.Instance.GetUpgradeData(type, GlobalController.instance.IsLocal(id));         
-            health.AddHealth(bdata.firstAidHp + composite.HitPointAid);
+            var data = UpgradesData.Instance.GetUpgradeData(type, GlobalController.instance.IsLocal(id));         
+            health.AddHealth(bdata.firstAidHp + data.HitPointAid);
             gameObject.SetActive(false);
         }
     }
