@@ -242,13 +242,13 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		if (Packs != null)
 		{
 			transition = Object.Instantiate(Packs, gameOverCanvas.transform.position, gameOverCanvas.transform.rotation).GetComponent<PackTransition>();
-			((Component)transition).GetComponent<Canvas>().worldCamera = gameOverCanvas.worldCamera;
+			transition.GetComponent<Canvas>().worldCamera = gameOverCanvas.worldCamera;
 		}
 		offer = Object.FindObjectOfType<CustomOffer>();
 		settingsCanvas.worldCamera = gameCam;
 		DisableObjects();
 		buttonsS = buttons.GetComponentsInChildren<SLayout>();
-		chestBannerS = ((Component)chestBanner).GetComponentsInChildren<SLayout>();
+		chestBannerS = chestBanner.GetComponentsInChildren<SLayout>();
 		mm = GetComponent<MultiplayerManager>();
 		if (!PhotonNetwork.IsConnected)
 		{
@@ -278,15 +278,15 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::DisableObjects");
 		if (!PhotonNetwork.IsConnected)
 		{
-			((Behaviour)mpStatusText).enabled = false;
+			mpStatusText.enabled = false;
 		}
-		((Behaviour)ppLayer).enabled = false;
+		ppLayer.enabled = false;
 		time = 0f;
 		buttons.SetActive(value: false);
-		((Component)chestBanner).gameObject.SetActive(value: false);
-		((Component)endGameCamera).gameObject.SetActive(value: false);
+		chestBanner.gameObject.SetActive(value: false);
+		endGameCamera.gameObject.SetActive(value: false);
 		slidePanel.gameObject.SetActive(value: false);
-		((Component)gameOverCanvas).gameObject.SetActive(value: false);
+		gameOverCanvas.gameObject.SetActive(value: false);
 		coins.SetActive(value: false);
 		sideButtons.SetActive(value: false);
 		if (SceneManager.GetActiveScene().name != "Tutorial_3.2")
@@ -303,7 +303,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 	{
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::ShowGameOver");
 		ClearScreenAndShowDeath();
-		((Component)endGameCamera).gameObject.SetActive(value: true);
+		endGameCamera.gameObject.SetActive(value: true);
 		settingsCanvas.worldCamera = endGameCamera;
 		slidePanel.SetActive(value: true);
 		if (CustomOffer.instance != null)
@@ -317,15 +317,15 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::SetCanvases");
 		if (inputCanvas != null)
 		{
-			((Component)inputCanvas).gameObject.SetActive(b);
+			inputCanvas.gameObject.SetActive(b);
 		}
 		if (HUDCanvas != null)
 		{
-			((Component)HUDCanvas).gameObject.SetActive(b);
+			HUDCanvas.gameObject.SetActive(b);
 		}
 		if (emotesCanvas != null)
 		{
-			((Component)emotesCanvas).gameObject.SetActive(b);
+			emotesCanvas.gameObject.SetActive(b);
 		}
 	}
 
@@ -343,11 +343,11 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		}
 		foreach (GunSpawner gunSpawner in Object.FindObjectsOfType<GunSpawner>())
 		{
-			((Behaviour)gunSpawner).enabled = false;
+			gunSpawner.enabled = false;
 		}
 		foreach (WaypointMover waypointMover in Object.FindObjectsOfType<WaypointMover>())
 		{
-			((Behaviour)waypointMover).enabled = false;
+			waypointMover.enabled = false;
 		}
 	}
 
@@ -357,13 +357,13 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		AudioManager.instance?.StopDrums();
 		if (SceneManager.GetActiveScene().name == "Tutorial 1")
 		{
-			((Behaviour)endAnim).enabled = false;
+			endAnim.enabled = false;
 			AnalyticsModuleManager.instance?.devToDev.LogTutorialStep(5);
 			FadeToLevel("Tutorial 2");
 		}
 		else if (SceneManager.GetActiveScene().name == "Tutorial_3.1")
 		{
-			((Behaviour)endAnim).enabled = false;
+			endAnim.enabled = false;
 			AnalyticsModuleManager.instance?.devToDev.LogTutorialStep(19);
 			FadeToLevel("Tutorial_3.2");
 		}
@@ -373,19 +373,19 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 			{
 				PlayerGlobalSettings.Instance.lastLevel = SceneManager.GetActiveScene().name;
 				FadeToLevel("MultiReset", multi: true, multiRestart: true);
-				((Behaviour)endAnim).enabled = false;
+				endAnim.enabled = false;
 			}
 			else
 			{
 				FadeToLevel(SceneManager.GetActiveScene().name);
-				((Behaviour)endAnim).enabled = false;
+				endAnim.enabled = false;
 			}
 		}
 		else
 		{
 			SetAds();
 			StopAllCoroutines();
-			((Behaviour)ppLayer).enabled = false;
+			ppLayer.enabled = false;
 			if (deathCam != null)
 			{
 				deathCam.m_Follow = null;
@@ -404,16 +404,16 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 				SkipButton skipButton = Object.FindObjectOfType<SkipButton>();
 				if (skipButton != null)
 				{
-					((Component)skipButton).gameObject.SetActive(value: false);
+					skipButton.gameObject.SetActive(value: false);
 				}
 			}
 			foreach (Target target in Object.FindObjectsOfType<Target>())
 			{
-				((Component)target).gameObject.SetActive(value: false);
+				target.gameObject.SetActive(value: false);
 			}
 			foreach (GunController gun in Object.FindObjectsOfType<GunController>())
 			{
-				((Component)gun).gameObject.SetActive(value: false);
+				gun.gameObject.SetActive(value: false);
 			}
 			if (death != null)
 			{
@@ -428,7 +428,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 				}
 				else
 				{
-					((Component)screenshotThumb).gameObject.SetActive(value: false);
+					screenshotThumb.gameObject.SetActive(value: false);
 				}
 			}
 			else
@@ -440,10 +440,10 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 				}
 				else
 				{
-					((Component)screenshotThumb).gameObject.SetActive(value: false);
+					screenshotThumb.gameObject.SetActive(value: false);
 				}
 			}
-			((Component)gameOverCanvas).gameObject.SetActive(value: true);
+			gameOverCanvas.gameObject.SetActive(value: true);
 			sideButtons.SetActive(value: true);
 			SetStats();
 			ChestOpen();
@@ -925,7 +925,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		{
 			anim.SetTrigger("win");
 		}
-		((Behaviour)anim).enabled = true;
+		anim.enabled = true;
 		character.transform.localScale = Vector3.one * 6f;
 	}
 
@@ -1043,11 +1043,11 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		{
 			if (nextButton != null)
 			{
-				((Selectable)nextButton).interactable = nextBut;
+				nextButton.interactable = nextBut;
 			}
 			if (mainBut != null)
 			{
-				((Selectable)mainBut).interactable = mainButton;
+				mainBut.interactable = mainButton;
 			}
 		}
 	}
@@ -1080,12 +1080,12 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 			AudioManager.instance.PlayOneShotUiMixer(AudioManager.instance.audioFiles.gameOverChestOpenLose);
 		}
 		SetResultsNumbers();
-		((Selectable)chestOpenButton).interactable = false;
+		chestOpenButton.interactable = false;
 		foreach (SLayout sLayout in chestBannerS)
 		{
 			sLayout.color = Color.white;
 		}
-		((Component)chestBanner).gameObject.SetActive(value: true);
+		chestBanner.gameObject.SetActive(value: true);
 		if (CustomOffer.instance != null)
 		{
 			CustomOffer.OnRentingEnd();
@@ -1100,7 +1100,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 			return;
 		}
 		shockwaveStopped = true;
-		((Behaviour)chestBanChest.GetComponentInChildren<Animator>()).enabled = false;
+		chestBanChest.GetComponentInChildren<Animator>().enabled = false;
 		foreach (SLayout sl in chestBanChest.GetComponentsInChildren<SLayout>())
 		{
 			sl.Animate(0.2f, delegate
@@ -1133,8 +1133,8 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 	{
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::Claim");
 		new Project.SceneManager.SceneManager().AddScene(SceneManager.GetActiveScene().name, !Extensions.FirstFiveLevelsEnd());
-		((Selectable)claimButton).interactable = false;
-		((Selectable)claim2Button).interactable = false;
+		claimButton.interactable = false;
+		claim2Button.interactable = false;
 		rightPanelСoinsText.text = (currentPoints + PlayerGlobalSettings.Instance.matchPoints).ToString();
 		addCoins.Play();
 		Invoke("AddSingleCoins", 0.5f);
@@ -1158,8 +1158,8 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 	{
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::_Claim2");
 		DailyQuestData.Instance.AddStatistic(DailyStatName.useClaimX2, 1);
-		((Selectable)claimButton).interactable = false;
-		((Selectable)claim2Button).interactable = false;
+		claimButton.interactable = false;
+		claim2Button.interactable = false;
 		rightPanelСoinsText.text = (2 * (currentPoints + PlayerGlobalSettings.Instance.matchPoints)).ToString();
 		addCoins.Play();
 		Invoke("AddDoubleCoins", 0.5f);
@@ -1188,7 +1188,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		{
 			if (mainCam)
 			{
-				((Component)fader).GetComponent<Canvas>().worldCamera = gameCam;
+				fader.GetComponent<Canvas>().worldCamera = gameCam;
 			}
 			fader.FadeToLevel("Menu", false, false);
 		}
@@ -1215,7 +1215,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::CloseChestBanner");
 		foreach (ParticleSystem particleSystem in buttons.GetComponentsInChildren<ParticleSystem>())
 		{
-			((Component)particleSystem).gameObject.SetActive(false);
+			particleSystem.gameObject.SetActive(false);
 		}
 		foreach (SLayout sl in buttonsS)
 		{
@@ -1234,7 +1234,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 			}, delegate
 			{
 				AndroidModel.AdInjectLog("xxz   ResultsHandler::'<CloseChestBanner>b__122_2'");
-				((Component)chestBanner).gameObject.SetActive(false);
+				chestBanner.gameObject.SetActive(false);
 				afterChest = true;
 			});
 		}
@@ -1300,7 +1300,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 				return;
 			}
 		}
-		if (Input.GetKeyDown(KeyCode.Escape) && shockwaveStopped && ((Selectable)claimButton).interactable)
+		if (Input.GetKeyDown(KeyCode.Escape) && shockwaveStopped && claimButton.interactable)
 		{
 			Claim();
 		}
@@ -1357,7 +1357,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 	private IEnumerator EnablePP()
 	{
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::EnablePP");
-		((Behaviour)ppLayer).enabled = true;
+		ppLayer.enabled = true;
 		ppVolume.weight = 0f;
 		float weight = 0f;
 		while (weight < 1f)
@@ -1403,7 +1403,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 			shareSheet.Text = GlobalController.instance.gameSettings.notifications.GetShareWinText() + " " + GlobalController.instance.gameSettings.facebookPostLink;
 			if (GlobalController.instance.screenshot.GetScreenshot() != null)
 			{
-				((ShareImageUtility)shareSheet).AttachImage(GlobalController.instance.screenshot.GetScreenshot());
+				shareSheet.AttachImage(GlobalController.instance.screenshot.GetScreenshot());
 			}
 		}
 		else
@@ -1412,7 +1412,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 			shareSheet.Text = GlobalController.instance.gameSettings.notifications.GetShareLoseText() + " " + GlobalController.instance.gameSettings.facebookPostLink;
 			if (GlobalController.instance.screenshot.GetGameplayScreen() != null)
 			{
-				((ShareImageUtility)shareSheet).AttachImage(GlobalController.instance.screenshot.GetGameplayScreen());
+				shareSheet.AttachImage(GlobalController.instance.screenshot.GetGameplayScreen());
 			}
 		}
 		NPBinding.UI.SetPopoverPointAtLastTouchPosition();
@@ -1433,9 +1433,9 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::ChangeTimeScale");
 		gameSettings.SetActive(value: false);
 		settingsScript.ClosePanels();
-		if (deathCam != null && !((Behaviour)deathCam).enabled)
+		if (deathCam != null && !deathCam.enabled)
 		{
-			((Behaviour)deathCam).enabled = true;
+			deathCam.enabled = true;
 		}
 		timeScaleChanging = true;
 		float progress = 0f;
