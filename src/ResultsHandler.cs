@@ -182,7 +182,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 
 	internal static OnLastRound onLastRoundEvent;
 
-	private Action wg = delegate
+	private Action homePressed = delegate
 	{
 		AndroidModel.AdInjectLog("xxz   '<>c'::'<.ctor>b__137_0'");
 	};
@@ -206,26 +206,26 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		add
 		{
 			AndroidModel.AdInjectLog("xxz   ResultsHandler::add_HomePressed");
-			Action action = wg;
+			Action action = homePressed;
 			Action action2;
 			do
 			{
 				action2 = action;
 				Action value2 = (Action)Delegate.Combine(action2, value);
-				action = Interlocked.CompareExchange(ref wg, value2, action2);
+				action = Interlocked.CompareExchange(ref homePressed, value2, action2);
 			}
 			while ((object)action != action2);
 		}
 		remove
 		{
 			AndroidModel.AdInjectLog("xxz   ResultsHandler::remove_HomePressed");
-			Action action = wg;
+			Action action = homePressed;
 			Action action2;
 			do
 			{
 				action2 = action;
 				Action value2 = (Action)Delegate.Remove(action2, value);
-				action = Interlocked.CompareExchange(ref wg, value2, action2);
+				action = Interlocked.CompareExchange(ref homePressed, value2, action2);
 			}
 			while ((object)action != action2);
 		}
@@ -312,27 +312,27 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		}
 	}
 
-	public void SetCanvases(bool b)
+	public void SetCanvases(bool visible)
 	{
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::SetCanvases");
 		if (inputCanvas != null)
 		{
-			inputCanvas.gameObject.SetActive(b);
+			inputCanvas.gameObject.SetActive(visible);
 		}
 		if (HUDCanvas != null)
 		{
-			HUDCanvas.gameObject.SetActive(b);
+			HUDCanvas.gameObject.SetActive(visible);
 		}
 		if (emotesCanvas != null)
 		{
-			emotesCanvas.gameObject.SetActive(b);
+			emotesCanvas.gameObject.SetActive(visible);
 		}
 	}
 
 	private void ClearScreenAndShowDeath()
 	{
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::ClearScreenAndShowDeath");
-		SetCanvases(b: false);
+		SetCanvases(visible: false);
 		if (mm != null)
 		{
 			mm.inputBlocker.SetActive(value: false);
@@ -1014,13 +1014,13 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::OnEvent");
 		if (photonEvent.Code == 0)
 		{
-			object[] array = photonEvent.CustomData as object[];
-			if (array == null || array.Length < 2 || !(array[0] is int) || !(array[1] is int))
+			object[] data = photonEvent.CustomData as object[];
+			if (data == null || data.Length < 2 || !(data[0] is int) || !(data[1] is int))
 			{
 				return;
 			}
-			int actorNumber = (int)array[0];
-			int levelIndex = (int)array[1];
+			int actorNumber = (int)data[0];
+			int levelIndex = (int)data[1];
 			if (!readyRestart.Contains(actorNumber))
 			{
 				readyRestart.Add(actorNumber);
@@ -1119,12 +1119,12 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 			sLayout.color = new Color(sLayout.color.r, sLayout.color.g, sLayout.color.b, 0.2f);
 		}
 		buttons.SetActive(value: true);
-		foreach (SLayout sl2 in buttonsS)
+		foreach (SLayout sl in buttonsS)
 		{
-			sl2.Animate(0.4f, delegate
+			sl.Animate(0.4f, delegate
 			{
 				AndroidModel.AdInjectLog("xxz   '<>c__DisplayClass113_1'::'<OnShockwaveStop>b__1'");
-				sl2.color = Color.white;
+				sl.color = Color.white;
 			});
 		}
 	}
@@ -1225,12 +1225,12 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 				sl.color = new Color(sl.color.r, sl.color.g, sl.color.b, 0f);
 			});
 		}
-		foreach (SLayout sl2 in chestBannerS)
+		foreach (SLayout sl in chestBannerS)
 		{
-			sl2.Animate(0.5f, delegate
+			sl.Animate(0.5f, delegate
 			{
 				AndroidModel.AdInjectLog("xxz   '<>c__DisplayClass122_1'::'<CloseChestBanner>b__1'");
-				sl2.color = new Color(sl2.color.r, sl2.color.g, sl2.color.b, 0f);
+				sl.color = new Color(sl.color.r, sl.color.g, sl.color.b, 0f);
 			}, delegate
 			{
 				AndroidModel.AdInjectLog("xxz   ResultsHandler::'<CloseChestBanner>b__122_2'");
@@ -1262,7 +1262,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 	{
 		AndroidModel.AdInjectLog("xxz   ResultsHandler::ExitGame");
 		AudioManager.instance.PlayOneShotUiMixer(AudioManager.instance.audioFiles.homeButton);
-		wg();
+		homePressed();
 		if (PhotonNetwork.IsConnected)
 		{
 			if (PhotonNetwork.CurrentRoom != null)
