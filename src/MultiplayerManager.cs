@@ -80,9 +80,9 @@ public class MultiplayerManager : MonoBehaviourPunCallbacks, IInRoomCallbacks
 				}
 				else
 				{
-					GameObject localPlayerInstance2 = PhotonNetwork.Instantiate(PlayerGlobalSettings.Instance.GetCurrentType().ToString(), right.position, Quaternion.identity, 0);
-					Person.Player.LocalPlayerInstance = localPlayerInstance2;
-					UnityEngine.Object.FindObjectOfType<InputSelector>().pl = localPlayerInstance2.GetComponent<Person.Player>();
+					GameObject localPlayerInstance = PhotonNetwork.Instantiate(PlayerGlobalSettings.Instance.GetCurrentType().ToString(), right.position, Quaternion.identity, 0);
+					Person.Player.LocalPlayerInstance = localPlayerInstance;
+					UnityEngine.Object.FindObjectOfType<InputSelector>().pl = localPlayerInstance.GetComponent<Person.Player>();
 				}
 				OnPlayerInstantiated();
 			}
@@ -94,12 +94,12 @@ public class MultiplayerManager : MonoBehaviourPunCallbacks, IInRoomCallbacks
 		else
 		{
 			StaticSettings.IsGameStarted = false;
-			Person.Player[] array = UnityEngine.Object.FindObjectsOfType<Person.Player>();
-			if (array.Length == 0 || (array[0].current.type == TargetType.Bot && array.Length == 1))
+			Person.Player[] players = UnityEngine.Object.FindObjectsOfType<Person.Player>();
+			if (players.Length == 0 || (players[0].current.type == TargetType.Bot && players.Length == 1))
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(PlayerGlobalSettings.Instance.GetCurrentType().ToString()), left.position, Quaternion.identity) as GameObject;
-				UnityEngine.Object.FindObjectOfType<InputSelector>().pl = gameObject.GetComponent<Person.Player>();
-				Person.Player.LocalPlayerInstance = gameObject;
+				GameObject localPlayerInstance = UnityEngine.Object.Instantiate(Resources.Load(PlayerGlobalSettings.Instance.GetCurrentType().ToString()), left.position, Quaternion.identity) as GameObject;
+				UnityEngine.Object.FindObjectOfType<InputSelector>().pl = localPlayerInstance.GetComponent<Person.Player>();
+				Person.Player.LocalPlayerInstance = localPlayerInstance;
 				DailyQuestData.Instance.AddStatistic(DailyStatName.charPlayed, PlayerGlobalSettings.Instance.GetCurrentType().ToString());
 			}
 			if (SceneManager.GetActiveScene().name == "Tutorial_3.2")
