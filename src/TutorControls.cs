@@ -29,7 +29,7 @@ public class TutorControls : MonoBehaviour
     }
     public void SelectFixed()
     {
-        PlayerGlobalSettings.Instance.ControlsType = 0;
+        PlayerGlobalSettings.Instance.ControlsType = (int)InputType.fixedJoysticks;
         PlayerGlobalSettings.Instance.SaveToDefaultPath();
         fixedj.sprite = selected;
         floatj.sprite = notSelected;
@@ -38,7 +38,7 @@ public class TutorControls : MonoBehaviour
     }
     public void SelectFloat()
     {
-        PlayerGlobalSettings.Instance.ControlsType = 1;
+        PlayerGlobalSettings.Instance.ControlsType = (int)InputType.floatJoysticks;
         PlayerGlobalSettings.Instance.SaveToDefaultPath();
         fixedj.sprite = notSelected;
         floatj.sprite = selected;
@@ -47,7 +47,7 @@ public class TutorControls : MonoBehaviour
     }
     public void SelectButtons()
     {
-        PlayerGlobalSettings.Instance.ControlsType = 3;
+        PlayerGlobalSettings.Instance.ControlsType = (int)InputType.joyAndButs;
         PlayerGlobalSettings.Instance.SaveToDefaultPath();
         fixedj.sprite = notSelected;
         floatj.sprite = notSelected;
