@@ -27,24 +27,24 @@ public class RotateTextureSheet : MonoBehaviour
 
         // Angle gives 0 to 180 degrees; type2 negates it and a positive normal.x turns it into 360
         // minus it, e.g. normal (1,0) with type1 gives 270.
-        float a = Vector3.Angle(normal, Vector2.up);
+        float angle = Vector3.Angle(normal, Vector2.up);
         if (type != rotType.type1)
         {
-            a = -a;
+            angle = -angle;
         }
 
         if (normal.x > 0)
         {
-            a = 360 - a;
+            angle = 360 - angle;
         }
 
-        for (int b = 0; b < systemWithSheet.Length; ++b)
+        for (int i = 0; i < systemWithSheet.Length; ++i)
         {
-            if (systemWithSheet[b] != null)
+            if (systemWithSheet[i] != null)
             {
-                var main = systemWithSheet[b].main;
+                var main = systemWithSheet[i].main;
                 // startRotation is in radians.
-                main.startRotation = a * Mathf.Deg2Rad;
+                main.startRotation = angle * Mathf.Deg2Rad;
 
             }
         }
