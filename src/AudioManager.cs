@@ -34,16 +34,16 @@ public class AudioManager : MonoBehaviour
 
         if (PlayerGlobalSettings.Instance.Music)
         {
-            foreach (var i in bgSource)
+            foreach (var source in bgSource)
             {
-                i.volume = BGVolume;
+                source.volume = BGVolume;
             }
         }
         else
         {
-            foreach (var i in bgSource)
+            foreach (var source in bgSource)
             {
-                i.volume = 0;
+                source.volume = 0;
             }
         }
 
@@ -353,18 +353,18 @@ public class AudioManager : MonoBehaviour
         turnMusic = StartCoroutine(TurnMusic(true, changeBgCrossfadeDur));
     }
 
-    IEnumerator TurnMusic(bool b, float duration)
+    IEnumerator TurnMusic(bool on, float duration)
     {
         float percent = 0;
 
         while (percent < 1)
         {
             percent += Time.unscaledDeltaTime * 1 / duration;
-            if (b == false)
+            if (on == false)
             {
                 bgSource[activeBgSourceIndex].volume = Mathf.Lerp(BGVolume, 0, percent);
             }
-            else if (b == true)
+            else if (on == true)
             {
                 bgSource[activeBgSourceIndex].volume = Mathf.Lerp(0, BGVolume, percent);
             }
