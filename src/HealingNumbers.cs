@@ -6,16 +6,16 @@ public class HealingNumbers : MonoBehaviour {
     public bool freezeRot;
 
     public void SetNumbers(int num) {
-        var leftLifeTime = left.textureSheetAnimation;
-        var rightLifeTime = right.textureSheetAnimation;
+        var leftSheet = left.textureSheetAnimation;
+        var rightSheet = right.textureSheetAnimation;
         if (num < 10) {
             left.gameObject.SetActive(false);
-            rightLifeTime.startFrame = (num + 1) / 10f;
+            rightSheet.startFrame = (num + 1) / 10f;
         }
         else {
             left.gameObject.SetActive(true);
-            leftLifeTime.startFrame = (num / 10 + 1) / 10f;
-            rightLifeTime.startFrame = (num % 10 + 1) / 10f;
+            leftSheet.startFrame = (num / 10 + 1) / 10f;
+            rightSheet.startFrame = (num % 10 + 1) / 10f;
         }
 
     }
