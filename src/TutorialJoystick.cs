@@ -39,12 +39,12 @@ public class TutorialJoystick : MonoBehaviour
 		fireText.enabled = false;
 	}
 
-	void EnableImages (Image[] images,bool b)
+	void EnableImages (Image[] images,bool enable)
 	{
 		AndroidModel.AdInjectLog("xxz   TutorialJoystick::EnableImages");
 		foreach (var im in images)
 		{
-			im.enabled = b;	
+			im.enabled = enable;	
 		}
 	}
 	
