@@ -60,10 +60,10 @@ public class HealthTutor2 : MonoBehaviour
 
     void ChangeSprings(SpringJoint2D[] array)
     {
-        foreach (var r in array)
+        foreach (var spring in array)
         {
-            if (r != null)
-                r.enabled = false;
+            if (spring != null)
+                spring.enabled = false;
         }
     }
 

@@ -112,12 +112,12 @@ public class TutorialSawEnd : MonoBehaviour
 		AndroidModel.AdInjectLog("xxz   TutorialSawEnd::ChangeSprings");
 
 
-		foreach (SpringJoint2D r in array)
+		foreach (SpringJoint2D spring in array)
         {
-            if (r != null )
+            if (spring != null )
             {
-                r.breakForce = breakForce;
-                r.breakTorque = breakTorque;
+                spring.breakForce = breakForce;
+                spring.breakTorque = breakTorque;
             }
         }
     }
