@@ -15,13 +15,13 @@ public class TrampAnim : MonoBehaviour
     public bool disableTrampoline;
 
     LayerMask bodyLayerMask;
-    LayerMask bulletLayer;
+    LayerMask bulletLayerMask;
 
     private void Start()
     {
         anim = GetComponent<Animator>();
         bodyLayerMask = GlobalController.instance.gameSettings.layerMask.bodyLayerMask;
-        bulletLayer = GlobalController.instance.gameSettings.layerMask.bulletsLayerMask;
+        bulletLayerMask = GlobalController.instance.gameSettings.layerMask.bulletsLayerMask;
     }
 
     private void OnCollisionEnter2D(Collision2D other)
@@ -30,7 +30,7 @@ public class TrampAnim : MonoBehaviour
         // A layer is in a mask when OR-ing in its bit leaves the mask unchanged; e.g. mask 0b0100
         // and layer 2 give 1<<2 = 0b0100, so the test is true.
         bool isBody = bodyLayerMask == (bodyLayerMask | (1 << other.gameObject.layer));
-        bool isBullet = bulletLayer == (bulletLayer | (1 << other.gameObject.layer));
+        bool isBullet = bulletLayerMask == (bulletLayerMask | (1 << other.gameObject.layer));
 
         if(!isBody && !isBullet)
         {
