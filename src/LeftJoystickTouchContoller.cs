@@ -33,7 +33,7 @@ public class LeftJoystickTouchContoller : MonoBehaviour
 
     int leftSideFingerID;
 
-    Image bgImage;
+    Image knobImage;
 
     Camera cam;
 
@@ -57,7 +57,7 @@ public class LeftJoystickTouchContoller : MonoBehaviour
 		blocker = FindObjectOfType<MultiplayerManager>().inputBlocker;
 		// leftJoystick is taken from this same object, so this child is the same Image that is
 		// later stored as the handle image.
-		bgImage = leftJoystickBackgroundImage.rectTransform.GetChild(0).GetComponent<Image>();
+		knobImage = leftJoystickBackgroundImage.rectTransform.GetChild(0).GetComponent<Image>();
 
 		if (leftJoystickBackgroundImage.GetComponent<LeftJoystick>() == null)
         {
@@ -107,16 +107,16 @@ public class LeftJoystickTouchContoller : MonoBehaviour
                         {
                             // The touch is converted to world space, and its z is set to 0 so the
                             // joystick stays in the canvas plane.
-                            Vector3 temp = cam.ScreenToWorldPoint(touches[i].position);
-                            Vector3 vec = new Vector3(temp.x, temp.y, 0);
+                            Vector3 worldPoint = cam.ScreenToWorldPoint(touches[i].position);
+                            Vector3 position = new Vector3(worldPoint.x, worldPoint.y, 0);
 
-                            vec.x = temp.x;
-                            vec.y = temp.y;
+                            position.x = worldPoint.x;
+                            position.y = worldPoint.y;
 
-                            leftJoystickBackgroundImage.rectTransform.position = vec;
+                            leftJoystickBackgroundImage.rectTransform.position = position;
 
                             leftJoystickBackgroundImage.enabled = true;
-                            bgImage.enabled = true;
+                            knobImage.enabled = true;
                         }
                         else
                         {
@@ -125,7 +125,7 @@ public class LeftJoystickTouchContoller : MonoBehaviour
                             if (RectTransformUtility.RectangleContainsScreenPoint(leftJoystickBackgroundImage.rectTransform, touches[i].position, cam))
                             {
                                 leftJoystickBackgroundImage.enabled = true;
-                                bgImage.enabled = true;
+                                knobImage.enabled = true;
                             }
                         }
                     }
