@@ -294,9 +294,9 @@ public class Launcher : MonoBehaviourPunCallbacks
     {
         AndroidModel.AdInjectLog("xxz   " + "Launcher" + "::" + "LoadSingle");
 
-        var scene = new Project.SceneManager.SceneManager();
+        var sceneManager = new Project.SceneManager.SceneManager();
         yield return new WaitForSeconds(GlobalController.instance.gameSettings.delayBeforeSceneLoad);
-        var levelToLoad = scene.GetLevel();
+        var levelToLoad = sceneManager.GetLevel();
 
         StaticSettings.IsThisGameThisBot = true;
         SceneManager.LoadScene(levelToLoad);
