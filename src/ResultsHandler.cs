@@ -1250,11 +1250,7 @@ public class ResultsHandler : BaseViewPresenter, IOnEventCallback
 		achievements.GetNewAchievements();
 		if (!achievements.showingAchievemets)
 		{
-			CustomOffer instance = CustomOffer.instance;
-			if ((object)instance != null)
-			{
-				instance.ShowRentAndRate();
-			}
+			CustomOffer.instance?.ShowRentAndRate();
 		}
 	}
 
