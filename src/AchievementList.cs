@@ -329,12 +329,12 @@ public class AchievementList : MonoBehaviour
             {
                 if (kv.Key == "AchievementStatus" && kv.Value.Value != null)
                 {
-                    statusList = (List<AchievementStatus>)JsonConvert.DeserializeObject<List<AchievementStatus>>(kv.Value.Value);
+                    statusList = JsonConvert.DeserializeObject<List<AchievementStatus>>(kv.Value.Value);
                 }
 
                 if (kv.Key == "CustomAchievementStatus" && kv.Value.Value != null)
                 {
-                    GlobalController.instance.achievements.customAchievementData = (CustomAchievementData)JsonConvert.DeserializeObject<CustomAchievementData>(kv.Value.Value);
+                    GlobalController.instance.achievements.customAchievementData = JsonConvert.DeserializeObject<CustomAchievementData>(kv.Value.Value);
                 }
             }
             SetDataToAchievements();
@@ -489,35 +489,35 @@ public class AchievementList : MonoBehaviour
                 // marked watched. Example: t1got, t2got and t3got true with nothing watched or
                 // claimed gives [3], and all three watch flags become true. Tiers 2 and 3 count
                 // only when hasTiers is set.
-                List<int> tempTiers = new List<int>();
+                List<int> newTiers = new List<int>();
                 if (ach.t3got && !ach.t3watch && ach.hasTiers)
                 {
                     // A tier already claimed is marked watched without being shown.
                     if (!ach.t3claimed)
                     {
-                        tempTiers.Add(3);
+                        newTiers.Add(3);
                     }
                     ach.t3watch = true;
                 }
                 if (ach.t2got && !ach.t2watch && ach.hasTiers)
                 {
-                    if (!ach.t2claimed && !tempTiers.Contains(3))
+                    if (!ach.t2claimed && !newTiers.Contains(3))
                     {
-                        tempTiers.Add(2);
+                        newTiers.Add(2);
                     }
                     ach.t2watch = true;
                 }
                 if (ach.t1got && !ach.t1watch)
                 {
-                    if (!ach.t1claimed && !tempTiers.Contains(3) && !tempTiers.Contains(2))
+                    if (!ach.t1claimed && !newTiers.Contains(3) && !newTiers.Contains(2))
                     {
-                        tempTiers.Add(1);
+                        newTiers.Add(1);
                     }
                     ach.t1watch = true;
                 }
-                if (tempTiers.Count > 0)
+                if (newTiers.Count > 0)
                 {
-                    newAchievements.Add(ach, tempTiers);
+                    newAchievements.Add(ach, newTiers);
                 }
             }
             if (newAchievements.Count > 0) 
@@ -571,11 +571,11 @@ public class AchievementList : MonoBehaviour
     /// 1..Count. Example: with maxIconsOnLayout 4 and six new tiers, icons 1 to 4 are kept. Each
     /// icon is a tier prefab placed in a fresh holder under achLayout and starts inactive.
     /// </summary>
-    void CreateIconObj(GameObject prefab, Sprite iconImage, int num, string name) 
+    void CreateIconObj(GameObject prefab, Sprite iconImage, int iconNumber, string name) 
     {
         AndroidModel.AdInjectLog("xxz   AchievementList::CreateIconObj");
         GameObject go;
-        if (num <= maxIconsOnLayout) 
+        if (iconNumber <= maxIconsOnLayout) 
         {       
             if (!achLayout.gameObject.activeSelf) {achLayout.gameObject.SetActive(true);}
             go = Instantiate(iconHolder, achLayout);
@@ -591,7 +591,7 @@ public class AchievementList : MonoBehaviour
         icon.transform.SetParent(go.transform, false);
         icon.SetImage(iconImage, name);
         icon.gameObject.SetActive(false);
-        iconList.Add(num, icon.gameObject);
+        iconList.Add(iconNumber, icon.gameObject);
     }
 
     /// <summary>
@@ -799,23 +799,23 @@ public class AchievementList : MonoBehaviour
     /// <summary>
     /// Destroys every entry except index 0; the destruction takes effect at the end of the frame.
     /// </summary>
-    void DestroyChildren(Transform[] array)
+    void DestroyChildren(Transform[] transforms)
     {
         AndroidModel.AdInjectLog("xxz   AchievementList::DestroyChildren");
-        for (int i = 0; i<array.Length; i++) {
+        for (int i = 0; i<transforms.Length; i++) {
             if (i != 0) 
-                Destroy(array[i].gameObject);
+                Destroy(transforms[i].gameObject);
         }
     }
 
     /// <summary>
     /// Shows or hides both the achievement and the quest layout together.
     /// </summary>
-    void SetLayouts(bool b)
+    void SetLayouts(bool active)
     {
         AndroidModel.AdInjectLog("xxz   AchievementList::SetLayouts");
-        achLayout.gameObject.SetActive(b);
-        questLayout.gameObject.SetActive(b);
+        achLayout.gameObject.SetActive(active);
+        questLayout.gameObject.SetActive(active);
     }
 
     /// <summary>
