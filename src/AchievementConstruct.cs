@@ -95,29 +95,29 @@ public class AchievementConstruct : MonoBehaviour
             tier1.totalPts.text = currentInfo.currentPoints.ToString() + "/" + currentInfo.t1Pts.ToString();
             tier1.progress.fillAmount = (float)currentInfo.currentPoints / (float)currentInfo.t1Pts;
         }
-        float a = (float)currentInfo.currentPoints - (float)currentInfo.t1Pts;
-        float b = (float)currentInfo.t2Pts - (float)currentInfo.t1Pts;
-        if (a < 0f)
+        float tier2Points = (float)currentInfo.currentPoints - (float)currentInfo.t1Pts;
+        float tier2Span = (float)currentInfo.t2Pts - (float)currentInfo.t1Pts;
+        if (tier2Points < 0f)
         {
-            a = 0f;
+            tier2Points = 0f;
         }
-        if(a > b) { a = b; }
-        tier2.totalPts.text = a.ToString()
-            + "/" + b.ToString();
-        tier2.progress.fillAmount = a / b;
-        float c = (float)currentInfo.currentPoints - (float)currentInfo.t2Pts;
-        float d = (float)currentInfo.t3Pts - (float)currentInfo.t2Pts;
-        if (c < 0f)
+        if(tier2Points > tier2Span) { tier2Points = tier2Span; }
+        tier2.totalPts.text = tier2Points.ToString()
+            + "/" + tier2Span.ToString();
+        tier2.progress.fillAmount = tier2Points / tier2Span;
+        float tier3Points = (float)currentInfo.currentPoints - (float)currentInfo.t2Pts;
+        float tier3Span = (float)currentInfo.t3Pts - (float)currentInfo.t2Pts;
+        if (tier3Points < 0f)
         {
-            c = 0f;
+            tier3Points = 0f;
         }
-        if (c > d)
+        if (tier3Points > tier3Span)
         {
-            c = d;
+            tier3Points = tier3Span;
         }
-        tier3.totalPts.text = (c).ToString()
-            + "/" + (d).ToString();
-        tier3.progress.fillAmount = c / d;
+        tier3.totalPts.text = (tier3Points).ToString()
+            + "/" + (tier3Span).ToString();
+        tier3.progress.fillAmount = tier3Points / tier3Span;
     }
 
     void SetTier1Buttons()
