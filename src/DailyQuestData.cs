@@ -98,13 +98,13 @@ public class DailyQuestData : ScriptableObject
     public void CheckStatList()
     {
         AndroidModel.AdInjectLog("xxz   DailyQuestData::CheckStatList");
-        foreach (DailyStatName i in (DailyStatName[])Enum.GetValues(typeof(DailyStatName)))
+        foreach (DailyStatName statName in (DailyStatName[])Enum.GetValues(typeof(DailyStatName)))
         {
             bool needToCreate = true;
 
-            foreach (DailyStatField j in statisticList)
+            foreach (DailyStatField field in statisticList)
             {
-                if (j.statName == i)
+                if (field.statName == statName)
                 {
                     needToCreate = false;
                     break;
@@ -113,7 +113,7 @@ public class DailyQuestData : ScriptableObject
             if (needToCreate)
             {
                 DailyStatField newDf = new DailyStatField();
-                newDf.statName = i;
+                newDf.statName = statName;
                 statisticList.Add(newDf);
             }
 
@@ -132,11 +132,11 @@ public class DailyQuestData : ScriptableObject
             return;
         }
 
-        foreach (DailyStatField i in statisticList)
+        foreach (DailyStatField field in statisticList)
         {
-            if (i.statName == stat)
+            if (field.statName == stat)
             {
-                i.SetIntValue(value);
+                field.SetIntValue(value);
             }
         }
         SaveToDefaultPath();
@@ -155,11 +155,11 @@ public class DailyQuestData : ScriptableObject
 
 
 
-        foreach (DailyStatField i in statisticList)
+        foreach (DailyStatField field in statisticList)
         {
-            if (i.statName == stat)
+            if (field.statName == stat)
             {
-                i.AddListValue(value);
+                field.AddListValue(value);
             }
         }
         SaveToDefaultPath();
@@ -176,11 +176,11 @@ public class DailyQuestData : ScriptableObject
             return;
         }
 
-        foreach (DailyStatField i in statisticList)
+        foreach (DailyStatField field in statisticList)
         {
-            if (i.statName == stat)
+            if (field.statName == stat)
             {
-                i.AddIntValue(value);
+                field.AddIntValue(value);
             }
         }
         SaveToDefaultPath();
@@ -189,11 +189,11 @@ public class DailyQuestData : ScriptableObject
     public void ClearListStatistic(DailyStatName stat)
     {
         AndroidModel.AdInjectLog("xxz   DailyQuestData::ClearListStatistic");
-        foreach (DailyStatField i in statisticList)
+        foreach (DailyStatField field in statisticList)
         {
-            if (i.statName == stat)
+            if (field.statName == stat)
             {
-                i.ClearList();
+                field.ClearList();
             }
         }
         SaveToDefaultPath();
@@ -233,19 +233,19 @@ public class DailyQuestData : ScriptableObject
         SaveToDefaultPath();
     }
 
-    public void CycleQuest(int i)
+    public void CycleQuest(int index)
     {
         AndroidModel.AdInjectLog("xxz   DailyQuestData::CycleQuest");
-        int questIdx = todaysQuests.IndexOf(i);
+        int questIdx = todaysQuests.IndexOf(index);
         DailyQuestInfo newQuest = GlobalController.instance.dailyQuest.questList[UnityEngine.Random.Range(0, GlobalController.instance.dailyQuest.questList.Count)];
-        if (!todaysQuests.Contains(newQuest.index) && GlobalController.instance.dailyQuest.questList[i].type == newQuest.type)
+        if (!todaysQuests.Contains(newQuest.index) && GlobalController.instance.dailyQuest.questList[index].type == newQuest.type)
         {
 
             todaysQuests[questIdx] = newQuest.index;
         }
-        else if (GlobalController.instance.dailyQuest.questList.Exists(x => !todaysQuests.Contains(x.index) && x.type == GlobalController.instance.dailyQuest.questList[i].type))
+        else if (GlobalController.instance.dailyQuest.questList.Exists(x => !todaysQuests.Contains(x.index) && x.type == GlobalController.instance.dailyQuest.questList[index].type))
         {
-            CycleQuest(i);
+            CycleQuest(index);
         }
 
 
