@@ -179,7 +179,7 @@ public class InputSelector : MonoBehaviour
     {
         AndroidModel.AdInjectLog("xxz   InputSelector::Update");
         if (pl == null) return;
-        if (PlayerGlobalSettings.Instance.ControlsType != 3)
+        if (PlayerGlobalSettings.Instance.ControlsType != (int)InputType.joyAndButs)
         {
             if (pl.gunPos.gunRB == null) SetFist();
             else SetAim();
