@@ -26,14 +26,14 @@ public class SetGlowShaderTexture : MonoBehaviour
 		}
 	}
 
-	public void SetTexture(Sprite tex)
+	public void SetTexture(Sprite sprite)
 	{
 		AndroidModel.AdInjectLog("xxz   SetGlowShaderTexture::SetTexture");
 		if (im == null)
 			prevTex = GetComponent<Image>().material.GetTexture("Texture2D_6C807599");
 		im = GetComponent<Image>();
-		im.sprite = tex;
-		im.material.SetTexture("Texture2D_6C807599", tex.texture);
+		im.sprite = sprite;
+		im.material.SetTexture("Texture2D_6C807599", sprite.texture);
 	}
 
 	private void OnDestroy()
