@@ -82,12 +82,12 @@ namespace Ragdoll.Menu
 
         internal static void Hider(this GameObject go, Vector3 scaleParametr, float wait)
         { 
-            Action<Vector3> someAction = new Action<Vector3>(vector=> { 
+            Action<Vector3> setScale = new Action<Vector3>(vector=> { 
                 Activation(go, scaleParametr); });
 
-            if(someAction != null)
+            if(setScale != null)
             {
-                go.AddComponent<NullComponent>().StartCoroutine(SomeAction(someAction, scaleParametr, wait));
+                go.AddComponent<NullComponent>().StartCoroutine(InvokeAfter(setScale, scaleParametr, wait));
             }
         }
         internal static void Hider(this GameObject go)
@@ -102,13 +102,13 @@ namespace Ragdoll.Menu
         {
             go.transform.localScale = scaleParametr;
         }
-        internal static IEnumerator SomeAction(Action<Vector3> currentAction, Vector3 vector, float time)
+        internal static IEnumerator InvokeAfter(Action<Vector3> currentAction, Vector3 vector, float time)
         {
             yield return new WaitForSeconds(time);
             currentAction(vector);
             yield return null;
         }
-        internal static IEnumerator SomeAction(Action currentAction, float time)
+        internal static IEnumerator InvokeAfter(Action currentAction, float time)
         {
             yield return new WaitForSeconds(time);
             currentAction();
