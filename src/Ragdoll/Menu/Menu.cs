@@ -91,25 +91,25 @@ namespace Ragdoll.Menu
             CheckForButtons();
         }
 
-        bool CheckBool;
+        bool isOffline;
         private void CheckForButtons()
         {
 
             if (PlayerGlobalSettings.Instance.CustomMenu >= 5)
                 if (Application.internetReachability == NetworkReachability.NotReachable)
                 {
-                    if (!CheckBool)
+                    if (!isOffline)
                     {
-                        CheckBool = true;
+                        isOffline = true;
                         PlayFabLogin.instance?.SetMpButton(false);
                         friend.interactable = false;
                     }
                 }
                 else
                 {
-                    if (CheckBool)
+                    if (isOffline)
                     {
-                        CheckBool = false;
+                        isOffline = false;
                         PlayFabLogin.instance?.SetMpButton(true);
                         friend.interactable = true;
                     }
@@ -164,9 +164,9 @@ namespace Ragdoll.Menu
 
             if (PlayerGlobalSettings.Instance.CustomMenu == 0)
             {
-                var active = FindObjectOfType<CustomMenu.CustomMenuManager>();
-                active.Turn(false);
-                active.TurnClaim(true, true);
+                var customMenuManager = FindObjectOfType<CustomMenu.CustomMenuManager>();
+                customMenuManager.Turn(false);
+                customMenuManager.TurnClaim(true, true);
             }
         }
 
@@ -287,11 +287,11 @@ namespace Ragdoll.Menu
                 return;
             }
 
-            bool isAllRight = PlayerGlobalSettings.Instance.enteringInMenuCount % 3 == 0;
+            bool isEveryThirdEntry = PlayerGlobalSettings.Instance.enteringInMenuCount % 3 == 0;
 
-            bool isEnouth = isAllRight && new ShopAutoScroller().ScrollPosition(scrollPositionController, store, PlayerGlobalSettings.Instance.Points, PlayerGlobalSettings.Instance.Souls);
+            bool isEnouth = isEveryThirdEntry && new ShopAutoScroller().ScrollPosition(scrollPositionController, store, PlayerGlobalSettings.Instance.Points, PlayerGlobalSettings.Instance.Souls);
 
-            if (isAllRight && isEnouth)
+            if (isEveryThirdEntry && isEnouth)
                 return;
             else
                 SetScrollPosition();
