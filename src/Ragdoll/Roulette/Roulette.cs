@@ -107,14 +107,14 @@ namespace Ragdoll.Roulette
                 WinEffect.Rebind();
             });
 
-            if (PlayerGlobalSettings.Instance.CustomMenu == 1 || PlayerGlobalSettings.Instance.CustomMenu == 3)
+            if (PlayerGlobalSettings.Instance.CustomMenu == (int)States.Roulette || PlayerGlobalSettings.Instance.CustomMenu == (int)States.Gift)
             {
                 switch (PlayerGlobalSettings.Instance.CustomMenu)
                 {
-                    case 1:
+                    case (int)States.Roulette:
                         AnalyticsModuleManager.instance?.devToDev.LogTutorialStep((int)TutorialSteps.SeventyLevelOpenRoulette);
                         break;
-                    case 3:
+                    case (int)States.Gift:
                         AnalyticsModuleManager.instance?.devToDev.LogTutorialStep((int)TutorialSteps.SeventyLevelOpenGift);
                         break;
                 }

@@ -252,7 +252,7 @@ namespace Ragdoll.Roulette
         internal Item PickItem()
         {
             ValidateTable();
-            if (PlayerGlobalSettings.Instance.CustomMenu == 1)
+            if (PlayerGlobalSettings.Instance.CustomMenu == (int)States.Roulette)
             {
                 Group group = groups.Find(a => a.groupType == GroupType.金币);
                 // Find with count >= max returns the first item that holds the largest count.
@@ -261,7 +261,7 @@ namespace Ragdoll.Roulette
                 return group.itemsInGroup.Find(a => a.count >= max);
             }
 
-            if (PlayerGlobalSettings.Instance.CustomMenu == 3)
+            if (PlayerGlobalSettings.Instance.CustomMenu == (int)States.Gift)
             {
                 Group group = groups.Find(a => a.groupType == GroupType.能量);
                 float max = group.itemsInGroup.Max(a => a.count);
