@@ -320,7 +320,6 @@ namespace Ragdoll.Roulette
         private void GetPrize(Item item, bool isDoubleReward = false)
         {
             ResetModifications(item);
-            GroupType tempType = item.groupType;
             RewardType rewardType = item.type;
 
             if(isDoubleReward)
@@ -328,7 +327,7 @@ namespace Ragdoll.Roulette
                 AnalyticsModuleManager.instance?.devToDev.IncrementDPRoulette();
             }
 
-            switch (tempType)
+            switch (item.groupType)
             {
                 case GroupType.金币:
                     // add points to main menu's currency
