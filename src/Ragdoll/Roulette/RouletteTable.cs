@@ -93,10 +93,10 @@ namespace Ragdoll.Roulette
         /// </summary>
         private void ValidateTable()
         {
-            float CHANCE = 0;
+            float groupsTotal = 0;
             foreach (var G in groups)
             {
-                float I = 0;
+                float itemsTotal = 0;
                 foreach (var item in G.itemsInGroup)
                 {
                     float AdChance = 0;
@@ -125,20 +125,20 @@ namespace Ragdoll.Roulette
                             AdChance += RouletteModManager.instance.AddShowedAdsChanceToRare(item.groupType);
                     }
 
-                    item.rangeFrom = I;
-                    I += item.Chance() + AdChance;
-                    item.rangeTo = I;
+                    item.rangeFrom = itemsTotal;
+                    itemsTotal += item.Chance() + AdChance;
+                    item.rangeTo = itemsTotal;
                 }
 
                 // Group ranges use G.Chance() only, so ad bonuses shift odds within a group but
                 // never between groups.
-                G.rangeFrom = CHANCE;
-                CHANCE += G.Chance();
-                G.rangeTo = CHANCE;
-                G.totalChanceHelperI = I;
+                G.rangeFrom = groupsTotal;
+                groupsTotal += G.Chance();
+                G.rangeTo = groupsTotal;
+                G.totalChanceHelperI = itemsTotal;
             }
 
-            totalChanceHelperG = CHANCE;
+            totalChanceHelperG = groupsTotal;
 
             // Percents need the finished totals, so a second pass fills them; the item percent
             // divides the base chance by the boosted group total.
