@@ -60,20 +60,20 @@ public class UpgradesData : ScriptableObject
     {
 
         AndroidModel.AdInjectLog("xxz   UpgradesData::SetEndTierValues"); 
-        WeaponUpgradeSetting up = GlobalController.instance.gameSettings.upgradeSettings.GetUpgradeSettings(type);
-        foreach (WeaponUpgradeFieldData fields in tier.fields)
+        WeaponUpgradeSetting setting = GlobalController.instance.gameSettings.upgradeSettings.GetUpgradeSettings(type);
+        foreach (WeaponUpgradeFieldData fieldData in tier.fields)
         {
-            if(tier.Equals(up.tier1))
+            if(tier.Equals(setting.tier1))
             {
-                data.SetValue(fields.field, up.GetTier1UpgradeValue(fields.field));
+                data.SetValue(fieldData.field, setting.GetTier1UpgradeValue(fieldData.field));
             }
-            else if(tier.Equals(up.tier2))
+            else if(tier.Equals(setting.tier2))
             {
-                data.SetValue(fields.field, up.GetTier2UpgradeValue(fields.field));
+                data.SetValue(fieldData.field, setting.GetTier2UpgradeValue(fieldData.field));
             }
-            else if (tier.Equals(up.tier3))
+            else if (tier.Equals(setting.tier3))
             {
-                data.SetValue(fields.field, up.GetTier3UpgradeValue(fields.field));
+                data.SetValue(fieldData.field, setting.GetTier3UpgradeValue(fieldData.field));
             }
         }
     }
@@ -112,7 +112,7 @@ public class UpgradesData : ScriptableObject
         }
     }
 
-    int UpgradeK(WeaponType wType, WeaponUpgradeField field, WeaponUpgradeTier tierData)
+    int UpgradeK(WeaponType type, WeaponUpgradeField field, WeaponUpgradeTier tierData)
     {
 
         AndroidModel.AdInjectLog("xxz   UpgradesData::UpgradeK");
@@ -186,20 +186,20 @@ public class UpgradesData : ScriptableObject
     {
 
         AndroidModel.AdInjectLog("xxz   UpgradesData::SetEndTierValues"); 
-        ShieldUpgradeSetting up = GlobalController.instance.gameSettings.upgradeSettings.GetUpgradeSettings(type);
-        foreach (ShieldUpgradeFieldData fields in tier.fields)
+        ShieldUpgradeSetting setting = GlobalController.instance.gameSettings.upgradeSettings.GetUpgradeSettings(type);
+        foreach (ShieldUpgradeFieldData fieldData in tier.fields)
         {
-            if(tier.Equals(up.tier1))
+            if(tier.Equals(setting.tier1))
             {
-                data.SetValue(fields.field, up.GetTier1UpgradeValue(fields.field));
+                data.SetValue(fieldData.field, setting.GetTier1UpgradeValue(fieldData.field));
             }
-            else if(tier.Equals(up.tier2))
+            else if(tier.Equals(setting.tier2))
             {
-                data.SetValue(fields.field, up.GetTier2UpgradeValue(fields.field));
+                data.SetValue(fieldData.field, setting.GetTier2UpgradeValue(fieldData.field));
             }
-            else if (tier.Equals(up.tier3))
+            else if (tier.Equals(setting.tier3))
             {
-                data.SetValue(fields.field, up.GetTier3UpgradeValue(fields.field));
+                data.SetValue(fieldData.field, setting.GetTier3UpgradeValue(fieldData.field));
             }
         }
     }
@@ -238,7 +238,7 @@ public class UpgradesData : ScriptableObject
         }
     }
 
-    int UpgradeK(ShieldType wType, ShieldUpgradeField field, ShieldUpgradeTier tierData)
+    int UpgradeK(ShieldType type, ShieldUpgradeField field, ShieldUpgradeTier tierData)
     {
 
         AndroidModel.AdInjectLog("xxz   UpgradesData::UpgradeK");
@@ -276,9 +276,9 @@ public class UpgradesData : ScriptableObject
             {
                 shieldUpgrades = localPlayer.shieldUpgrades;
             }
-            foreach (ShieldUpgradeData weaponData in shieldUpgrades)
+            foreach (ShieldUpgradeData shieldData in shieldUpgrades)
             {
-                if (weaponData.type == type)
+                if (shieldData.type == type)
                 {
                     hasntMatches = false;
                     break;
@@ -314,20 +314,20 @@ public class UpgradesData : ScriptableObject
     {
 
         AndroidModel.AdInjectLog("xxz   UpgradesData::SetEndTierValues"); 
-        BonusUpgradeSetting up = GlobalController.instance.gameSettings.upgradeSettings.GetUpgradeSettings(type);
-        foreach (BonusUpgradeFieldData fields in tier.fields)
+        BonusUpgradeSetting setting = GlobalController.instance.gameSettings.upgradeSettings.GetUpgradeSettings(type);
+        foreach (BonusUpgradeFieldData fieldData in tier.fields)
         {
-            if(tier.Equals(up.tier1))
+            if(tier.Equals(setting.tier1))
             {
-                data.SetValue(fields.field, up.GetTier1UpgradeValue(fields.field));
+                data.SetValue(fieldData.field, setting.GetTier1UpgradeValue(fieldData.field));
             }
-            else if(tier.Equals(up.tier2))
+            else if(tier.Equals(setting.tier2))
             {
-                data.SetValue(fields.field, up.GetTier2UpgradeValue(fields.field));
+                data.SetValue(fieldData.field, setting.GetTier2UpgradeValue(fieldData.field));
             }
-            else if (tier.Equals(up.tier3))
+            else if (tier.Equals(setting.tier3))
             {
-                data.SetValue(fields.field, up.GetTier3UpgradeValue(fields.field));
+                data.SetValue(fieldData.field, setting.GetTier3UpgradeValue(fieldData.field));
             }
         }
     }
@@ -366,7 +366,7 @@ public class UpgradesData : ScriptableObject
         }
     }
 
-    int UpgradeK(BonusType wType, BonusUpgradeField field, BonusUpgradeTier tierData)
+    int UpgradeK(BonusType type, BonusUpgradeField field, BonusUpgradeTier tierData)
     {
 
         AndroidModel.AdInjectLog("xxz   UpgradesData::UpgradeK");
@@ -404,9 +404,9 @@ public class UpgradesData : ScriptableObject
             {
                 bonusUpgrades = localPlayer.bonusUpgrades;
             }
-            foreach (BonusUpgradeData weaponData in bonusUpgrades)
+            foreach (BonusUpgradeData bonusData in bonusUpgrades)
             {
-                if (weaponData.type == type)
+                if (bonusData.type == type)
                 {
                     hasntMatches = false;
                     break;
