@@ -21,9 +21,9 @@ namespace Ragdoll.Upgrades
 		/// <summary>
 		/// Changes the shared Image component, so calling it on a copy of the struct still works.
 		/// </summary>
-		internal void SetActiveSprite( bool b )
+		internal void SetActiveSprite( bool active )
 		{
-			if( b )
+			if( active )
 			{
 				titleImage.sprite = activeSprite;
 			}

@@ -17,25 +17,25 @@ namespace Ragdoll.Upgrades
         [JsonProperty]
         internal int currentTier;
 
-        protected bool CheckValue(float leftSide, float tier1, float tier2, float tier3)
+        protected bool CheckValue(float value, float tier1, float tier2, float tier3)
         {
             if (currentTier == 0)
             {
-                if (Mathf.Abs(Mathf.Abs(leftSide) - Mathf.Abs(tier1)) <= 0.0001f)
+                if (Mathf.Abs(Mathf.Abs(value) - Mathf.Abs(tier1)) <= 0.0001f)
                 {
                     return false;
                 }
             }
             else if (currentTier == 1)
             {
-                if (Mathf.Abs(Mathf.Abs(leftSide) - Mathf.Abs(tier1 + tier2)) <= 0.0001f)
+                if (Mathf.Abs(Mathf.Abs(value) - Mathf.Abs(tier1 + tier2)) <= 0.0001f)
                 {
                     return false;
                 }
             }
             else
             {
-                if (Mathf.Abs(Mathf.Abs(leftSide) - Mathf.Abs(tier1 + tier2 + tier3)) <= 0.0001f)
+                if (Mathf.Abs(Mathf.Abs(value) - Mathf.Abs(tier1 + tier2 + tier3)) <= 0.0001f)
                 {
                     return false;
                 }
