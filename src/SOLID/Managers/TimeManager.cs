@@ -13,16 +13,16 @@ namespace SOLID.Managers
 
         Coroutine routine;
 
-        internal void SetTimer(ulong lastGiftTime, float secondsForNext)
+        internal void SetTimer(ulong lastGiftTime, float minutesToNext)
         {
             if(routine != null)
             {
                 StopCoroutine(routine);
-                routine = StartCoroutine(TimerRoutine(lastGiftTime, secondsForNext));
+                routine = StartCoroutine(TimerRoutine(lastGiftTime, minutesToNext));
             }
             else
             {
-                routine = StartCoroutine(TimerRoutine(lastGiftTime, secondsForNext));
+                routine = StartCoroutine(TimerRoutine(lastGiftTime, minutesToNext));
             }
         }
 
@@ -32,9 +32,9 @@ namespace SOLID.Managers
 
             ulong delta = (ulong)(currentTime - (long)lastGiftTime) / 10000;
 
-            float secondsToTarget = checker.converter.ConvertMinutesToMilliseconds(minutesToNext) - delta;
+            float millisecondsToTarget = checker.converter.ConvertMinutesToMilliseconds(minutesToNext) - delta;
 
-            float secondsLeft = secondsToTarget / 1000;
+            float secondsLeft = millisecondsToTarget / 1000;
 
             int seconds = Mathf.RoundToInt(secondsLeft);
 
