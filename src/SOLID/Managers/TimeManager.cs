@@ -30,7 +30,7 @@ namespace SOLID.Managers
         {
             long currentTime = checker.GetCurrentTime();
 
-            ulong delta = (ulong)(currentTime - (long)lastGiftTime) / 10000;
+            ulong delta = (ulong)(currentTime - (long)lastGiftTime) / System.TimeSpan.TicksPerMillisecond;
 
             float millisecondsToTarget = checker.converter.ConvertMinutesToMilliseconds(minutesToNext) - delta;
 
@@ -40,7 +40,7 @@ namespace SOLID.Managers
 
             for (int i = 0; i <= seconds; i++)
             {
-                currentTime += 10000000L;
+                currentTime += System.TimeSpan.TicksPerSecond;
                 
                 timeVisualization.SetText(secondsLeft);
                 
