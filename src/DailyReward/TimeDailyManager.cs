@@ -100,7 +100,7 @@ namespace DailyReward
                     yield return null;
                     if (transitions.isDailyReady(DateTime.UtcNow.Ticks) && transitions.rewardComponent.data.nextGiftID > 0)
                     {
-                        SetClickTime(DateTime.UtcNow.AddSeconds((float)GetSecondsLeft(DateTime.UtcNow.AddHours(HoursToNextGift).Ticks, data.lastGiftTime)), false);
+                        SetClickTime(DateTime.UtcNow.AddSeconds(GetSecondsLeft(DateTime.UtcNow.AddHours(HoursToNextGift).Ticks, data.lastGiftTime)), false);
                     }
                     else SetCurrentServerTime(DateTime.UtcNow);
                 }
@@ -170,8 +170,8 @@ namespace DailyReward
 
         float GetSecondsLeft(long _currentServerTime, ulong lastGiftTime)
         {
-            ulong s = (ulong)(_currentServerTime - (long)lastGiftTime) / TimeSpan.TicksPerMillisecond;
-            return ((HoursToNextGift * 60f * 60f * 1000f) - (float)s) / 1000f;
+            ulong elapsed = (ulong)(_currentServerTime - (long)lastGiftTime) / TimeSpan.TicksPerMillisecond;
+            return ((HoursToNextGift * 60f * 60f * 1000f) - (float)elapsed) / 1000f;
         }
     }
 }
