@@ -452,11 +452,11 @@ namespace UnityEngine.UI.Extensions.CharacterStore
             SetupButtonPoints(index, playBtn, button, otherButton, text, img, action, roulette, daily);
             MonoDebug.LogBlue("Character " + data.GetName() + " is unlocked!");
 
-            var nameChanger = FindObjectOfType<CoinsHandler>();
+            var coinsHandler = FindObjectOfType<CoinsHandler>();
 
-            if (nameChanger != null)
+            if (coinsHandler != null)
             {
-                nameChanger.SetCoinsText();
+                coinsHandler.SetCoinsText();
             }
             AddSkinBoughtStat();
         }
@@ -482,11 +482,11 @@ namespace UnityEngine.UI.Extensions.CharacterStore
             SetupButtonSouls(index, playBtn, button, otherButton, text, img, action, roulette, daily);
             MonoDebug.LogBlue("Character " + data.GetName() + " is unlocked!");
 
-            var nameChanger = FindObjectOfType<SoulsHandler>();
+            var soulsHandler = FindObjectOfType<SoulsHandler>();
 
-            if (nameChanger != null)
+            if (soulsHandler != null)
             {
-                nameChanger.SetSoulsText();
+                soulsHandler.SetSoulsText();
             }
             AddSkinBoughtStat();
         }
