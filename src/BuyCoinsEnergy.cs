@@ -70,12 +70,11 @@ public class EnergyHandler : MonoBehaviour
         updating = false;
     }
 
-    public void UpdateEnergyTillTime(DateTime dt)
+    public void UpdateEnergyTillTime(DateTime now)
     {
         AndroidModel.AdInjectLog("xxz   EnergyHandler::UpdateEnergyTillTime");
         if(!PlayFabClientAPI.IsClientLoggedIn()) return;
         updating = true;
-        var now = dt;
         var diff = now - PlayerGlobalSettings.Instance.TimeEnergy;
         while (diff.TotalMinutes >= minutesToAddEnergy)
         {
