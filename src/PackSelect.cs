@@ -68,8 +68,7 @@ public class PackSelect : MonoBehaviour
 
     void SetPrice(GameObject go, int price)
     {
-        var t = go.GetComponentInChildren<Text>();
-        t.text = price.ToString();
+        go.GetComponentInChildren<Text>().text = price.ToString();
     }
 
     public void ShowPanel()
