@@ -21,12 +21,12 @@ namespace Ragdoll.Menu
             AndroidModel.AdInjectLog("xxz   SideButtonsAnimatorHandler::.ctor");
         }
 
-        internal void SetSettings(float off, float time)
+        internal void SetSettings(float offset, float time)
         {
 
             AndroidModel.AdInjectLog("xxz   SideButtonsAnimatorHandler::SetSettings");
             startButX =sButton.position.x;
-            widthOffset = off;
+            widthOffset = offset;
             hideAnimTime = time;
         }
 
