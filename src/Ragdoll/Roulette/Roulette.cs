@@ -107,14 +107,14 @@ namespace Ragdoll.Roulette
                 WinEffect.Rebind();
             });
 
-            if (PlayerGlobalSettings.Instance.CustomMenu == 1 || PlayerGlobalSettings.Instance.CustomMenu == 3)
+            if (PlayerGlobalSettings.Instance.CustomMenu == (int)States.Roulette || PlayerGlobalSettings.Instance.CustomMenu == (int)States.Gift)
             {
                 switch (PlayerGlobalSettings.Instance.CustomMenu)
                 {
-                    case 1:
+                    case (int)States.Roulette:
                         AnalyticsModuleManager.instance?.devToDev.LogTutorialStep((int)TutorialSteps.SeventyLevelOpenRoulette);
                         break;
-                    case 3:
+                    case (int)States.Gift:
                         AnalyticsModuleManager.instance?.devToDev.LogTutorialStep((int)TutorialSteps.SeventyLevelOpenGift);
                         break;
                 }
@@ -320,7 +320,6 @@ namespace Ragdoll.Roulette
         private void GetPrize(Item item, bool isDoubleReward = false)
         {
             ResetModifications(item);
-            GroupType tempType = item.groupType;
             RewardType rewardType = item.type;
 
             if(isDoubleReward)
@@ -328,7 +327,7 @@ namespace Ragdoll.Roulette
                 AnalyticsModuleManager.instance?.devToDev.IncrementDPRoulette();
             }
 
-            switch (tempType)
+            switch (item.groupType)
             {
                 case GroupType.金币:
                     // add points to main menu's currency
